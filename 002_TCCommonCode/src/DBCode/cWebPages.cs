@@ -1,0 +1,13 @@
+namespace TCCommonCode.DBCode
+{
+    /// <summary>
+    /// Holds no members, so instances carry no state.
+    /// </summary>
+    public class cWebPages
+    {
+
+      
+    }
+
+
+}

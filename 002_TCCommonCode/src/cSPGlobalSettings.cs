@@ -1,0 +1,26 @@
+using System.Collections.ObjectModel;
+
+namespace TCCommonCode
+{
+    /// <summary>
+    /// Holds global settings, starting with an empty tag list collection and Tag1 as the cost
+    /// carrier.
+    /// </summary>
+    public class cSPGlobalSettings
+    {
+
+        public TCStatic.enCostCarrier CostCarrier;
+        public Collection<cTagList> TagCollections;
+        public cOtherSettings objOtherSettings;
+
+
+        public cSPGlobalSettings()
+        {
+            TagCollections = new Collection<cTagList>();
+            objOtherSettings = new cOtherSettings();
+            CostCarrier = TCStatic.enCostCarrier.Tag1;
+
+        }
+
+    }
+}
