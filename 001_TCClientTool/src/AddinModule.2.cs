@@ -34,8 +34,8 @@ namespace TCClientTool {
                 if (TCStatic.objPersonalSettings != null) {
                     // The dropdowns are filled only when the registration status is Unknown or
                     // Default. In any other status the boxes stay blank.
-                    if ((TCStatic.objPersonalSettings.objRegStatus == cCommonFunctions.RegStatus.Unknown) ||
-                        (TCStatic.objPersonalSettings.objRegStatus == cCommonFunctions.RegStatus.Default))
+                    if ((TCStatic.objPersonalSettings.objRegStatus == cCommonFunctions.RegStatus.UnRegistered) ||
+                        (TCStatic.objPersonalSettings.objRegStatus == cCommonFunctions.RegStatus.Registered))
                     {
                         if (SPRibbonValidate(objApp) == false) {
                             System.Runtime.InteropServices.Marshal.ReleaseComObject(objApp);
@@ -63,8 +63,8 @@ namespace TCClientTool {
                 this.cmbboxTag2RibbRecurr.Text = "";
                 this.cmbboxTag3RibbRecurr.Text = "";
                 if (TCStatic.objPersonalSettings != null) {
-                    if ((TCStatic.objPersonalSettings.objRegStatus == cCommonFunctions.RegStatus.Unknown) ||
-                        (TCStatic.objPersonalSettings.objRegStatus == cCommonFunctions.RegStatus.Default))
+                    if ((TCStatic.objPersonalSettings.objRegStatus == cCommonFunctions.RegStatus.UnRegistered) ||
+                        (TCStatic.objPersonalSettings.objRegStatus == cCommonFunctions.RegStatus.Registered))
                     {
                         _Explorer objActiveExp = cCommonFunctions.OutlookApp.ActiveExplorer();
 

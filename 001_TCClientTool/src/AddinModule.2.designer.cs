@@ -130,7 +130,7 @@ namespace TCClientTool
             try
             {
                 //Service Provide specific begin
-                if (TCCommonCode.TCStatic.objPersonalSettings != null && TCCommonCode.TCStatic.objPersonalSettings.objConInfo != null && TCCommonCode.TCStatic.objPersonalSettings.objConInfo.ConnectionType == bs365.cConnectionInfo.DBConnectionType.DB_SQLSP)
+                if (TCCommonCode.TCStatic.objPersonalSettings != null && TCCommonCode.TCStatic.objPersonalSettings.objConInfo != null && TCCommonCode.TCStatic.objPersonalSettings.objConInfo.ConnectionType == bs365.cConnectionInfo.DBConnectionType.SharePoint)
                 {
                     TCClientToolStatic.SyncCallQueue = new System.Collections.Generic.Queue<TCCommonCode.cSPSynchPro>();
                     TCClientToolStatic.ChecknStartSPSynchExe(false);
@@ -201,24 +201,24 @@ namespace TCClientTool
                 }
 
 
-                TCCommonCode.TCStatic.LoadSettings(blnGlobal: true, blnPersonal: false, blnDD: false, LoadLastDatesWeb: true, LoadExpenseSettingsWeb: true, blnTimer: false, HandleWGError: true);
+                TCCommonCode.TCStatic.LoadSettings(LoadPersonal: true, LoadGlobal: true, ExitOnOutlookClose: false, LoadOutlook: false, LoadRootCalendar: false, SkipSetupLanguage: false, CreateDBIfMissing: true);
                 ShowHideTCControlsBySettings();
 
                 if (RunSettings)
                 {
                     if (TCCommonCode.TCStatic.objPersonalSettings == null || TCCommonCode.TCStatic.objPersonalSettings.TagCollections.Count == 0)
                     {
-                        RunPersonalSettings(bItem: false, Startup: false);
+                        RunPersonalSettings(blnRegBox: false, blnSetAutoUpdateFlag: false);
                     }
                     else
                     {
-                        RunPersonalSettings(bItem: false, Startup: true);
+                        RunPersonalSettings(blnRegBox: false, blnSetAutoUpdateFlag: true);
                     }
                 }
 
                 if (TCCommonCode.TCStatic.objPersonalSettings != null)
                 {
-                    if (TCCommonCode.TCStatic.objPersonalSettings.objRegStatus == bs365.cCommonFunctions.RegStatus.bb_REGIS_TCADMINISTRATOR || TCCommonCode.TCStatic.objPersonalSettings.objRegStatus == bs365.cCommonFunctions.RegStatus.bb_REGIS_SETTINGSINSTALLER)
+                    if (TCCommonCode.TCStatic.objPersonalSettings.objRegStatus == bs365.cCommonFunctions.RegStatus.Registered || TCCommonCode.TCStatic.objPersonalSettings.objRegStatus == bs365.cCommonFunctions.RegStatus.UnRegistered)
                     {
                         Fill_Set_Dropdowns();
                     }
@@ -310,7 +310,7 @@ namespace TCClientTool
             {
                 if (TCCommonCode.TCStatic.objPersonalSettings != null)
                 {
-                    if (TCCommonCode.TCStatic.objPersonalSettings.objConInfo.ConnectionType == bs365.cConnectionInfo.DBConnectionType.DB_SQLSP)
+                    if (TCCommonCode.TCStatic.objPersonalSettings.objConInfo.ConnectionType == bs365.cConnectionInfo.DBConnectionType.SharePoint)
                     {
                         if (TagRibbon)
                         {
@@ -340,7 +340,7 @@ namespace TCClientTool
 
             try
             {
-                if (bs365.cCommonFunctions.ObjOutlookVersion == bs365.cCommonFunctions.OutlookVersion.OL_2007)
+                if (bs365.cCommonFunctions.ObjOutlookVersion == bs365.cCommonFunctions.OutlookVersion.Outlook2007)
                 {
                     this.cmdBarBtnTCConfigure.Visible = true;
                 }
@@ -349,11 +349,11 @@ namespace TCClientTool
                     this.cmdBarBtnTCConfigure.Visible = false;
                 }
 
-                if ((TCCommonCode.TCStatic.objPersonalSettings != null) && (TCCommonCode.TCStatic.objPersonalSettings.TagCollections.Count != 0) && (TCCommonCode.TCStatic.objPersonalSettings.objRegStatus != bs365.cCommonFunctions.RegStatus.bb_REGIS_INVALID) && (TCCommonCode.TCStatic.objPersonalSettings.objRegStatus != bs365.cCommonFunctions.RegStatus.bb_REGIS_USAGEWARNING))
+                if ((TCCommonCode.TCStatic.objPersonalSettings != null) && (TCCommonCode.TCStatic.objPersonalSettings.TagCollections.Count != 0) && (TCCommonCode.TCStatic.objPersonalSettings.objRegStatus != bs365.cCommonFunctions.RegStatus.Reg_EmailExpired) && (TCCommonCode.TCStatic.objPersonalSettings.objRegStatus != bs365.cCommonFunctions.RegStatus.Reg_DateExpired))
                 {
                     this.btnRibbTCReporting.Visible = true;
                     this.btnRibbTCStatistics.Visible = true;
-                    if (bs365.cCommonFunctions.ObjOutlookVersion == bs365.cCommonFunctions.OutlookVersion.OL_2007)
+                    if (bs365.cCommonFunctions.ObjOutlookVersion == bs365.cCommonFunctions.OutlookVersion.Outlook2007)
                     {
                         this.cmdBarBtnTCReports.Visible = true;
                         this.cmdBarBtnTCStatistics.Visible = true;
@@ -434,7 +434,7 @@ namespace TCClientTool
                         this.btnRibbInsTCExps.Visible = true;
                         this.btnRibbRecurrTCExps.Visible = true;
                         this.btnRibbAppTCExps.Visible = true;
-                        if (bs365.cCommonFunctions.ObjOutlookVersion == bs365.cCommonFunctions.OutlookVersion.OL_2007)
+                        if (bs365.cCommonFunctions.ObjOutlookVersion == bs365.cCommonFunctions.OutlookVersion.Outlook2007)
                         {
                             this.cmdBarbtnTCExpenses.Visible = true;
                         }

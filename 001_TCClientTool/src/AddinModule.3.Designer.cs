@@ -7,7 +7,7 @@ namespace TCClientTool
     using TCCommonCode;
     using bs365;
 
-    [Guid("CAED1BCF-26AD-4FEE-BC6D-F7CA597A1137"), ProgId("TCClientTool.AddinModule")]
+    using Exception = System.Exception;
     public partial class AddinModule : AddinExpress.MSO.ADXAddinModule
     {
 
@@ -28,7 +28,7 @@ namespace TCClientTool
 
                 for (int collectionIndex = 0; collectionIndex < tagCount; collectionIndex++)
                 {
-
+                strTags = "";
                     if (collectionIndex == 0)
                     {
                         if (TCStatic.objPersonalSettings.TagCollections[collectionIndex].Tags.Count < 100)
@@ -265,7 +265,7 @@ namespace TCClientTool
 
 
                             if (TCStatic.objPersonalSettings.objConInfo == null ||
-                                TCStatic.objPersonalSettings.objConInfo.ConnectionType != cConnectionInfo.DBConnectionType.Exchange)
+                                TCStatic.objPersonalSettings.objConInfo.ConnectionType != cConnectionInfo.DBConnectionType.SharePoint)
                             {
                                 if (objMonitor != null)
                                 {
@@ -279,8 +279,8 @@ namespace TCClientTool
                                 if (currentfolder.DefaultItemType == Microsoft.Office.Interop.Outlook.OlItemType.olAppointmentItem)
                                 {
                                     calendarFolder = true;
-                                    if (TCStatic.objPersonalSettings.objRegStatus == cCommonFunctions.RegStatus.regStatusInsert || 
-                                        TCStatic.objPersonalSettings.objRegStatus == cCommonFunctions.RegStatus.regStatusUpDate)
+                                    if (TCStatic.objPersonalSettings.objRegStatus == cCommonFunctions.RegStatus.Registered || 
+                                        TCStatic.objPersonalSettings.objRegStatus == cCommonFunctions.RegStatus.UnRegistered)
                                     {
                                         objMonitor.StartMonitoring(currentfolder);
                                     }
@@ -309,11 +309,11 @@ namespace TCClientTool
                                 {
                                     tcCalEnable = true;
                                 } 
-                                Marshal.ReleaseComObject(myCalFolder);
+                                if (Marshal.IsComObject(myCalFolder)) Marshal.ReleaseComObject(myCalFolder);
                                 SPReportingVisibility(tcCalEnable, false);
                             }
 
-                            Marshal.ReleaseComObject(currentfolder);
+                            if (Marshal.IsComObject(currentfolder)) Marshal.ReleaseComObject(currentfolder);
                             currentfolder = null;
 
                         }

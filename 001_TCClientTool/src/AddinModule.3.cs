@@ -340,11 +340,11 @@ namespace TCClientTool
                 }
                 else
                 {
-                    if (TCCommonCode.TCStatic.SetupType == TCCommonCode.TCStatic.enTCSetupType.PAP)
+                    if (TCCommonCode.TCStatic.SetupType == TCCommonCode.TCStatic.enTCSetupType.QUABETRO)
                     {
                         imgLogo = TCClientTool.Properties.Resources.QUABETRO;
                     }
-                    else if (TCCommonCode.TCStatic.SetupType == TCCommonCode.TCStatic.enTCSetupType.ERP)
+                    else if (TCCommonCode.TCStatic.SetupType == TCCommonCode.TCStatic.enTCSetupType.BrasaTro)
                     {
                         imgLogo = TCClientTool.Properties.Resources.BrasaTro;
                     }
@@ -588,8 +588,8 @@ namespace TCClientTool
 
             try
             {
-                if (TCCommonCode.TCStatic.objPersonalSettings.objRegStatus == bs365.cCommonFunctions.RegStatus.RegOK ||
-                    TCCommonCode.TCStatic.objPersonalSettings.objRegStatus == bs365.cCommonFunctions.RegStatus.RegAlmostExpired)
+                if (TCCommonCode.TCStatic.objPersonalSettings.objRegStatus == bs365.cCommonFunctions.RegStatus.Registered ||
+                    TCCommonCode.TCStatic.objPersonalSettings.objRegStatus == bs365.cCommonFunctions.RegStatus.UnRegistered)
                 {
                     Outlook._Inspector objInspector = null;
                     try
@@ -677,8 +677,8 @@ namespace TCClientTool
                     return;
                 }
 
-                if (TCCommonCode.TCStatic.objPersonalSettings.objRegStatus == bs365.cCommonFunctions.RegStatus.RegOK ||
-                    TCCommonCode.TCStatic.objPersonalSettings.objRegStatus == bs365.cCommonFunctions.RegStatus.RegAlmostExpired)
+                if (TCCommonCode.TCStatic.objPersonalSettings.objRegStatus == bs365.cCommonFunctions.RegStatus.Registered ||
+                    TCCommonCode.TCStatic.objPersonalSettings.objRegStatus == bs365.cCommonFunctions.RegStatus.UnRegistered)
                 {
                     Outlook._Inspector objInspector = inspector as Outlook._Inspector;
 
@@ -731,7 +731,7 @@ namespace TCClientTool
                 {
                     return false;
                 }
-                if (TCCommonCode.TCStatic.objPersonalSettings.objConInfo.ConnectionType == bs365.cConnectionInfo.DBConnectionType.Off)
+                if (TCCommonCode.TCStatic.objPersonalSettings.objConInfo.ConnectionType == bs365.cConnectionInfo.DBConnectionType.SharePoint)
                 {
                     blnRetValue = false;
 

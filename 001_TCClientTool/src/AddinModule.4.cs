@@ -112,10 +112,10 @@ namespace TCClientTool
                                 if (!TCStatic.IsEmailExist(rEmail,false))
                                 {
                                     ProcessBodyChange = true;
-                                    Marshal.ReleaseComObject(attendee);
+                                    if (Marshal.IsComObject(attendee)) Marshal.ReleaseComObject(attendee);
                                     break;
                                 }
-                                Marshal.ReleaseComObject(attendee);
+                                if (Marshal.IsComObject(attendee)) Marshal.ReleaseComObject(attendee);
                             }                            
                         }
 
@@ -215,7 +215,7 @@ namespace TCClientTool
                                     EditSPAppinOL(app, oufMyCalendar, BackUpdateinOL, OUApp);
                                     // Only the edited item is released here. Items created in
                                     // AddSPAppinOL are released inside that method.
-                                    Marshal.ReleaseComObject(OUApp);
+                                    if (Marshal.IsComObject(OUApp)) Marshal.ReleaseComObject(OUApp);
                                     OUApp = null;
                                 }
 
@@ -292,7 +292,7 @@ namespace TCClientTool
                                 else
                                 {
                                     // Its a get occurance for reporting default normaol
-                                    NewApp = TCReportingStatic.ChecknGetReportingOcurance(NewApp,app as cTCAppointment);
+                                    NewApp = TCReportingStatic.ChecknGetReportingOcurance(oufSPRecurring,app as cTCAppointment);
                                 }
 
                             }
@@ -687,7 +687,7 @@ namespace TCClientTool
                     return;
                 }
 
-                if (TCStatic.objPersonalSettings.objConInfo.ConnectionType == cConnectionInfo.DBConnectionType.CSODataBase)
+                if (TCStatic.objPersonalSettings.objConInfo.ConnectionType == cConnectionInfo.DBConnectionType.SharePoint)
                 {
                     MAPIFolder oufMyCalendar = OutlookApp.Session.GetDefaultFolder(OlDefaultFolders.olFolderCalendar);
                     MAPIFolder olFolder = e.Folder as MAPIFolder;

@@ -164,9 +164,9 @@ namespace TCClientTool
                 if (objCurrItem != null)
                 {
                     objDestFolder = cCommonFunctions.OutlookApp.ActiveExplorer().CurrentFolder;
-                    if (!(objCurrItem is OutlookNS._MailItem) || !(objCurrItem is OutlookNS._PostItem))
+                    if (!(objCurrItem is OutlookNS._MailItem) && !(objCurrItem is OutlookNS._PostItem))
                     {
-                        System.Runtime.InteropServices.Marshal.ReleaseComObject(objCurrItem);
+                        if (System.Runtime.InteropServices.Marshal.IsComObject(objCurrItem)) System.Runtime.InteropServices.Marshal.ReleaseComObject(objCurrItem);
                         objCurrItem = null;
                     }
                 }
@@ -194,14 +194,14 @@ namespace TCClientTool
                                 }
                                 else
                                 {
-                                    System.Runtime.InteropServices.Marshal.ReleaseComObject(objCurrItem);
+                                    if (System.Runtime.InteropServices.Marshal.IsComObject(objCurrItem)) System.Runtime.InteropServices.Marshal.ReleaseComObject(objCurrItem);
                                     objCurrItem = null;
                                 }
                             }
                         }
                         // Each explorer is released after it has been inspected, including the one
                         // where a match was found.
-                        System.Runtime.InteropServices.Marshal.ReleaseComObject(exp);
+                        if (System.Runtime.InteropServices.Marshal.IsComObject(exp)) System.Runtime.InteropServices.Marshal.ReleaseComObject(exp);
                     }
                 }
                 // Without a matching source item there is no address to map, so no tags are added.
@@ -237,7 +237,7 @@ namespace TCClientTool
                                         }
                                     }
                                 }
-                                System.Runtime.InteropServices.Marshal.ReleaseComObject(objRecip1);
+                                if (System.Runtime.InteropServices.Marshal.IsComObject(objRecip1)) System.Runtime.InteropServices.Marshal.ReleaseComObject(objRecip1);
                             }
                         }
                     }
@@ -336,22 +336,22 @@ namespace TCClientTool
                 // All COM objects acquired above are released on the normal path before returning.
                 if (objCurrItem != null)
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(objCurrItem);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(objCurrItem)) System.Runtime.InteropServices.Marshal.ReleaseComObject(objCurrItem);
                     objCurrItem = null;
                 }
                 if (objCalFolder != null)
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(objCalFolder);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(objCalFolder)) System.Runtime.InteropServices.Marshal.ReleaseComObject(objCalFolder);
                     objCalFolder = null;
                 }
                 if (objSafeItem != null)
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(objSafeItem);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(objSafeItem)) System.Runtime.InteropServices.Marshal.ReleaseComObject(objSafeItem);
                     objSafeItem = null;
                 }
                 if (objDestFolder != null)
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(objDestFolder);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(objDestFolder)) System.Runtime.InteropServices.Marshal.ReleaseComObject(objDestFolder);
                     objDestFolder = null;
                 }
                 return blnTagAdded;
@@ -539,7 +539,7 @@ namespace TCClientTool
                 {
                     Categories = Categories.Substring(0, Categories.Length - 1);
                 }
-                string[] arrcategory = Categories.Split(",".ToCharArray());
+                string[] arrcategory = Categories.Split(cCommonFunctions.GetLocalListSaprator().ToCharArray());
                 Categories = "";
                 i = 0;
                 // The nth non-empty category is labelled with the caption of the nth tag
@@ -819,7 +819,7 @@ namespace TCClientTool
                 if (TCStatic.objPersonalSettings != null && TCStatic.objPersonalSettings.objConInfo != null)
                 {
 
-                    if (TCStatic.objPersonalSettings.objConInfo.ConnectionType == cConnectionInfo.DBConnectionType.WebServices)
+                    if (TCStatic.objPersonalSettings.objConInfo.ConnectionType == cConnectionInfo.DBConnectionType.SharePoint)
                     {
                         cTCAppointment objTCApp = new cTCAppointment();
                         if (SaveforNewAPP)

@@ -218,7 +218,7 @@ namespace TCCommonCode
 			if (!bs365.cCommonFunctions.LogAndCheck("Convertv4TCConnectionConst", "TCCommonCode.TCStatic", "", ""))
 				return bs365.cConnectionInfo.DBConnectionType.DBConTypeNotDecided;
 			try {
-				bs365.cConnectionInfo.DBConnectionType retval = bs365.cConnectionInfo.DBConnectionType.DBConTypeAccess;
+				bs365.cConnectionInfo.DBConnectionType retval = bs365.cConnectionInfo.DBConnectionType.MsAccess97;
 
 				// Unknown numbers fall back to plain Access.
 				switch (TCv4DBConst) {
@@ -226,13 +226,13 @@ namespace TCCommonCode
 						retval = bs365.cConnectionInfo.DBConnectionType.DBConTypeNotDecided;
 						break;
 					case 1:
-						retval = bs365.cConnectionInfo.DBConnectionType.DBConTypeAccess2010;
+						retval = bs365.cConnectionInfo.DBConnectionType.MsAccess2007;
 						break;
 					case 2:
-						retval = bs365.cConnectionInfo.DBConnectionType.DBConTypeAccess;
+						retval = bs365.cConnectionInfo.DBConnectionType.MsAccess97;
 						break;
 					case 3:
-						retval = bs365.cConnectionInfo.DBConnectionType.DBConTypeSQL;
+						retval = bs365.cConnectionInfo.DBConnectionType.SQLServer;
 						break;
 				}
 				return retval;
@@ -257,10 +257,10 @@ namespace TCCommonCode
 				objTCConInfo = new bs365.cConnectionInfo();
 				if (System.IO.Directory.Exists(repdefpath)) {
 					if (System.IO.File.Exists(System.IO.Path.Combine(repdefpath, "TimeCardConnection.txt"))) {
-						objTCConInfo.ConnectionType = bs365.cConnectionInfo.DBConnectionType.DBConTypeSQL;
+						objTCConInfo.ConnectionType = bs365.cConnectionInfo.DBConnectionType.SQLServer;
 						objTCConInfo.StrConnectionDBPath = System.IO.File.ReadAllText(System.IO.Path.Combine(repdefpath, "TimeCardConnection.txt"));
 					} else {
-						objTCConInfo.ConnectionType = bs365.cConnectionInfo.DBConnectionType.DBConTypeAccess;
+						objTCConInfo.ConnectionType = bs365.cConnectionInfo.DBConnectionType.MsAccess97;
 						objTCConInfo.StrConnectionDBPath = bs365.cCommonFunctions.GetAccessConnectionString(System.IO.Path.Combine(repdefpath, "TimeCard3.mdb"));
 					}
 				} else {
@@ -366,7 +366,7 @@ namespace TCCommonCode
 				}
 				// Outlook-hosted processes never pull personal settings from SharePoint; only the
 				// standalone tools do.
-				if (objTCConInfo != null && objTCConInfo.ConnectionType == bs365.cConnectionInfo.DBConnectionType.DBConTypeSP2010 && isOutlook == false) {
+				if (objTCConInfo != null && objTCConInfo.ConnectionType == bs365.cConnectionInfo.DBConnectionType.SharePoint && isOutlook == false) {
 					//Connect with Sharepoint database and read setings from there
 					cPersonalSettings objSPsettings = objDataLayer.ReadSPPersonalSettings();
 					objPersonalSettings.AddMetaInAPPBody = objSPsettings.AddMetaInAPPBody;
@@ -448,13 +448,13 @@ namespace TCCommonCode
 				if (objTCConInfo != null) {
 					// SharePoint passwords are stored encrypted and decrypted in place here;
 					// running this twice on the same object would decrypt twice.
-					if (objTCConInfo.ConnectionType == bs365.cConnectionInfo.DBConnectionType.DBConTypeSP2010) {
+					if (objTCConInfo.ConnectionType == bs365.cConnectionInfo.DBConnectionType.SharePoint) {
 						bs365.cCryptographer objCrypto = new bs365.cCryptographer();
 						objTCConInfo.DBPassword = objCrypto.Decrypt(objTCConInfo.DBPassword);
 					}
 					// For SQL the database is never created here, and the connection string
 					// replaces the DBPath argument.
-					if (objTCConInfo.ConnectionType == bs365.cConnectionInfo.DBConnectionType.DBConTypeSQL) {
+					if (objTCConInfo.ConnectionType == bs365.cConnectionInfo.DBConnectionType.SQLServer) {
 						CreateDbifmissing = false;
 						DBPath = objTCConInfo.StrConnectionDBPath;
 					}
@@ -489,7 +489,7 @@ namespace TCCommonCode
 					// global tags, sorted. Captionless global lists are skipped, so positions can
 					// differ from the global collection.
 					if (CopyAllTags || AllowAutoAddProperties != 0) {
-						objPersonalSettings.TagCollections = new Collection<cTagList>();
+						objPersonalSettings.TagCollections = new List<cTagList>();
 						foreach (cTagList itemdef in objGlobalSettings.TagCollections) {
 
 							if (!string.IsNullOrEmpty(itemdef.Caption)) {
@@ -579,9 +579,9 @@ namespace TCCommonCode
 					objPersonalSettings.TCFieldsMandatory = objGlobalSettings.objOtherSettings.GetValue("ENABLEMETAMANDATORY", PropertyDataType.dtBoolean);
 
 					objPersonalSettings.EnableDefaultValue = objGlobalSettings.objOtherSettings.GetValue("EnableDefaultValue", PropertyDataType.dtInteger);
-					objPersonalSettings.DefaultValueTag1 = objGlobalSettings.objOtherSettings.GetValue("DefaultVaueMeta1", PropertyDataType.dtString);
-					objPersonalSettings.DefaultValueTag2 = objGlobalSettings.objOtherSettings.GetValue("DefaultVaueMeta2", PropertyDataType.dtString);
-					objPersonalSettings.DefaultValueTag3 = objGlobalSettings.objOtherSettings.GetValue("DefaultVaueMeta3", PropertyDataType.dtString);
+					objPersonalSettings.DefaultValueTag1 = objGlobalSettings.objOtherSettings.GetValue("DefaultValueMeta1", PropertyDataType.dtString);
+					objPersonalSettings.DefaultValueTag2 = objGlobalSettings.objOtherSettings.GetValue("DefaultValueMeta2", PropertyDataType.dtString);
+					objPersonalSettings.DefaultValueTag3 = objGlobalSettings.objOtherSettings.GetValue("DefaultValueMeta3", PropertyDataType.dtString);
 
 					objPersonalSettings.ExpenseEnable = objGlobalSettings.objOtherSettings.GetValue("ENABLEEXPENSES", PropertyDataType.dtBoolean);
 					objPersonalSettings.ExpenseLabel1 = objGlobalSettings.objOtherSettings.GetValue("EXPENSELABEL1", PropertyDataType.dtString);
@@ -1031,13 +1031,13 @@ namespace TCCommonCode
 					// and the method still returns true.
 					if (System.IO.File.Exists(strDBPath))
 					{
-						objTCConInfo.ConnectionType = bs365.cConnectionInfo.DBConnectionType.DBConTypeAccess;
+						objTCConInfo.ConnectionType = bs365.cConnectionInfo.DBConnectionType.MsAccess97;
 						objTCConInfo.StrConnectionDBPath = bs365.cCommonFunctions.GetAccessConnectionString(strDBPath);
 					}
 				}
 				else
 				{
-					objTCConInfo.ConnectionType = bs365.cConnectionInfo.DBConnectionType.DBConTypeSQL;
+					objTCConInfo.ConnectionType = bs365.cConnectionInfo.DBConnectionType.SQLServer;
 					objTCConInfo.StrConnectionDBPath = DBPath.Trim();
 				}
 

@@ -44,7 +44,7 @@ namespace TCCommonCode
 
                 // Access has no two-argument isnull, so it uses IIf(isnull(...)) to turn a missing
                 // tag into ''.
-                if (TCStatic.objTCConInfo.ConnectionType == cConnectionInfo.DBConnectionType.Access)
+                if (TCStatic.objTCConInfo.ConnectionType == cConnectionInfo.DBConnectionType.MsAccess97)
                 {
                     strSQL = "SELECT tblEmails.intEmailID, tblEmails.strEmail, IIf(isnull(tblMeta1.strName),'', tblMeta1.strName) AS meta1,"
                             + " iif(isnull(tblMeta2.strName),'',tblMeta2.strName) AS meta2,"

@@ -21,7 +21,7 @@ namespace TCCommonCode
         //Outlook Field Mapping => KnownTags
 
         public TCStatic.enCostCarrier CostCarrier;
-        public Collection<cTagList> TagCollections;
+        public List<cTagList> TagCollections;
         public cOtherSettings objOtherSettings;
         public cPersonList Reporters;
         public cEmailsMappingList EmailsList;
@@ -42,7 +42,7 @@ namespace TCCommonCode
             // objRegStatus is declared in another part of this partial class and starts as
             // UnRegistered until SetupRegistration runs.
             objRegStatus = cCommonFunctions.RegStatus.UnRegistered;
-            TagCollections = new Collection<cTagList>();
+            TagCollections = new List<cTagList>();
             Reporters = new cPersonList();
             EmailsList = new cEmailsMappingList();
             objOtherSettings = new cOtherSettings();
@@ -104,7 +104,7 @@ namespace TCCommonCode
 
                 bool blnDBFileExists = false, blnSQLPathExists = false;
                 TCStatic.objTCConInfo = new cConnectionInfo();
-                TCStatic.objTCConInfo.ConnectionType = cConnectionInfo.DBConnectionType.UnKnowDBType;
+                TCStatic.objTCConInfo.ConnectionType = cConnectionInfo.DBConnectionType.DBConTypeNotDecided;
                 frmSharingOption objfrmPath = null;
                 if (string.IsNullOrEmpty(strFilePath))
                 {
@@ -117,7 +117,7 @@ namespace TCCommonCode
                 if (File.Exists(strDBFilePath))
                 {
                     blnDBFileExists = true;
-                    TCStatic.objTCConInfo.ConnectionType = cConnectionInfo.DBConnectionType.Access;
+                    TCStatic.objTCConInfo.ConnectionType = cConnectionInfo.DBConnectionType.MsAccess97;
                     TCStatic.objTCConInfo.StrConnectionDBPath = cCommonFunctions.GetAccessConnectionString( strDBFilePath );
                 }
                 else
@@ -194,7 +194,7 @@ namespace TCCommonCode
 
                         // Closing the sharing dialog without choosing a database type ends the
                         // application, because nothing can run without a connection.
-                        if (objfrmPath.objCInfo == null || objfrmPath.objCInfo.ConnectionType == cConnectionInfo.DBConnectionType.UnKnowDBType)
+                        if (objfrmPath.objCInfo == null || objfrmPath.objCInfo.ConnectionType == cConnectionInfo.DBConnectionType.DBConTypeNotDecided)
                         {
                             Environment.Exit(0);
                         }
@@ -265,7 +265,7 @@ namespace TCCommonCode
             try
             {
                 TCStatic.objTCConInfo = new cConnectionInfo();
-                TCStatic.objTCConInfo.ConnectionType = cConnectionInfo.DBConnectionType.Access;
+                TCStatic.objTCConInfo.ConnectionType = cConnectionInfo.DBConnectionType.MsAccess97;
                 TCStatic.objTCConInfo.IsNewDataBase = true;
                 // Single-user mode always uses TimeCard3.mdb in the TimeCard documents folder.
                 // StrConnectionDBPath holds a plain file path here, and CreateAccessDatabase turns
@@ -290,7 +290,7 @@ namespace TCCommonCode
                 {
                     Status = CreateSPDatabase();
                 }
-                else if (TCStatic.objTCConInfo.ConnectionType == cConnectionInfo.DBConnectionType.Access)
+                else if (TCStatic.objTCConInfo.ConnectionType == cConnectionInfo.DBConnectionType.MsAccess97)
                 {
                     Status = CreateAccessDatabase(false);
                 }
@@ -740,7 +740,7 @@ namespace TCCommonCode
                 {
                     return false;
                 }
-                if (TCStatic.objTCConInfo.ConnectionType == cConnectionInfo.DBConnectionType.SQLServer | TCStatic.objTCConInfo.ConnectionType == cConnectionInfo.DBConnectionType.Access)
+                if (TCStatic.objTCConInfo.ConnectionType == cConnectionInfo.DBConnectionType.SQLServer | TCStatic.objTCConInfo.ConnectionType == cConnectionInfo.DBConnectionType.MsAccess97)
                 {
                     objOtherSettings.FromDatabase();
                     CostCarrier = TCStatic.objDataLayer.GetCostCarrier();
@@ -885,9 +885,9 @@ namespace TCCommonCode
                     {
                         bool blnExists = false;
                         // The setting key is built from the one-based position of the tag list,
-                        // e.g. the third list uses "DefaultVaueMeta3". The key spelling must stay
+                        // e.g. the third list uses "DefaultValueMeta3". The key spelling must stay
                         // as written to match values already stored.
-                        string strDefaultValue = objOtherSettings.GetValue("DefaultVaueMeta" + i, TCStatic.PropertyDataType.dtString);
+                        string strDefaultValue = objOtherSettings.GetValue("DefaultValueMeta" + i, TCStatic.PropertyDataType.dtString);
                         if (String.IsNullOrEmpty(strDefaultValue))
                         {
                             if (colTag.Tags.Count > 0)
@@ -926,7 +926,7 @@ namespace TCCommonCode
                         // a valid stored default is left untouched.
                         if (blnExists == false)
                         {
-                            objOtherSettings.SetValue("DefaultVaueMeta" + i, strDefaultValue);
+                            objOtherSettings.SetValue("DefaultValueMeta" + i, strDefaultValue);
                         }
                     }
                     i += 1;
@@ -949,7 +949,7 @@ namespace TCCommonCode
                 if (TCStatic.objTCConInfo == null) return false;
                 // Fails when the connection type is unknown, the cost carrier is Nothing, or the
                 // connection string is empty.
-                if (!(TCStatic.objTCConInfo.ConnectionType != cConnectionInfo.DBConnectionType.UnKnowDBType && CostCarrier != TCStatic.enCostCarrier.Nothing) || String.IsNullOrEmpty(TCStatic.objTCConInfo.StrConnectionDBPath))
+                if (!(TCStatic.objTCConInfo.ConnectionType != cConnectionInfo.DBConnectionType.DBConTypeNotDecided && CostCarrier != TCStatic.enCostCarrier.NoChoice) || String.IsNullOrEmpty(TCStatic.objTCConInfo.StrConnectionDBPath))
                     return false;
                 return true;
             }

@@ -60,12 +60,9 @@ namespace TCCommonCode
                 // The phrases must be read for the chosen LCID before any lookup below. Each
                 // lookup indexes the Phrases collection read here.
                 objMultiLang.subReadPhrases(_LCID);
-                // This key is written with a leading space, unlike every other key in the list.
-                // Lookups use the exact text of the key, so changing this spelling, or the
-                // spelling in the language resource, changes which entry is read.
-                LNGNODBCONFIGURE = objMultiLang.Phrases[" LNGNODBCONFIGURE"].LangPhrase;
-                // Each key below is the same text as the field it fills, with one exception
-                // (LNGNODBCONFIGURE above). To add a phrase, add a public field, an entry in the
+                LNGNODBCONFIGURE = objMultiLang.Phrases["LNGNODBCONFIGURE"].LangPhrase;
+                // Each key below is the same text as the field it fills.
+                // To add a phrase, add a public field, an entry in the
                 // language resource, and an assignment here, keeping the alphabetical order the
                 // header asks for.
                 LNG255CHARS = objMultiLang.Phrases["LNG255CHARS"].LangPhrase;

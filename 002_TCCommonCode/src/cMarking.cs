@@ -132,9 +132,9 @@ namespace TCCommonCode
                     }
 
                 }
-                // Removes any doubled separator, which can only come from a tag that itself ends
-                // in the separator. Both pieces are dropped, not just one.
-                strCurrentMarks = strCurrentMarks.Replace(strLocalListSaprator + strLocalListSaprator, "");
+                // Collapses a doubled separator, which can only come from a tag that itself ends
+                // in the separator, to one.
+                strCurrentMarks = strCurrentMarks.Replace(strLocalListSaprator + strLocalListSaprator, strLocalListSaprator);
                 return strCurrentMarks;
             }
             catch (System.Exception ex)

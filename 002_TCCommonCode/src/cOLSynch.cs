@@ -14,7 +14,7 @@ namespace TCCommonCode
        private string CreateSelectQuery(bool IsRecurring, DateTime StartDate)
         {
             string SQL = "select EntryID,Subject,Body,Location,BillingInformation,IsRecurring,Start,End,BusyStatus,AllDayEvent,CreationTime,Categories,Duration, "
-           + "LastModificationTime,\"http://schemas.microsoft.com/mapi/string/{00020329-0000-0000-C000-000000000046}/" + TCStatic.TCSPID + "/0x00000003\", ";
+           + "LastModificationTime,\"http://schemas.microsoft.com/mapi/string/{00020329-0000-0000-C000-000000000046}/" + TCStatic.TCSPID + "/0x00000003\"";
             // Builds ExpenseLabel1..ExpenseLabel5; ReadApp reads exactly these five names, so both
             // counts must change together.
             for (int i = 1; i <= 5; i++)
@@ -110,20 +110,20 @@ namespace TCCommonCode
                                                 // Each COM object is released as soon as it is done
                                                 // with, since a long calendar otherwise keeps many
                                                 // Outlook objects alive until garbage collection.
-                                                Marshal.ReleaseComObject(objExItem);
+                                                if (Marshal.IsComObject(objExItem)) Marshal.ReleaseComObject(objExItem);
                                             }
                                         }
-                                        Marshal.ReleaseComObject(objEx);
+                                        if (Marshal.IsComObject(objEx)) Marshal.ReleaseComObject(objEx);
                                     }
                                 }
-                                Marshal.ReleaseComObject(objExcp);
+                                if (Marshal.IsComObject(objExcp)) Marshal.ReleaseComObject(objExcp);
                             }
                         }
-                        Marshal.ReleaseComObject(objApp);
+                        if (Marshal.IsComObject(objApp)) Marshal.ReleaseComObject(objApp);
                     }
-                    Marshal.ReleaseComObject(objTable);
-                    Marshal.ReleaseComObject(objApps);
-                    Marshal.ReleaseComObject(objCalFolder);
+                    if (Marshal.IsComObject(objTable)) Marshal.ReleaseComObject(objTable);
+                    if (Marshal.IsComObject(objApps)) Marshal.ReleaseComObject(objApps);
+                    if (Marshal.IsComObject(objCalFolder)) Marshal.ReleaseComObject(objCalFolder);
                 }
             }
             catch (Exception e)
@@ -153,7 +153,7 @@ namespace TCCommonCode
                 {
                     objApp.ID = rsAPP(StrEntryID).Value;
                 }
-                 objApp.BusyStatus = rsAPP("BusyStatus").Value;
+                 objApp.BusyStatus = rsAPP("BusyStatus").Value != 0;
                 if (!Convert.IsDBNull(rsAPP("Categories").Value))
                 {
                     objApp.Categories = rsAPP("Categories").Value;

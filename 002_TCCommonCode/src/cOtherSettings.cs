@@ -50,9 +50,9 @@ namespace TCCommonCode
             SetValue("ENABLEEMAILDOMAIN", 0);
 
             SetValue("EnableDefaultValue", 0);
-            SetValue("DefaultVaueMeta1", "");
-            SetValue("DefaultVaueMeta2", "");
-            SetValue("DefaultVaueMeta3", "");
+            SetValue("DefaultValueMeta1", "");
+            SetValue("DefaultValueMeta2", "");
+            SetValue("DefaultValueMeta3", "");
             SetValue("ENABLEEXPENSES", 0);
             SetValue("EXPENSELABEL1", TCStatic.objLang.LNGMILE);
             SetValue("EXPENSELABEL2", TCStatic.objLang.LNGMILECOST);
@@ -245,7 +245,7 @@ namespace TCCommonCode
         /// Returns the setting converted to the requested type, or a type default ("", false, 0,
         /// now) when the key is absent. Returns null only on an unexpected error.
         /// </summary>
-        public object GetValue(string PropName, TCStatic.PropertyDataType DataType)
+        public dynamic GetValue(string PropName, TCStatic.PropertyDataType DataType = TCStatic.PropertyDataType.dtString)
         {
             string strValue;
             object objValue = null;

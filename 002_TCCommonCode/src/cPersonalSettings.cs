@@ -1,6 +1,6 @@
 using System;
 using bs365;
-using System.Collections.ObjectModel;
+using System.Collections.Generic;
 using System.IO;
 using TCCommonCode.DBCode;
 using System.Data.OleDb;
@@ -36,7 +36,7 @@ namespace TCCommonCode
         public int PaneHeight;
         public int PaneDockPos;
         public int ExcelReportTag;
-        public Collection<cTagList> TagCollections;
+        public List<cTagList> TagCollections;
         private string _PersonalRate;
         /// <summary>
         /// The getter rewrites the stored text through GetSafeDouble on each read, so the
@@ -126,7 +126,7 @@ namespace TCCommonCode
             LanguageOption = TCStatic.enLanguageOption.SystemLevel;
             objRegStatus = default(cCommonFunctions.RegStatus);
             CurrentUser = cCommonFunctions.CurrentUser;
-            TagCollections = new Collection<cTagList>();
+            TagCollections = new List<cTagList>();
             EmailsList = new cEmailsMapListPersonal();
             // Starting one year back makes the first report period cover the previous year.
             DateLastReport = System.DateTime.Now.AddYears(-1);
@@ -209,7 +209,7 @@ namespace TCCommonCode
                 string strSettingsPath = TCStatic.GetPersonalSettingsPath();
                 if (objConInfo is not null)
                 {
-                    if (objConInfo.ConnectionType == cConnectionInfo.DBConnectionType.SP)
+                    if (objConInfo.ConnectionType == cConnectionInfo.DBConnectionType.SharePoint)
                     {
 
                         // The password is encrypted only for the time of serialization and
@@ -226,7 +226,7 @@ namespace TCCommonCode
                 System.IO.File.WriteAllText(strSettingsPath, strJson, System.Text.Encoding.Unicode);
                 if (objConInfo is not null)
                 {
-                    if (objConInfo.ConnectionType == cConnectionInfo.DBConnectionType.SP)
+                    if (objConInfo.ConnectionType == cConnectionInfo.DBConnectionType.SharePoint)
                     {
 
                         objConInfo.DBPassword = objCryptographer.Decrypt(objConInfo.DBPassword);
@@ -237,7 +237,7 @@ namespace TCCommonCode
                 var strCallBakPath = System.IO.Path.Combine(TCStatic.GetTCAPPFolderPath(), "TCClientCallBack.txt");
                 // Writes an empty callback file in the app folder after every save.
                 System.IO.File.WriteAllText(strCallBakPath, "");
-                if (TCStatic.objTCConInfo.ConnectionType == cConnectionInfo.DBConnectionType.SP)
+                if (TCStatic.objTCConInfo.ConnectionType == cConnectionInfo.DBConnectionType.SharePoint)
                 {
                     TCStatic.objDataLayer.SaveSPPersonalSettings(strJson);
                 }
@@ -285,18 +285,18 @@ namespace TCCommonCode
                 if (strValue != "NULL")
                 {
 
-                    if (TCStatic.objTCConInfo.ConnectionType == cConnectionInfo.DBConnectionType.AccessLocalShare)
+                    if (TCStatic.objTCConInfo.ConnectionType == cConnectionInfo.DBConnectionType.MsAccess97)
                     {
                         // A connection text file in the folder means a shared database; otherwise
                         // the folder is taken as holding a local Access file.
                         if (System.IO.File.Exists(System.IO.Path.Combine(strValue, "TimeCardConnection.txt")))
                         {
-                            TCStatic.objTCConInfo.ConnectionType = cConnectionInfo.DBConnectionType.AccessLocalShare;
+                            TCStatic.objTCConInfo.ConnectionType = cConnectionInfo.DBConnectionType.SQLServer;
                             TCStatic.objTCConInfo.StrConnectionDBPath = System.IO.File.ReadAllText(System.IO.Path.Combine(strValue, "TimeCardConnection.txt"));
                         }
                         else
                         {
-                            TCStatic.objTCConInfo.ConnectionType = cConnectionInfo.DBConnectionType.AccessLocalMachine;
+                            TCStatic.objTCConInfo.ConnectionType = cConnectionInfo.DBConnectionType.MsAccess97;
                             TCStatic.objTCConInfo.StrConnectionDBPath = cCommonFunctions.GetAccessConnectionString(System.IO.Path.Combine(strValue, "TimeCard3.mdb"));
 
                         }
@@ -325,7 +325,7 @@ namespace TCCommonCode
                 }
                 else
 
-                    TagCollections = new Collection<cTagList>();
+                    TagCollections = new List<cTagList>();
 
                 this.Convert24 = Convert.ToBoolean(TCStatic.ReadRegistry("Convert24", true));
 
@@ -404,7 +404,7 @@ namespace TCCommonCode
                 if (lines.Length > 0)
                 {
 
-                    TagCollections = new Collection<cTagList>();
+                    TagCollections = new List<cTagList>();
                     foreach (string line in lines)
                     {
                         if (!string.IsNullOrEmpty(line))

@@ -1,4 +1,4 @@
-using System.Collections.ObjectModel;
+using System.Collections.Generic;
 
 namespace TCCommonCode
 {
@@ -10,13 +10,13 @@ namespace TCCommonCode
     {
 
         public TCStatic.enCostCarrier CostCarrier;
-        public Collection<cTagList> TagCollections;
+        public List<cTagList> TagCollections;
         public cOtherSettings objOtherSettings;
 
 
         public cSPGlobalSettings()
         {
-            TagCollections = new Collection<cTagList>();
+            TagCollections = new List<cTagList>();
             objOtherSettings = new cOtherSettings();
             CostCarrier = TCStatic.enCostCarrier.Tag1;
 

@@ -6,7 +6,7 @@ namespace TCCommonCode
     /// An instruction that gets passed through a callback file to tell the receiver which synchronisation to carry out.
     /// It uses SPSynchCallback.txt and SPAddinModuleCallback.txt
     /// </summary>
-    public class cSPSynchPro
+    public partial class cSPSynchPro
     {
         /// <summary>
         /// Serialised into the callback JSON, so renaming a member breaks files written by the
@@ -16,8 +16,8 @@ namespace TCCommonCode
         {
             getLatest,
             AddEdit,
-            Delete,
-            GetAllData
+            Deletion,
+            GetAllData, Backup, Settings, Full, SynchTime, CallSP
         }
 
 

@@ -2,7 +2,6 @@ using System.Web.Script.Serialization;
 using bs365;
 using System.Runtime.Serialization.Json;
 using System.Xml.Serialization;
-using TCCommonCode.Tools;
 
 namespace TCCommonCode
 {

@@ -201,7 +201,7 @@ namespace TCCommonCode
                 cOutlookCode objCode = new cOutlookCode();
 
 
-                if (objAppItem.IsRecurring && !IsRecurring)
+                if (objAppItem != null && objAppItem.IsRecurring && !IsRecurring)
                 {
                     objAppItem.ClearRecurrencePattern();
                 }
@@ -344,7 +344,7 @@ namespace TCCommonCode
             {
                 cOutlookCode objCode = new cOutlookCode();
 
-                long SPID = objCode.getOutlookItemUserPropety(objAppItem, TCStatic.TCSPID, 0, OlUserPropertyType.olNumber);
+                long SPID = objCode.getOutlookItemUserPropety(objAppItem, TCStatic.TCSPID, 0, OlUserPropertyType.olInteger);
                 // The item is saved only when the stored ID differs, so an unchanged item is not
                 // written again.
                 if (SPID != ID)
@@ -485,7 +485,7 @@ namespace TCCommonCode
             {
                 // Duration holds the hours computed by CalcDuration as text, so it has to convert
                 // cleanly to an integer here.
-                base.SetRecurringinOL(ouApp, Convert.ToInt32(Duration), AllDayEvent);
+                base.SetRecurringinOL(ouApp, Convert.ToInt32(getDecimalDuration() * 60), AllDayEvent);
             }
             catch (Exception ex)
             {

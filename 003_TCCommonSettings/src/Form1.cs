@@ -156,7 +156,7 @@ namespace TCCommonSettings
             try
             {
                 TCStatic.objGlobalSettings.SetupRegistration(true);
-                if (TCStatic.objGlobalSettings.objRegStatus == cCommonFunctions.RegStatus.FullVersion)
+                if (TCStatic.objGlobalSettings.objRegStatus == cCommonFunctions.RegStatus.Registered)
                 {
                     return true;
                 }
@@ -204,7 +204,7 @@ namespace TCCommonSettings
                 {
                     if (!TCStatic.IsEmailExist(strDefaultDomain, true))
                     {
-                        strDomains = strDomains + ";" + strDefaultDomain;
+                        TCStatic.objGlobalSettings.objOtherSettings.SetValue("AllowedDomains", strDomains + ";" + strDefaultDomain);
                     }
                 }
 
@@ -249,7 +249,7 @@ namespace TCCommonSettings
                 // Must be set before Navigate so the page's script can call back from its first
                 // load.
                 webTCCS.ObjectForScripting = this;
-                webTCCS.Navigate(TCStatic.getTCWebPagesPath("TCWGGlobalHome.html", TCStatic.enTCPageType.Global));
+                webTCCS.Navigate(TCStatic.getTCWebPagesPath("TCWGGlobalHome.html", TCStatic.enTCPageType.WorkGroup));
 
                 btnCancel.Visible = true;
             }

@@ -90,7 +90,7 @@ namespace TCReportingLoader.Forms
         /// </summary>
         private void InitializeSettings()
         {
-            TCStatic.LoadSettings();
+            TCStatic.LoadSettings(true, true, true, true, true, false);
             cOutlookCode objOutlookCode = new cOutlookCode();
             bs365.cCommonFunctions.CurrentUser = strCurrentUser;
             TCReportingStatic.ReportonBehalfUser = bs365.cCommonFunctions.CurrentUser;
@@ -99,10 +99,10 @@ namespace TCReportingLoader.Forms
             DateTime endDate = TCReportingStatic.GetReportingEndDate(objOutlookCode.FirstDayOfWeek());
             DateTime startDate = TCReportingStatic.GetReportingStartDate(endDate);
             // This is a local, so the field objReport stays unset until the page sends a report.
-            cReportData objReport = new cReportData();
+            objReport = new cReportData();
             objReport.StartDate = startDate;
             objReport.EndDate = endDate;
-            objReport.FilterOption = TCReportingStatic.AppointmentTagFilter.NoFilter;
+            objReport.FilterOption = TCReportingStatic.AppointmentTagFilter.All;
             bgReporting.WorkerReportsProgress = true;
             bgReporting.WorkerSupportsCancellation = true;
             if (!bgReporting.IsBusy)
@@ -226,7 +226,7 @@ namespace TCReportingLoader.Forms
                     }
                     string reportingJSONValue = GetReportingJSONForCallback();
                     bool blnProcessPlanning = true;
-                    if (TCStatic.objGlobalSettings.objOtherSettings.GetValue("REPORTINGONBEHALF", TCStatic.PropertyDataType.PropertyboolType) == 0)
+                    if (TCStatic.objGlobalSettings.objOtherSettings.GetValue("REPORTINGONBEHALF", TCStatic.PropertyDataType.dtInteger) == 0)
                     {
                         blnProcessPlanning = false;
                     }
@@ -285,7 +285,7 @@ namespace TCReportingLoader.Forms
             {
                 // When planning information is enabled, reports use the planning variant of the
                 // process type.
-                if (strProcessType == "Process Reports" && (Convert.ToInt32(TCStatic.objGlobalSettings.objOtherSettings.GetValue("EnablePlanningInformation", TCStatic.PropertyDataType.PropertyboolType)) != 0))
+                if (strProcessType == "Process Reports" && (Convert.ToInt32(TCStatic.objGlobalSettings.objOtherSettings.GetValue("EnablePlanningInformation", TCStatic.PropertyDataType.dtInteger)) != 0))
                 {
                     strProcessType = "Process Reports With Planning";
                 }
@@ -347,7 +347,7 @@ namespace TCReportingLoader.Forms
                 // IDs can be patched into it.
                 reportingJson = js.Serialize(objReport);
                 cReportData objSPReport = new cReportData();
-                if (TCStatic.objTCConInfo.ConnectionType == cConnectionInfo.DBConnectionType.SQLAzureServerConnection)
+                if (TCStatic.objTCConInfo.ConnectionType == cConnectionInfo.DBConnectionType.SharePoint)
                 {
                     cAddLoader objLoader = null;
                     objLoader = new cAddLoader(this, 12);
@@ -371,7 +371,7 @@ namespace TCReportingLoader.Forms
                                 objApp.objExpenses = new cExpensesValues();
                             }
                             objApp.Posted = DateTime.Now.ToString("o");
-                            objApp.UserName = TCStatic.objDataLayer.GetSPCurrentUserName();
+                            objApp.UserName = TCStatic.objDataLayer.GetSPCurrentUserName(false);
                             objApp.ReportedDate = DateTime.Now;
                             // A recurring occurrence is reported through the item returned by
                             // ChecknGetReportingOcurance. That item is stamped, saved and read
@@ -393,7 +393,7 @@ namespace TCReportingLoader.Forms
                                 objMasterApp.ReadfromOutlook(objReportApp, true);
                                 objMasterApp.EntryID = objReportApp.EntryID;
                                 objMasterApp.Posted = DateTime.Now.ToString("o");
-                                objMasterApp.UserName = TCStatic.objDataLayer.GetSPCurrentUserName();
+                                objMasterApp.UserName = TCStatic.objDataLayer.GetSPCurrentUserName(false);
                                 objMasterApp.RecMasterSeriesItemID = objApp.ID;
                                 objMasterApp.ReportedDate = DateTime.Now;
                                 objMasterApp.Cost = objApp.Cost;
@@ -415,7 +415,7 @@ namespace TCReportingLoader.Forms
                     {
                         // The calendar update runs after the database call on this same list, and
                         // sets each item's TCSPID from the ID the entry then carries.
-                        TCStatic.objDataLayer.AddEditSPApps(objSPReport.lstAppointments);
+                        TCStatic.objDataLayer.AddEditSPApps(objSPReport.lstAppointments, true);
                         UpdatePostedinOLforSP(objSPReport.lstAppointments);
                         string strJson = js.Serialize(objSPReport);
                         // JavaScriptSerializer writes dates as \/Date(ms)\/. Every \/ is doubled
@@ -520,7 +520,7 @@ namespace TCReportingLoader.Forms
                     }
                     bool blnUpdateCategoriesinOL = false;
                     // Categories are pushed to the calendar only when AllowAllEmptyFields is set.
-                    if (Convert.ToInt32(TCStatic.objGlobalSettings.objOtherSettings.GetValue("AllowAllEmptyFields", TCStatic.PropertyDataType.PropertyboolType)) != 0)
+                    if (Convert.ToInt32(TCStatic.objGlobalSettings.objOtherSettings.GetValue("AllowAllEmptyFields", TCStatic.PropertyDataType.dtInteger)) != 0)
                     {
                         blnUpdateCategoriesinOL = true;
                     }
@@ -573,9 +573,9 @@ namespace TCReportingLoader.Forms
             string strUsername = bs365.cCommonFunctions.CurrentUser;
             // For a SQL Azure connection, the heading shows the name from GetSPCurrentUserName
             // instead of the current user.
-            if (TCStatic.objGlobalSettings.objConInfo.ConnectionType == cConnectionInfo.DBConnectionType.SQLAzureServerConnection)
+            if (TCStatic.objGlobalSettings.objConInfo.ConnectionType == cConnectionInfo.DBConnectionType.SharePoint)
             {
-                strUsername = TCStatic.objDataLayer.GetSPCurrentUserName();
+                strUsername = TCStatic.objDataLayer.GetSPCurrentUserName(false);
             }
             if (bs365.cCommonFunctions.LogAndCheck(this.Name + ".ExporttoExcel", bs365.cCommonFunctions.ApplicationMode, bs365.cCommonFunctions.strLinkLogId, bs365.cCommonFunctions.strLinkLogUniqueId) == false) return;
             try
@@ -1282,7 +1282,7 @@ namespace TCReportingLoader.Forms
                     // ObjectForScripting requires the class to be COM-visible, which is why
                     // frmMain carries ComVisible(true).
                     webReporting.ObjectForScripting = this;
-                    webReporting.Navigate(TCStatic.getTCWebPagesPath("TCReport.html", TCStatic.enTCPageType.TCExe));
+                    webReporting.Navigate(TCStatic.getTCWebPagesPath("TCReport.html", TCStatic.enTCPageType.Shared));
                 }
                 bgReporting.CancelAsync();
             }
@@ -1331,7 +1331,7 @@ namespace TCReportingLoader.Forms
             if (!string.IsNullOrEmpty(strJson))
             {
                 bool blnProcessPlanning = true;
-                if (TCStatic.objGlobalSettings.objOtherSettings.GetValue("REPORTINGONBEHALF", TCStatic.PropertyDataType.PropertyboolType) == 0)
+                if (TCStatic.objGlobalSettings.objOtherSettings.GetValue("REPORTINGONBEHALF", TCStatic.PropertyDataType.dtInteger) == 0)
                 {
                     blnProcessPlanning = false;
                 }

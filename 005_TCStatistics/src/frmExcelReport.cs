@@ -235,7 +235,7 @@ namespace TCStatistics
 					if (TCCommonCode.TCStatic.objDataLayer.CheckAPPExist()) {
 						// The expense flag must be set before the report arrays and the query are
 						// built, since all of them branch on it.
-						intExpenseFlag = TCCommonCode.TCStatic.objGlobalSettings.objOtherSettings.GetValue("ENABLEEXPENSES", TCCommonCode.TCStatic.PropertyDataType.BooleanType);
+						intExpenseFlag = TCCommonCode.TCStatic.objGlobalSettings.objOtherSettings.GetValue("ENABLEEXPENSES", TCCommonCode.TCStatic.PropertyDataType.dtInteger);
 						IsTCMetadataChanged();
 						createExcelReport();
 					} else {
@@ -312,10 +312,10 @@ namespace TCStatistics
 			try {
 				string strSQL = "";
 
-				if (TCCommonCode.TCStatic.objTCConInfo.ConnectionType == cConnectionInfo.DBConnectionType.ConnectionTypeSharePoint) {
+				if (TCCommonCode.TCStatic.objTCConInfo.ConnectionType == cConnectionInfo.DBConnectionType.SharePoint) {
 					strSQL = "select distinct (iif( isnumeric(iif(ExpLabel" + ExpenseCounter + "='' or Isnull(ExpLabel" +
 						ExpenseCounter + "),0,ExpLabel" + ExpenseCounter + ")),true,false)) from tblReports";
-				} else if (TCCommonCode.TCStatic.objTCConInfo.ConnectionType == cConnectionInfo.DBConnectionType.ConnectionTypeAccess) {
+				} else if (TCCommonCode.TCStatic.objTCConInfo.ConnectionType == cConnectionInfo.DBConnectionType.MsAccess97) {
 					strSQL = "select distinct (iif( isnumeric(iif(ExpLabel" + ExpenseCounter + "='' or Isnull(ExpLabel" +
 						ExpenseCounter + "),0,ExpLabel" + ExpenseCounter + ")),true,false)) from tblExpenses";
 				} else {
@@ -384,9 +384,9 @@ namespace TCStatistics
 
 				cCommonFunctions.Is64Bit = cCommonFunctions.Is64BitOutlookInstalled();
 				string TimeCardDatatable = "";
-				if (TCCommonCode.TCStatic.objGlobalSettings.objConInfo.ConnectionType == cConnectionInfo.DBConnectionType.ConnectionTypeAccess | TCCommonCode.TCStatic.objGlobalSettings.objConInfo.ConnectionType == cConnectionInfo.DBConnectionType.ConnectionTypeSQLServer) {
+				if (TCCommonCode.TCStatic.objGlobalSettings.objConInfo.ConnectionType == cConnectionInfo.DBConnectionType.MsAccess97 | TCCommonCode.TCStatic.objGlobalSettings.objConInfo.ConnectionType == cConnectionInfo.DBConnectionType.SQLServer) {
 					TimeCardDatatable = TCCommonCode.TCStatic.objGlobalSettings.objConInfo.StrConnectionDBPath;
-				} else if (TCCommonCode.TCStatic.objGlobalSettings.objConInfo.ConnectionType == cConnectionInfo.DBConnectionType.ConnectionTypeSharePoint) {
+				} else if (TCCommonCode.TCStatic.objGlobalSettings.objConInfo.ConnectionType == cConnectionInfo.DBConnectionType.SharePoint) {
 					// For SharePoint the reports are first copied into a local Access file, which
 					// becomes the data source. The expense types are read from that file here,
 					// because getSelectCommand does not query them in this branch.
@@ -476,7 +476,7 @@ namespace TCStatistics
 		{
 			if (!cCommonFunctions.LogAndCheck("getSelectCommand", "TCStatistics.frmExceleReport", "", "")) return "";
 			try {
-				if (TCCommonCode.TCStatic.objGlobalSettings.objConInfo.ConnectionType == cConnectionInfo.DBConnectionType.ConnectionTypeSharePoint) {
+				if (TCCommonCode.TCStatic.objGlobalSettings.objConInfo.ConnectionType == cConnectionInfo.DBConnectionType.SharePoint) {
 					string strCommand = "";
 					strCommand += " Select ";
 					int intMetaCount = 1;
@@ -509,9 +509,9 @@ namespace TCStatistics
 					if (intExpenseFlag == 1) {
 						for (var ExpenseCounter = 1; ExpenseCounter <= 5; ExpenseCounter++) {
 							if (!arrExpIsNumeric[ExpenseCounter - 1]) {
-								strCommand += " , (ExpLabel" + ExpenseCounter + ") As [" + cCommonFunctions.LimitCharactersToString(TCCommonCode.TCStatic.objGlobalSettings.objOtherSettings.GetValue("EXPENSELABEL" + ExpenseCounter, TCCommonCode.TCStatic.PropertyDataType.StringType), 20) + "]";
+								strCommand += " , (ExpLabel" + ExpenseCounter + ") As [" + cCommonFunctions.LimitCharactersToString(TCCommonCode.TCStatic.objGlobalSettings.objOtherSettings.GetValue("EXPENSELABEL" + ExpenseCounter, TCCommonCode.TCStatic.PropertyDataType.dtString), 20) + "]";
 							} else {
-								strCommand += " , CDbl(iif(ExpLabel" + ExpenseCounter + " ='' or isnull(ExpLabel" + ExpenseCounter + "),0,ExpLabel" + ExpenseCounter + ")) As [" + cCommonFunctions.LimitCharactersToString(TCCommonCode.TCStatic.objGlobalSettings.objOtherSettings.GetValue("EXPENSELABEL" + ExpenseCounter, TCCommonCode.TCStatic.PropertyDataType.StringType), 20) + "]";
+								strCommand += " , CDbl(iif(ExpLabel" + ExpenseCounter + " ='' or isnull(ExpLabel" + ExpenseCounter + "),0,ExpLabel" + ExpenseCounter + ")) As [" + cCommonFunctions.LimitCharactersToString(TCCommonCode.TCStatic.objGlobalSettings.objOtherSettings.GetValue("EXPENSELABEL" + ExpenseCounter, TCCommonCode.TCStatic.PropertyDataType.dtString), 20) + "]";
 							}
 						}
 					}
@@ -528,7 +528,7 @@ namespace TCStatistics
 					List<string> lstMetaTypes = new List<string>();
 					foreach (TCCommonCode.cTagList objTag in TCCommonCode.TCStatic.objGlobalSettings.TagCollections) {
 						if (!string.IsNullOrEmpty(objTag.Caption)) {
-							intMetaID += 1;
+							intMetaID = TCCommonCode.TCStatic.objGlobalSettings.TagCollections.IndexOf(objTag) + 1;
 							string SelectTagName = "";
 							// Repeated captions get a suffix so every column alias in the query is
 							// unique. One counter is shared by all repeats: a second "Region"
@@ -599,14 +599,14 @@ namespace TCStatistics
 							if (!IsNumericExpenses(ExpenseCounter)) {
 								// Text expenses are selected as stored; the expense pivot later
 								// uses them as row fields.
-								strCommand += " , (tblExpenses.ExpLabel" + ExpenseCounter + ") As [" + cCommonFunctions.LimitCharactersToString(TCCommonCode.TCStatic.objGlobalSettings.objOtherSettings.GetValue("EXPENSELABEL" + ExpenseCounter, TCCommonCode.TCStatic.PropertyDataType.StringType), 20) + "]";
+								strCommand += " , (tblExpenses.ExpLabel" + ExpenseCounter + ") As [" + cCommonFunctions.LimitCharactersToString(TCCommonCode.TCStatic.objGlobalSettings.objOtherSettings.GetValue("EXPENSELABEL" + ExpenseCounter, TCCommonCode.TCStatic.PropertyDataType.dtString), 20) + "]";
 							} else {
-								if (TCCommonCode.TCStatic.objTCConInfo.ConnectionType == cConnectionInfo.DBConnectionType.ConnectionTypeAccess) {
+								if (TCCommonCode.TCStatic.objTCConInfo.ConnectionType == cConnectionInfo.DBConnectionType.MsAccess97) {
 									// Numeric expenses become numbers, with empty or null read as
 									// 0, so the pivot can sum them.
-									strCommand += " , CDbl(iif(tblExpenses.ExpLabel" + ExpenseCounter + " ='' or isnull(tblExpenses.ExpLabel" + ExpenseCounter + "),0,tblExpenses.ExpLabel" + ExpenseCounter + ")) As [" + cCommonFunctions.LimitCharactersToString(TCCommonCode.TCStatic.objGlobalSettings.objOtherSettings.GetValue("EXPENSELABEL" + ExpenseCounter, TCCommonCode.TCStatic.PropertyDataType.StringType), 20) + "]";
+									strCommand += " , CDbl(iif(tblExpenses.ExpLabel" + ExpenseCounter + " ='' or isnull(tblExpenses.ExpLabel" + ExpenseCounter + "),0,tblExpenses.ExpLabel" + ExpenseCounter + ")) As [" + cCommonFunctions.LimitCharactersToString(TCCommonCode.TCStatic.objGlobalSettings.objOtherSettings.GetValue("EXPENSELABEL" + ExpenseCounter, TCCommonCode.TCStatic.PropertyDataType.dtString), 20) + "]";
 								} else {
-									strCommand += " , cast(( case isnull(tblExpenses.ExpLabel" + ExpenseCounter + ",'0') when '' then '0' else  tblExpenses.ExpLabel" + ExpenseCounter + " end ) as float) As [" + cCommonFunctions.LimitCharactersToString(TCCommonCode.TCStatic.objGlobalSettings.objOtherSettings.GetValue("EXPENSELABEL" + ExpenseCounter, TCCommonCode.TCStatic.PropertyDataType.StringType), 20) + "]";
+									strCommand += " , cast(( case isnull(tblExpenses.ExpLabel" + ExpenseCounter + ",'0') when '' then '0' else  tblExpenses.ExpLabel" + ExpenseCounter + " end ) as float) As [" + cCommonFunctions.LimitCharactersToString(TCCommonCode.TCStatic.objGlobalSettings.objOtherSettings.GetValue("EXPENSELABEL" + ExpenseCounter, TCCommonCode.TCStatic.PropertyDataType.dtString), 20) + "]";
 								}
 							}
 						}
@@ -646,11 +646,11 @@ namespace TCStatistics
 								strCommand += " From ((tblReports tblReports ";
 							}
 							break;
-						case 3:
+						default:
 							if (intExpenseFlag == 1) {
-								strCommand += " From ((((tblReports tblReports ";
+								strCommand += " From " + new string('(', intTagCount + 1) + "tblReports tblReports ";
 							} else {
-								strCommand += " From (((tblReports tblReports ";
+								strCommand += " From " + new string('(', intTagCount) + "tblReports tblReports ";
 							}
 							break;
 					}
@@ -708,12 +708,12 @@ namespace TCStatistics
 				int ExpensesCount = 1;
 				for (var ExpenseCounter = 1; ExpenseCounter <= 5; ExpenseCounter++) {
 					if (arrExpIsNumeric[ExpenseCounter - 1]) {
-						objExcelReport.PivotTableDataField(cCommonFunctions.LimitCharactersToString(TCCommonCode.TCStatic.objGlobalSettings.objOtherSettings.GetValue("EXPENSELABEL" + ExpenseCounter, TCCommonCode.TCStatic.PropertyDataType.StringType), 20));
+						objExcelReport.PivotTableDataField(cCommonFunctions.LimitCharactersToString(TCCommonCode.TCStatic.objGlobalSettings.objOtherSettings.GetValue("EXPENSELABEL" + ExpenseCounter, TCCommonCode.TCStatic.PropertyDataType.dtString), 20));
 						objExcelReport.DataFieldSumFunction(ExpensesCount);
 						ExpensesCount += 1;
 					} else {
-						objExcelReport.PivotTableRowField(cCommonFunctions.LimitCharactersToString(TCCommonCode.TCStatic.objGlobalSettings.objOtherSettings.GetValue("EXPENSELABEL" + ExpenseCounter, TCCommonCode.TCStatic.PropertyDataType.StringType), 20));
-						objExcelReport.ShowDetail(cCommonFunctions.LimitCharactersToString(TCCommonCode.TCStatic.objGlobalSettings.objOtherSettings.GetValue("EXPENSELABEL" + ExpenseCounter, TCCommonCode.TCStatic.PropertyDataType.StringType), 20));
+						objExcelReport.PivotTableRowField(cCommonFunctions.LimitCharactersToString(TCCommonCode.TCStatic.objGlobalSettings.objOtherSettings.GetValue("EXPENSELABEL" + ExpenseCounter, TCCommonCode.TCStatic.PropertyDataType.dtString), 20));
+						objExcelReport.ShowDetail(cCommonFunctions.LimitCharactersToString(TCCommonCode.TCStatic.objGlobalSettings.objOtherSettings.GetValue("EXPENSELABEL" + ExpenseCounter, TCCommonCode.TCStatic.PropertyDataType.dtString), 20));
 					}
 				}
 				objExcelReport.PivotChart("T" + ReportCounter, "G" + ReportCounter);

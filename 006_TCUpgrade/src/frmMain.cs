@@ -519,7 +519,7 @@ namespace TCUpgrade
                         if (IsMDBFilePresent)
                         {
                             ConnectionString = cCommonFunctions.GetAccessConnectionString(Path.Combine(strReportPath, MDBWorkGroupFilename));
-                            objConInfo.ConnectionType = cConnectionInfo.DBConnectionType.AccessConnection;
+                            objConInfo.ConnectionType = cConnectionInfo.DBConnectionType.MsAccess97;
                             objConInfo.StrConnectionDBPath = ConnectionString;
                         }
                         else if (IsTextWorkGroupFilePresent)
@@ -531,7 +531,7 @@ namespace TCUpgrade
                             catch
                             {
                             }
-                            objConInfo.ConnectionType = cConnectionInfo.DBConnectionType.SQLConnection;
+                            objConInfo.ConnectionType = cConnectionInfo.DBConnectionType.SQLServer;
                             // The file content is used as-is as a SQL connection string. When it
                             // is empty or unreadable, StrConnectionDBPath keeps its default.
                             if (!string.IsNullOrEmpty(ConnectionString))

@@ -5,6 +5,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Runtime.InteropServices;
 
 namespace Microsoft.Office.Interop.Excel
@@ -13,7 +14,6 @@ namespace Microsoft.Office.Interop.Excel
 	{
 		Workbooks Workbooks { get; }
 		Workbook ActiveWorkbook { get; }
-		dynamic ActiveSheet { get; }
 		dynamic Selection { get; }
 		bool Visible { get; set; }
 		bool DisplayAlerts { get; set; }
@@ -31,7 +31,6 @@ namespace Microsoft.Office.Interop.Excel
 
 		public Workbooks Workbooks => _workbooks;
 		public Workbook ActiveWorkbook => _workbooks._list.Count == 0 ? null : _workbooks._list[_workbooks._list.Count - 1];
-		public dynamic ActiveSheet => ActiveWorkbook?._active;
 		public dynamic Selection => _selection;
 		public bool Visible { get; set; }
 		public bool DisplayAlerts { get; set; }
@@ -54,7 +53,7 @@ namespace Microsoft.Office.Interop.Excel
 		}
 	}
 
-	public class Workbooks : IEnumerable
+	public class Workbooks
 	{
 		private readonly Application _app;
 		internal readonly List<Workbook> _list = new List<Workbook>();
@@ -64,9 +63,6 @@ namespace Microsoft.Office.Interop.Excel
 
 		public Application Application => _app;
 		public int Count => _list.Count;
-		public Workbook this[object Index] => Index is string s ? _list.Find(w => string.Equals(w.Name, s, StringComparison.OrdinalIgnoreCase)) ?? throw Xl.Fail("No workbook " + s)
-			: _list[Convert.ToInt32(Index) - 1];
-		public IEnumerator GetEnumerator() => _list.GetEnumerator();
 
 		/// <summary>A new workbook with one sheet, or, given a file name, a new workbook made from that file.</summary>
 		public Workbook Add([Optional] object Template)
@@ -108,6 +104,51 @@ namespace Microsoft.Office.Interop.Excel
 
 		/// <summary>Excel's own error (0x800A03EC) as a COM exception.</summary>
 		internal static COMException Fail(string strMessage) => new COMException(strMessage, unchecked((int)0x800A03EC));
+
+		internal const string DateFormat = "yyyy-MM-dd HH:mm:ss";
+
+		/// <summary>A sheet name as an address writes it, quoted where it holds more than letters and digits.</summary>
+		internal static string SheetRef(Worksheet objSheet) =>
+			objSheet.Name.All(char.IsLetterOrDigit) ? objSheet.Name : "'" + objSheet.Name.Replace("'", "''") + "'";
+
+		internal static string Address(int r1, int c1, int r2, int c2, bool blnAbsolute = true)
+		{
+			string d = blnAbsolute ? "$" : "";
+			if (r1 == 1 && r2 == MaxRows) return d + ColumnName(c1) + ":" + d + ColumnName(c2);
+			if (c1 == 1 && c2 == MaxCols) return d + r1 + ":" + d + r2;
+			string a = d + ColumnName(c1) + d + r1;
+			return r1 == r2 && c1 == c2 ? a : a + ":" + d + ColumnName(c2) + d + r2;
+		}
+
+		/// <summary>A range from an address such as A1, $A$1:$E$17, E:E, 3:5, =Sheet1!A1 or 'T 1'!A1:B2.</summary>
+		internal static Range Parse(Worksheet objSheet, string strAddress)
+		{
+			string s = strAddress.Trim().TrimStart('=');
+			int intBang = s.LastIndexOf('!');
+			if (intBang >= 0) {
+				string strSheet = s.Substring(0, intBang);
+				if (strSheet.StartsWith("'")) strSheet = strSheet.Substring(1, strSheet.Length - 2).Replace("''", "'");
+				objSheet = objSheet._book.Sheet(strSheet) ?? throw Fail("No sheet " + strSheet);
+				s = s.Substring(intBang + 1);
+			}
+			string[] arrParts = s.Replace("$", "").Split(':');
+			int[] a = EndOf(arrParts[0], true), b = EndOf(arrParts.Length > 1 ? arrParts[1] : arrParts[0], false);
+			if (a == null || b == null) throw Fail("Invalid address " + strAddress);
+			return new Range(objSheet, a[0], a[1], b[0], b[1]);
+		}
+
+		// Row and column of one end of an address; a bare column gives the first or last row, a bare row the first or last column.
+		private static int[] EndOf(string s, bool blnStart)
+		{
+			int i = 0;
+			while (i < s.Length && char.IsLetter(s[i])) i++;
+			string strCol = s.Substring(0, i), strRow = s.Substring(i);
+			if (strCol == "" && strRow == "") return null;
+			if (strRow != "" && !strRow.All(char.IsDigit)) return null;
+			int c = strCol == "" ? (blnStart ? 1 : MaxCols) : ColumnIndex(strCol);
+			int r = strRow == "" ? (blnStart ? 1 : MaxRows) : int.Parse(strRow);
+			return new[] { r, c };
+		}
 
 		internal static string ColumnName(int intCol)
 		{

@@ -17,9 +17,7 @@ namespace Microsoft.Office.Interop.Excel
 	public enum XlSortDataOption { xlSortNormal = 0, xlSortTextAsNumbers = 1 }
 	public enum XlListObjectSourceType { xlSrcExternal = 0, xlSrcRange = 1 }
 	public enum XlCmdType { xlCmdSql = 2 }
-	public enum XlCellInsertionMode { xlOverwriteCells = 0, xlInsertDeleteCells = 1, xlInsertEntireRows = 2 }
 	public enum XlPivotTableSourceType { xlDatabase = 1 }
-	public enum XlPivotTableVersionList { xlPivotTableVersion12 = 3, xlPivotTableVersion14 = 4 }
 	public enum XlPivotFieldOrientation { xlHidden = 0, xlRowField = 1, xlColumnField = 2, xlPageField = 3, xlDataField = 4 }
 	public enum XlLayoutRowType { xlCompactRow = 0, xlTabularRow = 1, xlOutlineRow = 2 }
 	public enum XlChartType { xlColumnClustered = 51 }

@@ -1,5 +1,5 @@
 // Stand-in for the Access (Jet/ACE) database engine's SQL dialect: Jet SQL as the product writes it
-// is turned into SQLite SQL (TOP n, IIf, IsNull, True/False, #date# literals, @@IDENTITY, & and
+// is turned into SQLite SQL (TOP n, IIf, IsNull, True/False, #date# literals, @@IDENTITY, CDbl, & and
 // "strings"), and Jet data types in CREATE/ALTER TABLE become SQLite column definitions.
 using System;
 using System.Collections.Generic;
@@ -162,6 +162,13 @@ namespace Jet
                         }
                         continue;
                     }
+                    if (blnCall && k.Is("CDBL"))
+                    {
+                        int m = MatchParen(t, i + 1);
+                        sb.Append(strSp).Append("CAST(").Append(Translate(t, i + 2, m).Trim()).Append(" AS REAL)");
+                        i = m;
+                        continue;
+                    }
                     if (blnCall && (k.Is("IIF") || k.Is("ISNULL")))
                     {
                         int m = MatchParen(t, i + 1);
@@ -181,7 +188,7 @@ namespace Jet
                     bool blnQualified = i > intStart && t[i - 1].Text == ".";
                     if (!blnCall && !blnQualified && (k.Is("TRUE") || k.Is("FALSE")))
                     {
-                        sb.Append(strSp).Append(k.Is("TRUE") ? "-1" : "0");
+                        sb.Append(strSp).Append(k.Is("TRUE") ? "1" : "0");
                         continue;
                     }
                     if (k.Is("@@IDENTITY"))

@@ -214,7 +214,6 @@ namespace Microsoft.SharePoint.Client
     public sealed class ListCreationInformation
     {
         public string Title { get; set; }
-        public string Description { get; set; }
         public int TemplateType { get; set; }
     }
 

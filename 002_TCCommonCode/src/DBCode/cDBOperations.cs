@@ -20,7 +20,7 @@ namespace TCCommonCode.DBCode
                 // objDatabase is created only when connection info is set and its type is not
                 // None. Otherwise the methods below fail inside their try blocks, and the catch
                 // handlers turn that into their usual failure results.
-                if(TCStatic.objTCConInfo!=null&&TCStatic.objTCConInfo.ConnectionType!=cConnectionInfo.DBConnectionType.None)
+                if(TCStatic.objTCConInfo!=null&&TCStatic.objTCConInfo.ConnectionType!=cConnectionInfo.DBConnectionType.DBConTypeNotDecided)
                 {
                     objDatabase = new cDataBaseCommands(TCStatic.objTCConInfo.StrConnectionDBPath);
                 }
@@ -221,7 +221,7 @@ namespace TCCommonCode.DBCode
                 
                     string SelectCommand = "Select * from tblOtherSettings";
 
-                    if (TCStatic.objTCConInfo.ConnectionType == cConnectionInfo.DBConnectionType.SQL)
+                    if (TCStatic.objTCConInfo.ConnectionType == cConnectionInfo.DBConnectionType.SQLServer)
                     {
                         // SQL Server connections get an N prefix so the name is matched as a
                         // Unicode literal. Other providers use a plain quoted literal.
@@ -396,9 +396,9 @@ namespace TCCommonCode.DBCode
             }
         }
 
-        public Collection<cTagList> GetTagList()
+        public List<cTagList> GetTagList()
         {
-            Collection<cTagList> objTagListCollection = new Collection<cTagList>();
+            List<cTagList> objTagListCollection = new List<cTagList>();
             if (!cCommonFunctions.LogAndCheck("GetTagList", "TCCommonCode.DBCode.cDBOperations", "", "")) return objTagListCollection;
             try
             {
@@ -446,7 +446,7 @@ namespace TCCommonCode.DBCode
 
                     string SelectCommand = "Select * from tblMetaLists where";
 
-                    if (TCStatic.objTCConInfo.ConnectionType == cConnectionInfo.DBConnectionType.SQL)
+                    if (TCStatic.objTCConInfo.ConnectionType == cConnectionInfo.DBConnectionType.SQLServer)
                     {
                         SelectCommand += " strMetaListCaption = N'" + cCommonFunctions.GetSafeDBInsertCommand(obj.Caption) + "'";
                     }
@@ -509,7 +509,7 @@ namespace TCCommonCode.DBCode
             }
         }
 
-        public void SaveTagList(Collection<cTagList> TagCollection)
+        public void SaveTagList(List<cTagList> TagCollection)
         {
             using (OleDbConnection connection = new OleDbConnection())
             {
@@ -685,7 +685,7 @@ namespace TCCommonCode.DBCode
 
                     string SelectCommand = "Select * from tblMeta" + intTagCounter;
 
-                    if (TCStatic.objTCConInfo.ConnectionType == cConnectionInfo.DBConnectionType.SQL)
+                    if (TCStatic.objTCConInfo.ConnectionType == cConnectionInfo.DBConnectionType.SQLServer)
                     {
                         SelectCommand += " where strName = N'" + cCommonFunctions.GetSafeDBInsertCommand(obj.Name) + "'";
                     }
@@ -1553,9 +1553,9 @@ namespace TCCommonCode.DBCode
                             if (objDt.Rows[i].ItemArray[9] != System.DBNull.Value && !string.IsNullOrEmpty( objDt.Rows[i].ItemArray[9].ToString ()) )
                             {
                                  string tagName="";
-                                // Tag names for all three columns are looked up in the first tag
-                                // collection. An ID found in no tag there gives an empty name,
-                                // which is still stored in Tags.
+                                // Each tag column's name is looked up in its own tag collection.
+                                // An ID found in no tag there gives an empty name, which is still
+                                // stored in Tags.
                                 foreach (cTag objTag in TCStatic.objGlobalSettings.TagCollections[0].Tags)
                                 {
                                     if (objTag.ID == Convert.ToInt32(objDt.Rows[i].ItemArray[9]))
@@ -1583,7 +1583,7 @@ namespace TCCommonCode.DBCode
                                 }
 
                                 string tagName = "";
-                                foreach (cTag objTag in TCStatic.objGlobalSettings.TagCollections[0].Tags)
+                                foreach (cTag objTag in TCStatic.objGlobalSettings.TagCollections[1].Tags)
                                 {
                                     if (objTag.ID == Convert.ToInt32(objDt.Rows[i].ItemArray[10]))
                                     {
@@ -1602,7 +1602,7 @@ namespace TCCommonCode.DBCode
                                     objTicket.Categories += ",";
                                 }
                                 string tagName = "";
-                                foreach (cTag objTag in TCStatic.objGlobalSettings.TagCollections[0].Tags)
+                                foreach (cTag objTag in TCStatic.objGlobalSettings.TagCollections[2].Tags)
                                 {
                                     if (objTag.ID == Convert.ToInt32(objDt.Rows[i].ItemArray[11]))
                                     {

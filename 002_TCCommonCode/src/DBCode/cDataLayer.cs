@@ -5,7 +5,7 @@ using System.Data;
 using System.Linq;
 
 using System.Diagnostics;
-using ralvatix;
+using bs365;
 namespace TCCommonCode.DBCode
 {
     /// <summary>
@@ -258,9 +258,9 @@ namespace TCCommonCode.DBCode
         /// The result is never null when the log check fails or an error is caught. In those cases
         /// the collection is empty, or holds whatever was built before the error.
         /// </summary>
-        public Collection<cTagList> GetTagList()
+        public List<cTagList> GetTagList()
         {
-            Collection<cTagList> collTagList = new Collection<cTagList>();
+            List<cTagList> collTagList = new List<cTagList>();
             if (!cCommonFunctions.LogAndCheck("GetTagList", "TCCommonCode.DBCode.cDataLayer", "", ""))
                 return collTagList;
             try
@@ -334,7 +334,7 @@ namespace TCCommonCode.DBCode
 
 
 
-            public void SaveTagList(Collection<cTagList> tagCollection )
+            public void SaveTagList(List<cTagList> tagCollection )
         {
             if (!cCommonFunctions.LogAndCheck("SaveTagList", "TCCommonCode.DBCode.cDataLayer", "", ""))
                 return;

@@ -606,9 +606,8 @@ namespace TCCommonCode.DBCode
             try
             {
                 item[cCommonFunctions.SPGetInternalName(TCStatic.objGlobalSettings.dicIntNameUsers, SPLang.LNGDEPARTMENT)] = objPerson.Category;
-                // The rate is stored as a whole number. Convert.ToInt32 rounds halves to even, so
-                // 12.5 becomes 12 and 13.5 becomes 14.
-                item[cCommonFunctions.SPGetInternalName(TCStatic.objGlobalSettings.dicIntNameUsers, SPLang.LNGRATE)] = Convert.ToInt32((objPerson.decHourlyRate()));
+                // The rate is stored as a number with its decimals.
+                item[cCommonFunctions.SPGetInternalName(TCStatic.objGlobalSettings.dicIntNameUsers, SPLang.LNGRATE)] = Convert.ToDouble((objPerson.decHourlyRate()));
 
             }
             catch (Exception ex)
@@ -644,7 +643,6 @@ namespace TCCommonCode.DBCode
                     dicApps = LoadAllSPAppointments();
                     // get the token.
                     GetChangedItems(TCList, "", out NewToken);
-                    TCStatic.objGlobalSettings.TCSPReportersToken = NewToken;
                 }
                 else
                 {
@@ -914,10 +912,10 @@ namespace TCCommonCode.DBCode
                 //day a day earliar than actual
                 if (objAPP.AllDayEvent)
                 {
-                    // All-day start and recurrence ID are moved forward one day only while the
+                    // All-day end and recurrence ID are moved forward one day only while the
                     // column values are written. The matching step below moves them back so the
                     // caller's object keeps its own dates.
-                    objAPP.Start = objAPP.Start.AddDays(1);
+                    objAPP.EndDate = objAPP.EndDate.AddDays(1);
                     if (objAPP.IsRecurring)
                     {
                         objAPP.SPRecurrenceID = objAPP.SPRecurrenceID.AddDays(1);
@@ -1044,7 +1042,7 @@ namespace TCCommonCode.DBCode
                 if (objAPP.AllDayEvent)
                 {
                     // Undoes the one-day shift applied before the columns were written.
-                    objAPP.Start = objAPP.Start.AddDays(-1);
+                    objAPP.EndDate = objAPP.EndDate.AddDays(-1);
                     if (objAPP.IsRecurring)
                     {
                         objAPP.SPRecurrenceID = objAPP.SPRecurrenceID.AddDays(-1);
@@ -1342,9 +1340,9 @@ namespace TCCommonCode.DBCode
                         // Loading each queued item makes its Id and RecurrenceID readable after
                         // the batch query.
                         context.Load(SPItems[Counter]);
-                        Counter = Counter + 1;
                         RecurringDeleteExpPro(objAPP, TCList);
                     }
+                    Counter = Counter + 1;
                 }
                 //execute batch update and get respong back, so can update the return values of each collection
                 context.ExecuteQuery();

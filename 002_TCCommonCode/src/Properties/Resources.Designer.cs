@@ -93,6 +93,7 @@ namespace TCCommonCode.Properties
         internal static global::System.Drawing.Bitmap expenses_1_1 { get { return GetBitmap("expenses_1_1"); } }
 
         internal static global::System.Drawing.Bitmap BrasaTro { get { return GetBitmap("BrasaTro"); } }
+        internal static global::System.Drawing.Bitmap QUABETRO { get { return GetBitmap("QUABETRO"); } }
 
         internal static global::System.Drawing.Bitmap LICENCELOGO { get { return GetBitmap("LICENCELOGO"); } }
 

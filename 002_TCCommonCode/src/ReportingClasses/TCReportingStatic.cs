@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using ralvatix;
+using bs365;
 using Outlook = Microsoft.Office.Interop.Outlook;
 using System.Diagnostics;
 using Redemption;
@@ -594,12 +594,12 @@ namespace TCCommonCode.ReportingClasses
                                 {
                                     // The first three tag slots follow the same rule. If a slot is
                                     // empty and empty fields are allowed, the matching
-                                    // DefaultVaueMetaN setting fills it when one is set. Either
+                                    // DefaultValueMetaN setting fills it when one is set. Either
                                     // way an empty slot forces the tags to be rewritten via
                                     // blnDolook.
                                     if (string.IsNullOrEmpty(objTCApp.Tags[0]) && blnShowMessage)
                                     {
-                                        string strDef = TCStatic.objGlobalSettings.objOtherSettings.GetValue("DefaultVaueMeta1", TCStatic.PropertyDataType.dtString);
+                                        string strDef = TCStatic.objGlobalSettings.objOtherSettings.GetValue("DefaultValueMeta1", TCStatic.PropertyDataType.dtString);
                                         if (!string.IsNullOrEmpty(strDef))
                                         {
                                             objTCApp.Tags[0] = strDef;
@@ -620,7 +620,7 @@ namespace TCCommonCode.ReportingClasses
                                 {
                                     if (string.IsNullOrEmpty(objTCApp.Tags[1]) && blnShowMessage)
                                     {
-                                        string strDef = TCStatic.objGlobalSettings.objOtherSettings.GetValue("DefaultVaueMeta2", TCStatic.PropertyDataType.dtString);
+                                        string strDef = TCStatic.objGlobalSettings.objOtherSettings.GetValue("DefaultValueMeta2", TCStatic.PropertyDataType.dtString);
                                         if (!string.IsNullOrEmpty(strDef))
                                         {
                                             objTCApp.Tags[1] = strDef;
@@ -639,7 +639,7 @@ namespace TCCommonCode.ReportingClasses
                                 {
                                     if (string.IsNullOrEmpty(objTCApp.Tags[2]) && blnShowMessage)
                                     {
-                                        string strDef = TCStatic.objGlobalSettings.objOtherSettings.GetValue("DefaultVaueMeta3", TCStatic.PropertyDataType.dtString);
+                                        string strDef = TCStatic.objGlobalSettings.objOtherSettings.GetValue("DefaultValueMeta3", TCStatic.PropertyDataType.dtString);
                                         if (!string.IsNullOrEmpty(strDef))
                                         {
                                             objTCApp.Tags[2] = strDef;

@@ -180,7 +180,7 @@ namespace TCCommonCode.ReportingClasses
         #endregion
 
     }
-    public class cReportData
+    public partial class cReportData
     {
         public DateTime StartDate { get; set; }
 

@@ -1,0 +1,9 @@
+using bs365;
+
+namespace TCCommonCode
+{
+    public partial class cPersonalSettings
+    {
+        public cCommonFunctions.RegStatus objRegStatus;
+    }
+}
