@@ -98,7 +98,7 @@ namespace TCReportingLoader.Forms
             // end.
             DateTime endDate = TCReportingStatic.GetReportingEndDate(objOutlookCode.FirstDayOfWeek());
             DateTime startDate = TCReportingStatic.GetReportingStartDate(endDate);
-            // This is a local, so the field objReport stays unset until the page sends a report.
+            // The week is kept in the field objReport, which the page's later calls read.
             objReport = new cReportData();
             objReport.StartDate = startDate;
             objReport.EndDate = endDate;
