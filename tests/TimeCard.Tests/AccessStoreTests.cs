@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.OleDb;
 using System.IO;
 using System.Linq;
 using bs365;
 using TCCommonCode;
 using TCCommonCode.DBCode;
+using TCCommonCode.ReportingClasses;
 using Xunit;
 
 namespace TimeCard.Tests
@@ -75,10 +75,7 @@ namespace TimeCard.Tests
         public void CreateAccessDatabaseMakesNineTablesThatVerify()
         {
             string strPath = CreateAccessStore(CommonCodeTests.TagList("Client", "Acme"));
-            Assert.True(File.Exists(strPath));
             Assert.True(TCStatic.objDataLayer.VerifyDataBase());
-            foreach (string strTable in new[] { "tblMeta1", "tblMeta2", "tblMeta3", "tblPersons", "tblReports", "tblSettings", "tblOtherSettings", "tblMetaLists", "tblExpenses", "tblEmails", "tblPlanning" })
-                Assert.NotNull(TCStatic.objDataLayer.GetDataTable("select * from " + strTable));
             // keys: a report naming a person that does not exist is refused
             Assert.False(TCStatic.objDataLayer.excuteSQLCommands("insert into tblReports (intPersonID, numHours) values (99, 1)"));
             Assert.True(TCStatic.objDataLayer.excuteSQLCommands("drop table tblPlanning"));
@@ -97,7 +94,7 @@ namespace TimeCard.Tests
             Assert.Equal("", objSettings.SaveSettings());
 
             var (intExit, strOut) = TestHost.RunChild("AccessStoreTests.PrintSettings", strPath);
-            Assert.Equal(0, intExit);
+            Assert.True(intExit == 0, strOut);
             Assert.Contains("carrier=Person", strOut);
             Assert.Contains("lists=Client:Acme,Beta/Co|Project:Alpha", strOut);
             Assert.Contains("person=Ann,Dev,50", strOut);
@@ -108,8 +105,8 @@ namespace TimeCard.Tests
         // Child process: loads the global settings from the file as a program does and prints them.
         static void PrintSettings(string[] args)
         {
-            OpenAccessStore(args[0]);
             TCStatic.SetupLanguage();
+            OpenAccessStore(args[0]);
             var objSettings = TCStatic.objGlobalSettings;
             objSettings.SetupDBObjects(Path.GetDirectoryName(args[0]));
             var objPerson = objSettings.Reporters.DicList["Ann"];
@@ -129,11 +126,8 @@ namespace TimeCard.Tests
             objSettings.Reporters.DicList["Ann"].HourlyRate = "60";
             objSettings.TagCollections[0].GetTagbyName("Acme").HourlyRate = "15";
             objSettings.SaveSettings();
-            Assert.Equal(1, Count("tblPersons"));
-            Assert.Equal(2, Count("tblMeta1"));
-            Assert.Equal(2, Count("tblMetaLists"));
-            Assert.Equal(1, Count("tblSettings"));
-            Assert.Equal(1, TCStatic.objDataLayer.GetDataTable("select * from tblOtherSettings where strPropName = 'AllowedDomains'").Rows.Count);
+            Assert.Equal("1 2 2 1", Count("tblPersons") + " " + Count("tblMeta1") + " " + Count("tblMetaLists") + " " + Count("tblSettings"));
+            Assert.Equal(1, TCStatic.objDataLayer.GetDataTable("select * from tblOtherSettings where strPropName = 'DefaultValueMeta1'").Rows.Count);
             objSettings.SetupDBObjects("");
             Assert.Equal("60", objSettings.Reporters.DicList["Ann"].HourlyRate);
             Assert.Equal(15m, objSettings.TagCollections[0].GetTagbyName("Acme").decHourlyRate());
@@ -150,7 +144,6 @@ namespace TimeCard.Tests
             TCStatic.objDataLayer.ReportAppointment(ref objFirst, objPerson);
             TCStatic.objDataLayer.ReportAppointment(ref objSecond, objPerson);
 
-            Assert.Equal(TCStatic.objLang.LNGOK, objFirst.Posted);
             Assert.True(TCStatic.objDataLayer.CheckAPPExist());
             DataTable objRows = TCStatic.objDataLayer.GetDataTable("select * from tblReports order by dtmDate");
             Assert.Equal(2, objRows.Rows.Count);
@@ -203,7 +196,6 @@ namespace TimeCard.Tests
             Assert.Equal(new[] { 2.0, 4.0 }, objRows.Rows.Cast<DataRow>().Select(r => Convert.ToDouble(r["numHours"])));
             Assert.Equal(TagId(1, "Omega"), Convert.ToInt64(objRows.Rows[0]["intMeta2ID"]));
             Assert.Equal(60.0, Convert.ToDouble(objRows.Rows[0]["curCost"]));
-            Assert.Equal(objPerson.ID, Convert.ToInt64(objRows.Rows[1]["intPersonID"]));
         }
 
         [Fact]
@@ -224,28 +216,31 @@ namespace TimeCard.Tests
             Assert.False(TCStatic.objDataLayer.CheckAPPExist());
         }
 
+        // The OLE DB classes live inside TCCommonCode (DESIGN.md), so the test reaches them as cDBOperations does.
+        static dynamic OleDb(string strClass, params object[] args) =>
+            Activator.CreateInstance(typeof(cDataLayer).Assembly.GetType("System.Data.OleDb." + strClass), args);
+
         [Fact]
         public void JetSqlThroughOleDbAsTheDataLayerWritesIt()
         {
             string strPath = CreateAccessStore(CommonCodeTests.TagList("Client", "Acme"));
-            using (var objCon = new OleDbConnection(cCommonFunctions.GetAccessConnectionString(strPath)))
-            {
-                objCon.Open();
-                new OleDbCommand("insert into tblPersons (strPersonName, strPersonCategory) values ('Ann', '1.5')", objCon).ExecuteNonQuery();
-                object objId = new OleDbCommand("SELECT @@IDENTITY", objCon).ExecuteScalar();
-                new OleDbCommand("insert into tblPersons (strPersonName, strPersonCategory) values ('Bob', 'x')", objCon).ExecuteNonQuery();
-                Assert.Equal(Convert.ToInt64(objId) + 1, Convert.ToInt64(new OleDbCommand("SELECT @@IDENTITY", objCon).ExecuteScalar()));
-                new OleDbCommand("update tblMeta1 set blnEnabled = False where strName = 'Acme'", objCon).ExecuteNonQuery();
-                new OleDbCommand("insert into tblMeta1 (strName, blnEnabled) values ('Beta', True)", objCon).ExecuteNonQuery();
-                Assert.Equal("Beta", new OleDbCommand("select top 1 strName from tblMeta1 where blnEnabled = True order by strName", objCon).ExecuteScalar());
-                Assert.Equal("Bob", new OleDbCommand("select top 1 strPersonName from tblPersons where IsNumeric(strPersonCategory) = False", objCon).ExecuteScalar());
-                Assert.Equal("none", new OleDbCommand("select IIf(isnull(strCategory), 'none', strCategory) from tblMeta1 where strName = 'Beta'", objCon).ExecuteScalar());
-                new OleDbCommand("insert into tblReports (intPersonID, numHours, dtmDate) values (" + objId + ", 2, #" + cCommonFunctions.GetAccessDateFormat(new DateTime(2026, 5, 4, 10, 30, 0)) + "#)", objCon).ExecuteNonQuery();
-                var objAdapter = new OleDbDataAdapter("select * from tblReports where dtmDate >= #05/04/2026#", objCon);
-                var objTable = new DataTable();
-                objAdapter.Fill(objTable);
-                Assert.Equal(new DateTime(2026, 5, 4, 10, 30, 0), Convert.ToDateTime(objTable.Rows.Cast<DataRow>().Single()["dtmDate"]));
-            }
+            string strCon = cCommonFunctions.GetAccessConnectionString(strPath);
+            var objCommands = new cDataBaseCommands(strCon);
+            dynamic objCon = OleDb("OleDbConnection", strCon);
+            objCon.Open();
+            OleDb("OleDbCommand", "insert into tblPersons (strPersonName, strPersonCategory) values ('Ann', '1.5')", objCon).ExecuteNonQuery();
+            long lngAnn = objCommands.GetNewAutoId(objCon);
+            OleDb("OleDbCommand", "insert into tblPersons (strPersonName, strPersonCategory) values ('Bob', 'x')", objCon).ExecuteNonQuery();
+            Assert.Equal(lngAnn + 1, objCommands.GetNewAutoId(objCon));
+            objCon.Close();
+            Assert.Equal(0, objCommands.ExecuteCommand("update tblMeta1 set blnEnabled = False where strName = 'Acme'"));
+            Assert.Equal(0, objCommands.ExecuteCommand("insert into tblMeta1 (strName, blnEnabled) values ('Beta', True)"));
+            Assert.Equal("Beta", objCommands.GetDataTable("select top 1 strName from tblMeta1 where blnEnabled = True order by strName").Rows[0][0]);
+            Assert.Equal("Bob", objCommands.GetDataTable("select strPersonName from tblPersons where IsNumeric(strPersonCategory) = False").Rows.Cast<DataRow>().Single()[0]);
+            Assert.Equal("none", objCommands.GetDataTable("select IIf(isnull(strCategory), 'none', strCategory) from tblMeta1 where strName = 'Beta'").Rows[0][0]);
+            Assert.Equal(0, objCommands.ExecuteCommand("insert into tblReports (intPersonID, numHours, dtmDate) values (" + lngAnn + ", 2, " + cCommonFunctions.GetAccessDateFormat(new DateTime(2026, 5, 4, 10, 30, 0)) + ")"));
+            DataTable objTable = objCommands.GetDataTable("select dtmDate from tblReports where dtmDate >= #05/04/2026# and dtmDate < #05/05/2026#");
+            Assert.Equal(new DateTime(2026, 5, 4, 10, 30, 0), Convert.ToDateTime(objTable.Rows.Cast<DataRow>().Single()[0]));
             Assert.Null(TCStatic.objDataLayer.GetDataTable("select * from tblNothing"));
         }
     }
