@@ -608,9 +608,10 @@ namespace TCUpgrade
                 objByteFile = TCUpgrade.Properties.Resources.Microsoft_SharePoint_Client;
                 WriteFile(objByteFile, strFilePath , true);
 
-                objByteFile = TCUpgrade.Properties.Resources.Microsoft_SharePoint_Client_Runtime;
-                strFilePath = strFolderPath + "\\Microsoft.SharePoint.Client.Runtime.dll";
-                WriteFile(objByteFile, strFilePath , true);
+                // No Microsoft.SharePoint.Client.Runtime.dll: the SharePoint stand-in is one assembly, Microsoft.SharePoint.Client.dll, written above.
+                //objByteFile = TCUpgrade.Properties.Resources.Microsoft_SharePoint_Client_Runtime;
+                //strFilePath = strFolderPath + "\\Microsoft.SharePoint.Client.Runtime.dll";
+                //WriteFile(objByteFile, strFilePath , true);
 
                 objByteFile = TCUpgrade.Properties.Resources.System_Web_Extensions;
                 strFilePath = strFolderPath + "\\System.Web.Extensions.dll";

@@ -30,7 +30,7 @@ namespace Microsoft.Office.Interop.Outlook
         public string EntryID { get { return objMaster != null ? objMaster.EntryID : d.EntryID; } }
         public string MessageClass { get { return d.MessageClass; } }
         public string Subject { get { return d.Subject; } set { d.Subject = value; Changed("Subject"); } }
-        public string Body { get { return d.Body; } set { d.Body = value; Changed("Body"); } }
+        public string Body { get { return d.Body ?? ""; } set { d.Body = value; Changed("Body"); } }
         public string Location { get { return d.Location; } set { d.Location = value; Changed("Location"); } }
         public DateTime Start { get { return d.Start; } set { TimeSpan ts = d.End - d.Start; d.Start = value; d.End = value + ts; Changed("Start"); } }
         public DateTime End { get { return d.End; } set { d.End = value; Changed("End"); } }

@@ -58,7 +58,9 @@ namespace TimeCard.Tests
                     var objButton = AllControls(objForm).OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == strButton);
                     if (objForm.Modal && objButton != null)
                     {
-                        lstSeen.Add(objForm.Text + ": " + string.Join(" ", AllControls(objForm).Select(c => c.Text)));
+                        // Mono's message box draws its text itself and keeps it in a private field.
+                        var objText = objForm.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
+                        lstSeen.Add(objForm.Text + ": " + objText?.GetValue(objForm) + string.Join(" ", AllControls(objForm).Select(c => c.Text)));
                         objButton.PerformClick();
                     }
                 }

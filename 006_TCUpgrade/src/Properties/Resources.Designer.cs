@@ -88,15 +88,6 @@ namespace TCUpgrade.Properties
             }
         }
 
-        internal static byte[] Microsoft_SharePoint_Client_Runtime
-        {
-            get
-            {
-                object obj = ResourceManager.GetObject("Microsoft_SharePoint_Client_Runtime", resourceCulture);
-                return ((byte[])(obj));
-            }
-        }
-
         internal static byte[] System_Web_Extensions
         {
             get
