@@ -8,7 +8,9 @@ namespace bs365
 {
     public static partial class cCommonFunctions
     {
-        public static Outlook._Application OutlookApp;
+        private static Outlook._Application objOutlookApp;
+        /// <summary>The Outlook application in use; connects to Outlook when first asked for.</summary>
+        public static Outlook._Application OutlookApp { get { return objOutlookApp ?? (objOutlookApp = new Outlook.Application()); } set { objOutlookApp = value; } }
         public static OutlookVersion ObjOutlookVersion = OutlookVersion.Unknown;
 
         /// <summary>
@@ -19,7 +21,7 @@ namespace bs365
             if (!LogAndCheck("GetOutlook", "bs365.cCommonFunctions")) return;
             try
             {
-                if (OutlookApp == null)
+                if (objOutlookApp == null)
                 {
                     OutlookApp = new Outlook.Application();
                 }

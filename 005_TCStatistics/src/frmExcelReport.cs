@@ -898,7 +898,7 @@ namespace TCStatistics
 					int j = 0;
 					foreach (Microsoft.Office.Interop.Outlook._Category olCategory in objOLMasterCategories) {
 						olCategories[j] = olCategory.Name.ToLower();
-						Marshal.ReleaseComObject(olCategory);
+						if (Marshal.IsComObject(olCategory)) Marshal.ReleaseComObject(olCategory);
 						j += 1;
 					}
 
@@ -910,7 +910,7 @@ namespace TCStatistics
 									intOutlookTagCount++;
 									Microsoft.Office.Interop.Outlook._Category objNewTag = objOLMasterCategories.Add(objTag.Name, null, Type.Missing);
 									System.Threading.Thread.Sleep(20);
-									Marshal.ReleaseComObject(objNewTag);
+									if (Marshal.IsComObject(objNewTag)) Marshal.ReleaseComObject(objNewTag);
 								}
 
 								// The counter restarts for each tag list, so at most 100 new names
@@ -921,7 +921,7 @@ namespace TCStatistics
 							}
 						}
 					}
-					Marshal.ReleaseComObject(objOLMasterCategories);
+					if (Marshal.IsComObject(objOLMasterCategories)) Marshal.ReleaseComObject(objOLMasterCategories);
 				}
 			} catch {
 			}
@@ -1001,17 +1001,17 @@ namespace TCStatistics
 				cErrorHandling objErrorHandling = new cErrorHandling(new StackTrace(1, true), ex, false);
 			} finally {
 				if (oSheet != null) {
-					Marshal.ReleaseComObject(oSheet);
+					if (Marshal.IsComObject(oSheet)) Marshal.ReleaseComObject(oSheet);
 					oSheet = null;
 				}
 				if (oWB != null) {
 					oWB.Close(false, Type.Missing, Type.Missing);
-					Marshal.ReleaseComObject(oWB);
+					if (Marshal.IsComObject(oWB)) Marshal.ReleaseComObject(oWB);
 					oWB = null;
 				}
 				if (oXL != null) {
 					oXL.Quit();
-					Marshal.ReleaseComObject(oXL);
+					if (Marshal.IsComObject(oXL)) Marshal.ReleaseComObject(oXL);
 					oXL = null;
 				}
 			}
