@@ -869,7 +869,7 @@ namespace TCReportingLoader.Forms
                                         }
                                     }
                                     objWorkSheet.Cells[reportedApps + newRow, Convert.ToChar(newColumn).ToString()].Formula = strBodyText;
-                                    Marshal.ReleaseComObject(objOutlookApp);
+                                    if (Marshal.IsComObject(objOutlookApp)) Marshal.ReleaseComObject(objOutlookApp);
                                     objOutlookApp = null;
                                     System.GC.Collect();
                                 }
@@ -978,17 +978,17 @@ namespace TCReportingLoader.Forms
             {
                 if (objWorkSheet != null)
                 {
-                    Marshal.ReleaseComObject(objWorkSheet);
+                    if (Marshal.IsComObject(objWorkSheet)) Marshal.ReleaseComObject(objWorkSheet);
                     objWorkSheet = null;
                 }
                 if (objExcelWorkbook != null)
                 {
-                    Marshal.ReleaseComObject(objExcelWorkbook);
+                    if (Marshal.IsComObject(objExcelWorkbook)) Marshal.ReleaseComObject(objExcelWorkbook);
                     objExcelWorkbook = null;
                 }
                 if (oXL != null)
                 {
-                    Marshal.ReleaseComObject(oXL);
+                    if (Marshal.IsComObject(oXL)) Marshal.ReleaseComObject(oXL);
                     oXL = null;
                 }
                 System.GC.Collect();
@@ -1215,7 +1215,7 @@ namespace TCReportingLoader.Forms
             {
                 if (objReportApp != null)
                 {
-                    Marshal.ReleaseComObject(objReportApp);
+                    if (Marshal.IsComObject(objReportApp)) Marshal.ReleaseComObject(objReportApp);
                     objReportApp = null;
                     System.GC.Collect();
                 }

@@ -58,7 +58,7 @@ namespace TCCommonCode.ReportingClasses
         /// <returns></returns>
         public static string GetReportAppointmentsJson(bool DontAllowBlankAllTags, DateTime StartDate, DateTime EndDate, AppointmentTagFilter AppoinbtmentsFilter)
         {
-            List<cTCAppointment> lstApps = GetAppointments(false, StartDate, EndDate, TCStatic.objPersonalSettings.StartGrid, AppoinbtmentsFilter);          
+            List<cTCAppointment> lstApps = GetAppointments(DontAllowBlankAllTags, StartDate, EndDate, TCStatic.objPersonalSettings.StartGrid, AppoinbtmentsFilter);          
             
             cReportData objData = new cReportData();
             objData.StartDate = StartDate;
@@ -186,7 +186,7 @@ namespace TCCommonCode.ReportingClasses
 
                                     lstReturn.Add(objApp);
                                 }
-                                System.Runtime.InteropServices.Marshal.ReleaseComObject(outlookCurrItem);
+                                if (System.Runtime.InteropServices.Marshal.IsComObject(outlookCurrItem)) System.Runtime.InteropServices.Marshal.ReleaseComObject(outlookCurrItem);
                                 outlookCurrItem = null;
                             }
                         }
@@ -247,10 +247,10 @@ namespace TCCommonCode.ReportingClasses
                                                             lstReturn.Add(objApp);
                                                         }
                                                     }
-                                                    System.Runtime.InteropServices.Marshal.ReleaseComObject(outlookOccurItem);
+                                                    if (System.Runtime.InteropServices.Marshal.IsComObject(outlookOccurItem)) System.Runtime.InteropServices.Marshal.ReleaseComObject(outlookOccurItem);
                                                 }
                                             }
-                                            System.Runtime.InteropServices.Marshal.ReleaseComObject(ex);
+                                            if (System.Runtime.InteropServices.Marshal.IsComObject(ex)) System.Runtime.InteropServices.Marshal.ReleaseComObject(ex);
                                         }
 
                                         // Walks one day at a time from StartDate through EndDate,
@@ -296,7 +296,7 @@ namespace TCCommonCode.ReportingClasses
                                                         }
                                                     }
                                                 }
-                                                System.Runtime.InteropServices.Marshal.ReleaseComObject(outlookOccurItem);
+                                                if (System.Runtime.InteropServices.Marshal.IsComObject(outlookOccurItem)) System.Runtime.InteropServices.Marshal.ReleaseComObject(outlookOccurItem);
                                                 outlookOccurItem = null;
                                             }
 
@@ -304,9 +304,9 @@ namespace TCCommonCode.ReportingClasses
                                         }
 
                                         lstAppEntryIDProcessed.Add(outlookCurrItem.EntryID, outlookCurrItem.EntryID);
-                                        System.Runtime.InteropServices.Marshal.ReleaseComObject(oufPattern);
+                                        if (System.Runtime.InteropServices.Marshal.IsComObject(oufPattern)) System.Runtime.InteropServices.Marshal.ReleaseComObject(oufPattern);
                                         oufPattern = null;
-                                        System.Runtime.InteropServices.Marshal.ReleaseComObject(outlookCurrItem);
+                                        if (System.Runtime.InteropServices.Marshal.IsComObject(outlookCurrItem)) System.Runtime.InteropServices.Marshal.ReleaseComObject(outlookCurrItem);
                                         outlookCurrItem = null;
                                     }
                                 }
@@ -327,7 +327,7 @@ namespace TCCommonCode.ReportingClasses
 
                 if (outlookItems != null)
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(outlookItems);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(outlookItems)) System.Runtime.InteropServices.Marshal.ReleaseComObject(outlookItems);
                     outlookItems = null;
                 }
                 System.Windows.Forms.Cursor.Current = Cursors.Default;
@@ -585,10 +585,8 @@ namespace TCCommonCode.ReportingClasses
                                 }
                             }
 
-                            // Contains is called on the LNGNOTPOSTED text itself, so any Posted
-                            // value that is a substring of it, including an empty string, passes
-                            // this check.
-                            if (TCStatic.objLang.LNGNOTPOSTED.Contains(objTCApp.Posted) || objTCApp.Posted == TCStatic.objLang.LNGMISSINGVALUE)
+                            // Only rows whose Posted text holds LNGNOTPOSTED (or the missing-value text) are reported.
+                            if (objTCApp.Posted.Contains(TCStatic.objLang.LNGNOTPOSTED) || objTCApp.Posted == TCStatic.objLang.LNGMISSINGVALUE)
                             {
                                 if (objTCApp.Tags.Length > 0)
                                 {
@@ -800,7 +798,7 @@ namespace TCCommonCode.ReportingClasses
                                     // over large batches.
                                     outItem.Close(Outlook.OlInspectorClose.olDiscard);
 
-                                    System.Runtime.InteropServices.Marshal.ReleaseComObject(outItem);
+                                    if (System.Runtime.InteropServices.Marshal.IsComObject(outItem)) System.Runtime.InteropServices.Marshal.ReleaseComObject(outItem);
                                     outItem = null;
                                     GC.Collect();
                                 }
@@ -902,7 +900,7 @@ namespace TCCommonCode.ReportingClasses
                         string strbody = objRed.GetAppointmentnotes(outApp);
                         objAppDescriptions[iKey] = strbody;
 
-                        System.Runtime.InteropServices.Marshal.ReleaseComObject(outApp);
+                        if (System.Runtime.InteropServices.Marshal.IsComObject(outApp)) System.Runtime.InteropServices.Marshal.ReleaseComObject(outApp);
                     }
                 }
             }
@@ -992,16 +990,16 @@ namespace TCCommonCode.ReportingClasses
                             }
                         }
                         outlookItem.Close(Outlook.OlInspectorClose.olDiscard);
-                        System.Runtime.InteropServices.Marshal.ReleaseComObject(outlookItem);
+                        if (System.Runtime.InteropServices.Marshal.IsComObject(outlookItem)) System.Runtime.InteropServices.Marshal.ReleaseComObject(outlookItem);
                         outlookItem = null;
                         GC.Collect();
-                        System.Runtime.InteropServices.Marshal.ReleaseComObject(item);
+                        if (System.Runtime.InteropServices.Marshal.IsComObject(item)) System.Runtime.InteropServices.Marshal.ReleaseComObject(item);
                         GC.Collect();
                     }
                 }
                 if (allItems != null)
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(allItems);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(allItems)) System.Runtime.InteropServices.Marshal.ReleaseComObject(allItems);
                 }
                 GC.Collect();
                 return objData;
@@ -1061,7 +1059,7 @@ namespace TCCommonCode.ReportingClasses
                             if (outItem != null)
                             {
                                 objTCApp.Body = objRed.GetAppointmentnotes(outItem);                                
-                                System.Runtime.InteropServices.Marshal.ReleaseComObject(outItem);                                
+                                if (System.Runtime.InteropServices.Marshal.IsComObject(outItem)) System.Runtime.InteropServices.Marshal.ReleaseComObject(outItem);                                
                                 outItem = null;
                                 GC.Collect();
                             }                            
@@ -1244,7 +1242,7 @@ namespace TCCommonCode.ReportingClasses
 
                                     outItem.Close(Outlook.OlInspectorClose.olSave);
 
-                                    System.Runtime.InteropServices.Marshal.ReleaseComObject(outItem);                                    
+                                    if (System.Runtime.InteropServices.Marshal.IsComObject(outItem)) System.Runtime.InteropServices.Marshal.ReleaseComObject(outItem);                                    
                                     outItem = null;
                                     GC.Collect();
                                     intCount++;
@@ -1321,7 +1319,7 @@ namespace TCCommonCode.ReportingClasses
                                 outItem.ReminderSet = false;
                                 outItem.Close(Outlook.OlInspectorClose.olSave);
 
-                                System.Runtime.InteropServices.Marshal.ReleaseComObject(outItem);
+                                if (System.Runtime.InteropServices.Marshal.IsComObject(outItem)) System.Runtime.InteropServices.Marshal.ReleaseComObject(outItem);
                                 outItem = null;
                                 GC.Collect();
                                 intCount++;
@@ -1494,7 +1492,7 @@ namespace TCCommonCode.ReportingClasses
             {
                 if (TCStatic.oufRootFolder != null)
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(TCStatic.oufRootFolder);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(TCStatic.oufRootFolder)) System.Runtime.InteropServices.Marshal.ReleaseComObject(TCStatic.oufRootFolder);
                     TCStatic.oufRootFolder = null;
                 }
 
