@@ -15,18 +15,19 @@ namespace TimeCard.Tests
 {
     // TCReporting.exe: frmMain's public methods called as TCReport.html calls them, with the add-in (TCClientTool.AddinModule)
     // running in this process on the same stand-in calendar and answering the file protocol in the TC app folder.
-    public class ReportingTests
+    public class ReportingTests : IDisposable
     {
         static string Sep => cCommonFunctions.GetLocalListSaprator();
         static string User => Environment.UserName;
-        static bool blnAnswering;
+
+        public void Dispose() => TestHost.StopAnswering();
 
         // A store with Client (Acme 10, Beta 20), Project, Task; the user as reporter; cost on the client tag;
         // expenses on; the settings files in the TC app folder as the settings programs leave them; a fresh calendar.
         static void Setup(bool blnPlanning)
         {
             // the user answers Yes to "report these?" and "another week?", OK to "appointments created"
-            if (!blnAnswering) { TestHost.AnswerDialogs("Yes"); TestHost.AnswerDialogs("OK"); blnAnswering = true; }
+            TestHost.AnswerDialogs("Yes"); TestHost.AnswerDialogs("OK");
             Stop();
             Environment.SetEnvironmentVariable("TC_OUTLOOK_DIR", Path.Combine(Path.GetTempPath(), "tcol" + Guid.NewGuid().ToString("N")));
             foreach (string strFile in Directory.GetFiles(TCStatic.GetTCAPPFolderPath(), "*.txt")) File.Delete(strFile);

@@ -93,13 +93,13 @@ namespace TimeCard.Tests
             StoreWithReports(ClientProject());
             var (intExit, strOut) = TestHost.RunChild("StatisticsTests.RunReportAnswering");
             Assert.Equal(0, intExit);
-            Assert.Contains("seen: TimeCard: " + TCStatic.objLang.LNGNODATA.Replace("<BR>", Environment.NewLine), strOut);
+            Assert.Contains("message: " + TCStatic.objLang.LNGNODATA.Replace("<BR>", Environment.NewLine), strOut);
             Assert.False(File.Exists(Workbook));
 
             File.Delete(TCStatic.GetGlobalSettingsPath());
             (intExit, strOut) = TestHost.RunChild("StatisticsTests.RunReportAnswering");
             Assert.Equal(0, intExit);
-            Assert.Contains("seen: TimeCard: " + TCStatic.objLang.LNGNODBCONFIGURE.Replace("[PRODUCT]", "TimeCard Reporting"), strOut);
+            Assert.Contains("message: " + TCStatic.objLang.LNGNODBCONFIGURE.Replace("[PRODUCT]", "TimeCard Reporting"), strOut);
             Assert.False(File.Exists(Workbook));
         }
 
@@ -110,7 +110,6 @@ namespace TimeCard.Tests
         static void RunReportAnswering(string[] args)
         {
             var lstSeen = TestHost.AnswerDialogs("OK");
-            AppDomain.CurrentDomain.ProcessExit += (s, e) => Console.WriteLine(string.Join("\n", lstSeen.Select(x => "seen: " + x)));
             Application.Run(NewReportForm(""));
         }
 

@@ -45,28 +45,44 @@ namespace TimeCard.Tests
 
         public static string BinPath(string strFile) => System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, strFile);
 
-        // Answers the next modal dialogs: each time a form with a button of that text is open, clicks it.
-        // Returns the texts of the forms answered (message box text included), for the test to check.
-        public static System.Collections.Generic.List<string> AnswerDialogs(string strButton)
+        // Answers modal dialogs as a user would, while objJob runs (without a job: from now on). Each open modal
+        // form is first offered to objCustom; if that doesn't answer it, its button with strButton's text is clicked.
+        // Returns the texts of the dialogs answered (a message box's text, else the form's title), also written to
+        // the output as "message: <text>" (for a child process), for the test to check.
+        public static System.Collections.Generic.List<string> AnswerDialogs(string strButton, Action objJob = null, Func<Form, bool> objCustom = null)
         {
             var lstSeen = new System.Collections.Generic.List<string>();
             var objTimer = new Timer { Interval = 200 };
             objTimer.Tick += (s, e) =>
             {
-                foreach (Form objForm in Application.OpenForms.Cast<Form>().ToArray())
+                Form objForm = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
+                // posted: Mono's timer does not tick again until Tick returns
+                if (objForm != null) objForm.BeginInvoke((Action)(() =>
                 {
+                    if (objForm.IsDisposed || (objCustom != null && objCustom(objForm))) return;
                     var objButton = AllControls(objForm).OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == strButton);
-                    if (objForm.Modal && objButton != null)
-                    {
-                        // Mono's message box draws its text itself and keeps it in a private field.
-                        var objText = objForm.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
-                        lstSeen.Add(objForm.Text + ": " + objText?.GetValue(objForm) + string.Join(" ", AllControls(objForm).Select(c => c.Text)));
-                        objButton.PerformClick();
-                    }
-                }
+                    if (objButton == null) return;
+                    // Mono's message box draws its text itself and keeps it in a private field.
+                    var objText = objForm.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
+                    lstSeen.Add(objText?.GetValue(objForm) as string ?? objForm.Text);
+                    Console.WriteLine("message: " + lstSeen[lstSeen.Count - 1]);
+                    objButton.PerformClick();
+                }));
             };
             objTimer.Start();
+            if (objJob != null)
+                try { objJob(); } finally { objTimer.Stop(); }
+            else lstAnswering.Add(objTimer);
             return lstSeen;
+        }
+
+        static readonly System.Collections.Generic.List<Timer> lstAnswering = new System.Collections.Generic.List<Timer>();
+
+        // Stops the answering started without a job.
+        public static void StopAnswering()
+        {
+            lstAnswering.ForEach(t => t.Stop());
+            lstAnswering.Clear();
         }
 
         static System.Collections.Generic.IEnumerable<Control> AllControls(Control objParent) =>

@@ -13,23 +13,10 @@ namespace TimeCard.Tests
     {
         static readonly string[] Libraries = { "bs365.dll", "bs365.pdb", "TCCommonCode.dll", "TCCommonCode.pdb", "Microsoft.SharePoint.Client.dll", "System.Web.Extensions.dll" };
 
-        // Child: runs frmMain with the argument as TCUpgrade.exe's Main does, answering each message box with OK
-        // and keeping its text (Mono's message box draws its text, kept in msgbox_text, so TestHost.AnswerDialogs
-        // doesn't see it); prints the texts when the program ends itself.
+        // Child: runs frmMain with the argument as TCUpgrade.exe's Main does, answering each message box with OK.
         static void RunUpgradeForm(string[] args)
         {
-            var lstSeen = new System.Collections.Generic.List<string>();
-            var objWatch = new Timer { Interval = 50 };
-            objWatch.Tick += (s, e) =>
-            {
-                foreach (Form objForm in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray())
-                {
-                    lstSeen.Add(objForm.Text + ": " + objForm.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(objForm));
-                    objForm.DialogResult = DialogResult.OK;
-                }
-            };
-            objWatch.Start();
-            AppDomain.CurrentDomain.ProcessExit += (s, e) => Console.WriteLine(string.Join(Environment.NewLine, lstSeen));
+            TestHost.AnswerDialogs("OK");
             var objType = Assembly.LoadFrom(TestHost.BinPath("TCUpgrade.exe")).GetType("TCUpgrade.frmMain");
             Application.Run((Form)Activator.CreateInstance(objType, args[0]));
         }
