@@ -140,7 +140,7 @@ namespace TCClientTool
                     {
                         myCalDeleteMonitor = new bs365.cDeleteMonitor(CalFolder);
                         myCalDeleteMonitor.ItemDeleted += new bs365.cDeleteMonitor.ItemDeleteCallBack(myCalendar_ItemDeleted);
-                        System.Runtime.InteropServices.Marshal.ReleaseComObject(CalFolder);
+                        if (System.Runtime.InteropServices.Marshal.IsComObject(CalFolder)) System.Runtime.InteropServices.Marshal.ReleaseComObject(CalFolder);
                         timSPSynch.Enabled = true;
                     }
                 }
@@ -201,7 +201,7 @@ namespace TCClientTool
                 }
 
 
-                TCCommonCode.TCStatic.LoadSettings(LoadPersonal: true, LoadGlobal: true, ExitOnOutlookClose: false, LoadOutlook: false, LoadRootCalendar: false, SkipSetupLanguage: false, CreateDBIfMissing: true);
+                TCCommonCode.TCStatic.LoadSettings(LoadPersonal: true, LoadGlobal: true, ExitOnOutlookClose: false, LoadOutlook: true, LoadRootCalendar: true, SkipSetupLanguage: false, CreateDBIfMissing: true);
                 ShowHideTCControlsBySettings();
 
                 if (RunSettings)

@@ -302,7 +302,7 @@ namespace TCClientTool
                             }
                             if (oufSPRecurring != null)
                             {
-                                Marshal.ReleaseComObject(oufSPRecurring);
+                                if (Marshal.IsComObject(oufSPRecurring)) Marshal.ReleaseComObject(oufSPRecurring);
                             }
                         }
                     }
@@ -375,7 +375,7 @@ namespace TCClientTool
                                 if (recID.Year > 1)
                                 {
                                     olAppNew = app.GetOccurance(ouApp, recID, false, true);
-                                    Marshal.ReleaseComObject(ouApp);
+                                    if (Marshal.IsComObject(ouApp)) Marshal.ReleaseComObject(ouApp);
                                     ouApp = null;
                                     ouApp = olAppNew;
                                 }
@@ -516,7 +516,7 @@ namespace TCClientTool
                             {
                                 DateTime recID = app.SPRecurrenceID;
                                 match = app.GetOccurance(oufSPRecurring, recID,true,true);
-                                Marshal.ReleaseComObject(oufSPRecurring);
+                                if (Marshal.IsComObject(oufSPRecurring)) Marshal.ReleaseComObject(oufSPRecurring);
                             }
                         }
                         if (match != null)

@@ -924,7 +924,7 @@ namespace TCCommonCode
                         }
                         // The setting is written only when the default was missing or invalid, so
                         // a valid stored default is left untouched.
-                        if (blnExists == false)
+                        if (blnExists == false || String.IsNullOrEmpty(objOtherSettings.GetValue("DefaultValueMeta" + i, TCStatic.PropertyDataType.dtString)))
                         {
                             objOtherSettings.SetValue("DefaultValueMeta" + i, strDefaultValue);
                         }

@@ -605,6 +605,7 @@ namespace TCCommonCode.DBCode
 
             try
             {
+                item["Title"] = objPerson.Name;
                 item[cCommonFunctions.SPGetInternalName(TCStatic.objGlobalSettings.dicIntNameUsers, SPLang.LNGDEPARTMENT)] = objPerson.Category;
                 // The rate is stored as a number with its decimals.
                 item[cCommonFunctions.SPGetInternalName(TCStatic.objGlobalSettings.dicIntNameUsers, SPLang.LNGRATE)] = Convert.ToDouble((objPerson.decHourlyRate()));
@@ -1263,6 +1264,7 @@ namespace TCCommonCode.DBCode
                                 // RecurrenceID ties the deletion to the one occurrence it removes,
                                 // and the UID and MasterSeriesItemID tie it to the series.
                                 objSPitem["RecurrenceID"] = deleteException.ActualOccuranceDate;
+                                objSPitem["EventDate"] = deleteException.ActualOccuranceDate;
                                 objSPitem["UID"] = objAPP.RecUID;
                                 objSPitem["MasterSeriesItemID"] = objAPP.ID;
                             }
