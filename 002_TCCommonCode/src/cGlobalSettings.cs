@@ -306,11 +306,10 @@ namespace TCCommonCode
                 }
                 else
                 {
-                    // Status can be true while the connection fails. In that case the connection
-                    // info is still cleared, but true is returned.
+                    // A connection that fails clears the connection info and gives false too.
                     if (!TCStatic.objDataLayer.Connect())
                     {
-                        TCStatic.objTCConInfo = null;
+                        TCStatic.objTCConInfo = null; Status = false;
                     }
                 }
                 return Status;
