@@ -207,9 +207,11 @@ namespace TimeCard.Tests
             TCStatic.CopyGlobalSettingstoPersonalSettings(true);
             TCStatic.objPersonalSettings.objConInfo = TCStatic.objTCConInfo;
             TCStatic.objPersonalSettings.SaveSettings();
+            File.Delete(Path.Combine(TCStatic.GetTCAPPFolderPath(), TCConst.StartSynchCallback)); // written by this setup, not for the add-in
             Environment.SetEnvironmentVariable("TC_OUTLOOK_DIR", Path.Combine(Path.GetTempPath(), "ol" + Guid.NewGuid().ToString("N")));
             var objHost = new cOutlookHost();
-            cOutlookHost.Pump(1500);
+            // the add-in starts a second after ExplorerActivate; its first backup request follows
+            for (int i = 0; i < 100 && !File.Exists(SynchStatic.GetSPSynchCallBackPath()); i++) cOutlookHost.Pump(100);
             var objItem = (Ol._AppointmentItem)objHost.objApp.CreateItem(Ol.OlItemType.olAppointmentItem);
             objItem.Subject = "Kickoff";
             objItem.Body = "Agenda";
