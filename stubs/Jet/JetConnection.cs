@@ -64,14 +64,6 @@ namespace Jet
             get { return objSqlite != null; }
         }
 
-        // A new, empty database file (fails when the file exists, as Jet does).
-        public static void CreateDatabase(string strPath)
-        {
-            strPath = strPath.Replace('\\', Path.DirectorySeparatorChar);
-            if (File.Exists(strPath)) throw new JetException("Database already exists.", JetException.GeneralError);
-            SqliteConnection.CreateFile(strPath);
-        }
-
         public void Open()
         {
             if (objSqlite != null) return;
@@ -161,7 +153,7 @@ namespace Jet
         public List<JetColumn> Columns(string strTable)
         {
             List<JetColumn> lstColumns = new List<JetColumn>();
-            string strCreate = Convert.ToString(Native("SELECT sql FROM sqlite_master WHERE type = 'table' AND name = '" + strTable.Replace("'", "''") + "'").Rows[0][0]);
+            string strCreate = CreateStatement(strTable);
             foreach (DataRow dr in Native("PRAGMA table_info([" + strTable + "])").Rows)
             {
                 JetColumn objCol = new JetColumn { Name = dr["name"].ToString(), DeclaredType = dr["type"].ToString(), PrimaryKey = Convert.ToInt64(dr["pk"]) > 0 };
@@ -171,16 +163,24 @@ namespace Jet
             return lstColumns;
         }
 
-        // SQLite SQL as it is, for the engine's own look-ups.
-        private DataTable Native(string strSql)
+        private string CreateStatement(string strTable)
+        {
+            return Convert.ToString(Native("SELECT sql FROM sqlite_master WHERE type = 'table' AND name = ?", strTable).Rows[0][0]);
+        }
+
+        // SQLite SQL as it is, with its values, for the engine's own look-ups.
+        private DataTable Native(string strSql, params object[] arrValues)
         {
             CheckOpen();
             using (SqliteCommand objCmd = new SqliteCommand(strSql, objSqlite))
-            using (SqliteDataReader objReader = objCmd.ExecuteReader())
             {
-                DataTable dt = new DataTable();
-                dt.Load(objReader);
-                return dt;
+                foreach (object objValue in arrValues) objCmd.Parameters.Add(new SqliteParameter { Value = objValue });
+                using (SqliteDataReader objReader = objCmd.ExecuteReader())
+                {
+                    DataTable dt = new DataTable();
+                    dt.Load(objReader);
+                    return dt;
+                }
             }
         }
 
@@ -386,7 +386,7 @@ namespace Jet
         // one more table constraint, keeping its rows.
         private void RebuildTable(string strTable, string strDropConstraint, string strAddConstraint)
         {
-            string strCreate = Convert.ToString(Native("SELECT sql FROM sqlite_master WHERE type = 'table' AND name = '" + strTable.Replace("'", "''") + "'").Rows[0][0]);
+            string strCreate = CreateStatement(strTable);
             List<JetToken> t = JetSql.Tokenize(strCreate);
             int intOpen = 0;
             while (t[intOpen].Text != "(") intOpen++;

@@ -46,11 +46,35 @@ namespace System.Data.OleDb
             Close();
         }
 
+        // The tables, or the primary-key columns, of the file; restrictions[2] names one table.
+        public DataTable GetOleDbSchemaTable(Guid schema, object[] restrictions)
+        {
+            JetConnection objEngine = OpenEngine();
+            string strTable = restrictions != null && restrictions.Length > 2 ? restrictions[2] as string : null;
+            DataTable dt = new DataTable();
+            dt.Columns.Add("TABLE_NAME");
+            dt.Columns.Add(schema == OleDbSchemaGuid.Tables ? "TABLE_TYPE" : "COLUMN_NAME");
+            foreach (string strName in objEngine.TableNames())
+            {
+                if (strTable != null && !strName.Equals(strTable, StringComparison.OrdinalIgnoreCase)) continue;
+                if (schema == OleDbSchemaGuid.Tables) dt.Rows.Add(strName, "TABLE");
+                else if (schema == OleDbSchemaGuid.Primary_Keys) objEngine.Columns(strName).FindAll(c => c.PrimaryKey).ForEach(c => dt.Rows.Add(strName, c.Name));
+                else throw new ArgumentException("The schema is not supported.", nameof(schema));
+            }
+            return dt;
+        }
+
         internal JetConnection OpenEngine()
         {
             if (State != ConnectionState.Open) throw new InvalidOperationException("ExecuteNonQuery requires an open and available Connection. The connection's current state is closed.");
             return Engine;
         }
+    }
+
+    public sealed class OleDbSchemaGuid
+    {
+        public static readonly Guid Tables = Guid.NewGuid();
+        public static readonly Guid Primary_Keys = Guid.NewGuid();
     }
 
     public sealed class OleDbException : ExternalException

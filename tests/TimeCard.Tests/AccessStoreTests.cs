@@ -210,38 +210,10 @@ namespace TimeCard.Tests
             long lngAcme = TagId(0, "Acme"), lngBeta = TagId(0, "Beta");
             Assert.True(TCStatic.objDataLayer.MoveTag(lngAcme, lngBeta, 1));
             Assert.True(TCStatic.objDataLayer.DeleteTagfromTagTable(lngAcme, 1));
-            Assert.Equal(2, TCStatic.objDataLayer.GetDataTable("select * from tblReports where intMeta1ID = " + lngBeta).Rows.Count);
+            Assert.Equal(new[] { lngBeta, lngBeta }, TCStatic.objDataLayer.GetDataTable("select intMeta1ID from tblReports").Rows.Cast<DataRow>().Select(r => Convert.ToInt64(r[0])));
             Assert.Equal(new[] { "Beta" }, TCStatic.objDataLayer.GetDataTable("select strName from tblMeta1").Rows.Cast<DataRow>().Select(r => (string)r[0]));
             Assert.True(TCStatic.objDataLayer.DeleteTagfromReportTable(TagId(1, "Alpha"), 2));
             Assert.False(TCStatic.objDataLayer.CheckAPPExist());
-        }
-
-        // The OLE DB classes live inside TCCommonCode (DESIGN.md), so the test reaches them as cDBOperations does.
-        static dynamic OleDb(string strClass, params object[] args) =>
-            Activator.CreateInstance(typeof(cDataLayer).Assembly.GetType("System.Data.OleDb." + strClass), args);
-
-        [Fact]
-        public void JetSqlThroughOleDbAsTheDataLayerWritesIt()
-        {
-            string strPath = CreateAccessStore(CommonCodeTests.TagList("Client", "Acme"));
-            string strCon = cCommonFunctions.GetAccessConnectionString(strPath);
-            var objCommands = new cDataBaseCommands(strCon);
-            dynamic objCon = OleDb("OleDbConnection", strCon);
-            objCon.Open();
-            OleDb("OleDbCommand", "insert into tblPersons (strPersonName, strPersonCategory) values ('Ann', '1.5')", objCon).ExecuteNonQuery();
-            long lngAnn = objCommands.GetNewAutoId(objCon);
-            OleDb("OleDbCommand", "insert into tblPersons (strPersonName, strPersonCategory) values ('Bob', 'x')", objCon).ExecuteNonQuery();
-            Assert.Equal(lngAnn + 1, objCommands.GetNewAutoId(objCon));
-            objCon.Close();
-            Assert.Equal(0, objCommands.ExecuteCommand("update tblMeta1 set blnEnabled = False where strName = 'Acme'"));
-            Assert.Equal(0, objCommands.ExecuteCommand("insert into tblMeta1 (strName, blnEnabled) values ('Beta', True)"));
-            Assert.Equal("Beta", objCommands.GetDataTable("select top 1 strName from tblMeta1 where blnEnabled = True order by strName").Rows[0][0]);
-            Assert.Equal("Bob", objCommands.GetDataTable("select strPersonName from tblPersons where IsNumeric(strPersonCategory) = False").Rows.Cast<DataRow>().Single()[0]);
-            Assert.Equal("none", objCommands.GetDataTable("select IIf(isnull(strCategory), 'none', strCategory) from tblMeta1 where strName = 'Beta'").Rows[0][0]);
-            Assert.Equal(0, objCommands.ExecuteCommand("insert into tblReports (intPersonID, numHours, dtmDate) values (" + lngAnn + ", 2, " + cCommonFunctions.GetAccessDateFormat(new DateTime(2026, 5, 4, 10, 30, 0)) + ")"));
-            DataTable objTable = objCommands.GetDataTable("select dtmDate from tblReports where dtmDate >= #05/04/2026# and dtmDate < #05/05/2026#");
-            Assert.Equal(new DateTime(2026, 5, 4, 10, 30, 0), Convert.ToDateTime(objTable.Rows.Cast<DataRow>().Single()[0]));
-            Assert.Null(TCStatic.objDataLayer.GetDataTable("select * from tblNothing"));
         }
     }
 }

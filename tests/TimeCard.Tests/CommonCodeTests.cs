@@ -38,7 +38,7 @@ namespace TimeCard.Tests
         {
             TCStatic.SetupLanguage();
             var objSettings = new cGlobalSettings { objConInfo = new cConnectionInfo() };
-            objSettings.objConInfo.StrConnectionDBPath = cCommonFunctions.GetAccessConnectionString("/tmp/x/TimeCard3.mdb");
+            objSettings.objConInfo.StrConnectionDBPath = cCommonFunctions.GetAccessConnectionString("TimeCard3.mdb");
             objSettings.TagCollections.Add(TagList("Client", "Acme", "Beta/Co"));
             objSettings.TagCollections.Add(TagList("Project", "Alpha"));
             objSettings.Reporters.DicList.Add("Ann", new cPerson { Name = "Ann", Category = "Dev", HourlyRate = "50" });

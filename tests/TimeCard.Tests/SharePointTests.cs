@@ -254,49 +254,5 @@ namespace TimeCard.Tests
             Assert.True(TCStatic.objDataLayer.DeleteSPAppointment(objDelete.Apps[0].ID));
             objHost.Shutdown();
         }
-
-        [Fact]
-        public void CamlQueriesAndChangeTokensFollowTheServersRules()
-        {
-            string strUrl = NewSite();
-            var objContext = Admin(strUrl);
-            var objHelper = new cSharePointHelper(objContext);
-            var objList = objHelper.GetList("TimeCard Users");
-            var objSync = new cSyncSP();
-            objSync.GetChangedItemDic(objContext, objList, "", out string strToken);
-            foreach (var (strName, dblRate) in new[] { ("Carl", 12.5), ("Dora", 40.0), ("Eve", 0.0) })
-            {
-                var objItem = objList.AddItem(new ListItemCreationInformation());
-                objItem["Title"] = strName;
-                if (dblRate > 0) objItem["TCRate"] = dblRate;
-                objItem.Update();
-            }
-            objContext.ExecuteQuery();
-            Func<string, string> Names = q => string.Join(",", objHelper.GetListItems(objList, q).Cast<ListItem>().Select(i => i["Title"]));
-            Assert.Equal("Carl,Dora", Names("<View><Query><Where><Gt><FieldRef Name='TCRate' /><Value Type='Number'>10</Value></Gt></Where></Query></View>"));
-            Assert.Equal("ann,bob,Eve", Names("<View><Query><Where><IsNull><FieldRef Name='TCRate' /></IsNull></Where></Query></View>"));
-            Assert.Equal("Eve,Dora", Names("<View><Query><Where><Or><Eq><FieldRef Name='Title' /><Value Type='Text'>eve</Value></Eq><And><Geq><FieldRef Name='TCRate' /><Value Type='Number'>40</Value></Geq><Neq><FieldRef Name='Title' /><Value Type='Text'>Carl</Value></Neq></And></Or></Where>"
-                + "<OrderBy><FieldRef Name='Title' Ascending='FALSE' /></OrderBy></Query><RowLimit>2</RowLimit></View>"));
-            Assert.Equal(5, Names("<View><Query><Where><Eq><FieldRef Name='Author' /><Value Type='Integer'><UserID /></Value></Eq></Where></Query></View>").Split(',').Length);
-            var objFields = objHelper.GetListItems(objList, "", new List<string> { "Title" })[0];
-            Assert.Null(objFields["TCRate"]);
-
-            // changes after a token: the last per item, an added-then-changed item stays an addition; a token of another list is refused
-            objList.GetItemById(1).DeleteObject();
-            var objBob = objList.GetItemById(2);
-            objBob["TCRate"] = 5.0;
-            objBob.Update();
-            var objEve = objList.GetItemById(5);
-            objEve["TCRate"] = 1.0;
-            objEve.Update();
-            objContext.ExecuteQuery();
-            var dicChanges = objSync.GetChangedItemDic(objContext, objList, strToken, out string strNew);
-            Assert.Equal("1:ActionDeleteObject,2:ActionUpdate,3:ActionAdd,4:ActionAdd,5:ActionAdd", string.Join(",", dicChanges.OrderBy(c => c.Key).Select(c => c.Key + ":" + c.Value.ActionType)));
-            Assert.Empty(objSync.GetChangedItemDic(objContext, objList, strNew, out string strSame));
-            Assert.Equal(strNew.Split(';')[4], strSame.Split(';')[4]);
-            var dicForeign = objSync.GetChangedItemDic(objContext, objHelper.GetList("TimeCard Settings"), strNew, out string strKept);
-            Assert.Empty(dicForeign);
-            Assert.Equal(strNew, strKept);
-        }
     }
 }

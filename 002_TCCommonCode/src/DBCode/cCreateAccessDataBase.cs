@@ -17,7 +17,7 @@ namespace TCCommonCode.DBCode
         public void CreateAccessDataBase(string DatabasePath)
         {
             if (!cCommonFunctions.LogAndCheck("CreateAccessDataBase", "TCCommonCode.DBCode.cCreateAccessDataBase", "", "")) return;
-            Jet.JetConnection.CreateDatabase(DatabasePath);
+            new ADOX.Catalog().Create(cCommonFunctions.GetAccessConnectionString(DatabasePath));
             objConnection = new OleDbConnection(cCommonFunctions.GetAccessConnectionString(DatabasePath));
             objConnection.Open();
         }

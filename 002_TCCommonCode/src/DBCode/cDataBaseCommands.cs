@@ -74,7 +74,9 @@ namespace TCCommonCode.DBCode
             using (OleDbConnection connection = new OleDbConnection(strConnectionString))
             {
                 connection.Open();
-                List<string> lstTables = connection.Engine.TableNames().ConvertAll(s => s.ToLowerInvariant());
+                List<string> lstTables = new List<string>();
+                foreach (DataRow dr in connection.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, new object[] { null, null, null, "TABLE" }).Rows)
+                    lstTables.Add(dr["TABLE_NAME"].ToString().ToLowerInvariant());
                 foreach (string strTable in PossibleTableColumns)
                 {
                     if (!lstTables.Contains(strTable.ToLowerInvariant())) return false;
@@ -154,7 +156,7 @@ namespace TCCommonCode.DBCode
             using (OleDbConnection connection = new OleDbConnection(strConnectionString))
             {
                 connection.Open();
-                return connection.Engine.Columns(strTableName).Exists(c => c.PrimaryKey);
+                return connection.GetOleDbSchemaTable(OleDbSchemaGuid.Primary_Keys, new object[] { null, null, strTableName }).Rows.Count > 0;
             }
         }
 
