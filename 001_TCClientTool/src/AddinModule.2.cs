@@ -32,8 +32,8 @@ namespace TCClientTool {
                 this.cmbboxTag3RibbRecurr.Text = "";
 
                 if (TCStatic.objPersonalSettings != null) {
-                    // The dropdowns are filled only when the registration status is Unknown or
-                    // Default. In any other status the boxes stay blank.
+                    // The dropdowns are filled only when the registration status is UnRegistered
+                    // (the free version) or Registered. In an expired status the boxes stay blank.
                     if ((TCStatic.objPersonalSettings.objRegStatus == cCommonFunctions.RegStatus.UnRegistered) ||
                         (TCStatic.objPersonalSettings.objRegStatus == cCommonFunctions.RegStatus.Registered))
                     {

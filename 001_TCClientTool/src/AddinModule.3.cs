@@ -578,7 +578,8 @@ namespace TCClientTool
         #region applicationevent
 
         /// <summary>
-        /// When an appointment window is activated for a licensed user (RegOK or RegAlmostExpired),
+        /// When an appointment window is activated for a user whose status lets work go on (Registered,
+        /// or UnRegistered for the free version),
         /// the tag controls are filled and item events are hooked to that appointment.
         /// </summary>
         private void OlEvents_InspectorActivate(object sender, object inspector, string folderName)
@@ -711,7 +712,7 @@ namespace TCClientTool
         
         /// <summary>
         /// Returns whether tagging is allowed for the item. It is always allowed unless the
-        /// connection type is Off; then only items in the default calendar qualify, and the
+        /// connection type is SharePoint; then only items in the default calendar qualify, and the
         /// reporting visibility follows that result.
         /// </summary>
         private bool SPRibbonValidate(Outlook._AppointmentItem objAppItem)

@@ -579,9 +579,9 @@ namespace TCCommonCode
 					objPersonalSettings.TCFieldsMandatory = objGlobalSettings.objOtherSettings.GetValue("ENABLEMETAMANDATORY", PropertyDataType.dtBoolean);
 
 					objPersonalSettings.EnableDefaultValue = objGlobalSettings.objOtherSettings.GetValue("EnableDefaultValue", PropertyDataType.dtInteger);
-					objPersonalSettings.DefaultValueTag1 = objGlobalSettings.objOtherSettings.GetValue("DefaultValueMeta1", PropertyDataType.dtString);
-					objPersonalSettings.DefaultValueTag2 = objGlobalSettings.objOtherSettings.GetValue("DefaultValueMeta2", PropertyDataType.dtString);
-					objPersonalSettings.DefaultValueTag3 = objGlobalSettings.objOtherSettings.GetValue("DefaultValueMeta3", PropertyDataType.dtString);
+					objPersonalSettings.DefaultValueTag1 = objGlobalSettings.objOtherSettings.GetValue("DefaultVaueMeta1", PropertyDataType.dtString);
+					objPersonalSettings.DefaultValueTag2 = objGlobalSettings.objOtherSettings.GetValue("DefaultVaueMeta2", PropertyDataType.dtString);
+					objPersonalSettings.DefaultValueTag3 = objGlobalSettings.objOtherSettings.GetValue("DefaultVaueMeta3", PropertyDataType.dtString);
 
 					objPersonalSettings.ExpenseEnable = objGlobalSettings.objOtherSettings.GetValue("ENABLEEXPENSES", PropertyDataType.dtBoolean);
 					objPersonalSettings.ExpenseLabel1 = objGlobalSettings.objOtherSettings.GetValue("EXPENSELABEL1", PropertyDataType.dtString);

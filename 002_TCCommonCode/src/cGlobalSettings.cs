@@ -884,9 +884,9 @@ namespace TCCommonCode
                     {
                         bool blnExists = false;
                         // The setting key is built from the one-based position of the tag list,
-                        // e.g. the third list uses "DefaultValueMeta3". The key spelling must stay
+                        // e.g. the third list uses "DefaultVaueMeta3". The key spelling must stay
                         // as written to match values already stored.
-                        string strDefaultValue = objOtherSettings.GetValue("DefaultValueMeta" + i, TCStatic.PropertyDataType.dtString);
+                        string strDefaultValue = objOtherSettings.GetValue("DefaultVaueMeta" + i, TCStatic.PropertyDataType.dtString);
                         if (String.IsNullOrEmpty(strDefaultValue))
                         {
                             if (colTag.Tags.Count > 0)
@@ -923,9 +923,9 @@ namespace TCCommonCode
                         }
                         // The setting is written only when the default was missing or invalid, so
                         // a valid stored default is left untouched.
-                        if (blnExists == false || String.IsNullOrEmpty(objOtherSettings.GetValue("DefaultValueMeta" + i, TCStatic.PropertyDataType.dtString)))
+                        if (blnExists == false || String.IsNullOrEmpty(objOtherSettings.GetValue("DefaultVaueMeta" + i, TCStatic.PropertyDataType.dtString)))
                         {
-                            objOtherSettings.SetValue("DefaultValueMeta" + i, strDefaultValue);
+                            objOtherSettings.SetValue("DefaultVaueMeta" + i, strDefaultValue);
                         }
                     }
                     i += 1;

@@ -50,9 +50,9 @@ namespace TCCommonCode
             SetValue("ENABLEEMAILDOMAIN", 0);
 
             SetValue("EnableDefaultValue", 0);
-            SetValue("DefaultValueMeta1", "");
-            SetValue("DefaultValueMeta2", "");
-            SetValue("DefaultValueMeta3", "");
+            SetValue("DefaultVaueMeta1", "");
+            SetValue("DefaultVaueMeta2", "");
+            SetValue("DefaultVaueMeta3", "");
             SetValue("ENABLEEXPENSES", 0);
             SetValue("EXPENSELABEL1", TCStatic.objLang.LNGMILE);
             SetValue("EXPENSELABEL2", TCStatic.objLang.LNGMILECOST);

@@ -483,8 +483,8 @@ namespace TCCommonCode
                 return;
             try
             {
-                // Duration holds the hours computed by CalcDuration as text, so it has to convert
-                // cleanly to an integer here.
+                // Duration holds the hours computed by CalcDuration as text (e.g. "1.5"); the
+                // series is given its length in whole minutes.
                 base.SetRecurringinOL(ouApp, Convert.ToInt32(getDecimalDuration() * 60), AllDayEvent);
             }
             catch (Exception ex)

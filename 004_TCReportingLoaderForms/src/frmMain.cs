@@ -1205,7 +1205,7 @@ namespace TCReportingLoader.Forms
                             objMarkings.colMarkings[TagIndex] = TagValue;
                         }
                     }
-                    objReportingApp.SavetoOutlook(objReportApp, true, objMarkings);
+                    objReportingApp.SavetoOutlook(objReportApp, true, objMarkings, false);
                 }
             }
             catch

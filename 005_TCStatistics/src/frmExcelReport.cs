@@ -930,7 +930,8 @@ namespace TCStatistics
 		/// <summary>
 		/// Opens the saved workbook in a separate Excel instance. It compares the report names in
 		/// column F of the first sheet with names built from the current tags and stops at the
-		/// first mismatch. When the file is missing it opens nothing.
+		/// first mismatch; then the workbook is removed once closed, so that createExcelReport
+		/// builds a new one. When the file is missing it opens nothing.
 		/// </summary>
 		private void IsTCMetadataChanged()
 		{
@@ -1014,6 +1015,7 @@ namespace TCStatistics
 					if (Marshal.IsComObject(oXL)) Marshal.ReleaseComObject(oXL);
 					oXL = null;
 				}
+				if (IsTCMetaDataChanged) File.Delete(strDestinationPath);
 			}
 		}
 

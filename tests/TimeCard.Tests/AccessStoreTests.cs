@@ -127,7 +127,7 @@ namespace TimeCard.Tests
             objSettings.TagCollections[0].GetTagbyName("Acme").HourlyRate = "15";
             objSettings.SaveSettings();
             Assert.Equal("1 2 2 1", Count("tblPersons") + " " + Count("tblMeta1") + " " + Count("tblMetaLists") + " " + Count("tblSettings"));
-            Assert.Equal(1, TCStatic.objDataLayer.GetDataTable("select * from tblOtherSettings where strPropName = 'DefaultValueMeta1'").Rows.Count);
+            Assert.Equal(1, TCStatic.objDataLayer.GetDataTable("select * from tblOtherSettings where strPropName = 'DefaultVaueMeta1'").Rows.Count);
             objSettings.SetupDBObjects("");
             Assert.Equal("60", objSettings.Reporters.DicList["Ann"].HourlyRate);
             Assert.Equal(15m, objSettings.TagCollections[0].GetTagbyName("Acme").decHourlyRate());

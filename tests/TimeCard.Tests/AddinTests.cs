@@ -31,8 +31,8 @@ namespace TimeCard.Tests
             var objOther = TCStatic.objGlobalSettings.objOtherSettings;
             foreach (string strKey in new[] { "EnableDefaultValue", "Marknewappointentwithdefaultmetadata", "ENABLEMETAMANDATORY", "ENABLEEXPENSES", "ADDMETAINAPPBODY" })
                 objOther.SetValue(strKey, 1);
-            objOther.SetValue("DefaultValueMeta1", "Beta");
-            objOther.SetValue("DefaultValueMeta2", "Omega");
+            objOther.SetValue("DefaultVaueMeta1", "Beta");
+            objOther.SetValue("DefaultVaueMeta2", "Omega");
             objOther.SetValue("AllowedDomains", "acme.com");
             TCStatic.objGlobalSettings.SaveSettings();
             TCStatic.CopyGlobalSettingstoPersonalSettings(true);

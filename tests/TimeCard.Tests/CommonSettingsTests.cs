@@ -115,13 +115,17 @@ namespace TimeCard.Tests
             frm.Dispose();
         }
 
-        // In the sharing options, chooses an Access database in the folder (a new one, or the one there).
+        static bool blnFolderLeftEmpty;
+
+        // In the sharing options, chooses an Access database in the folder (a new one, or the one there),
+        // after a first OK with the folder left empty.
         static bool ChooseAccess(Form objForm, string strFolder, bool blnNew)
         {
             var objSharing = objForm as frmSharingOption;
             if (objSharing == null) return false;
             objSharing.rdoAccess.Checked = true;
-            objSharing.txtAccessFolder.Text = strFolder;
+            objSharing.txtAccessFolder.Text = blnFolderLeftEmpty ? strFolder : "";
+            blnFolderLeftEmpty = true;
             objSharing.chkNewDB.Checked = blnNew;
             objSharing.btnOK.PerformClick();
             return true;
@@ -142,7 +146,8 @@ namespace TimeCard.Tests
             string strFolder = Path.Combine(Path.GetTempPath(), "tcnew" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(strFolder);
             var (intExit, strOut) = TestHost.RunChild("CommonSettingsTests.SharingChild", strFolder, "new");
-            Assert.Equal(0, intExit);
+            Assert.True(intExit == 0, strOut);
+            Assert.Contains("message: Please enter the folder for the Access database.", strOut);
             Assert.Contains(TCStatic.objLang.LNGDATABASECREATED.Replace("[PRODUCT]", "TimeCard"), strOut);
             Assert.DoesNotContain("still running", strOut);
             TCStatic.LoadGlobalSettings("", false);

@@ -128,10 +128,13 @@ namespace TimeCard.Tests
         {
             Setup(false);
             var objItem = AddApp("Design", DateTime.Today.AddDays(-1).AddHours(9), 1.5, "Acme,Alpha,Build");
+            objItem.Body = "Agenda and notes";
+            objItem.Save();
             dynamic objForm = Start();
             objForm.SetTagValue(objItem.EntryID, 1, "Omega");
             var objRead = (_AppointmentItem)cCommonFunctions.OutlookApp.Session.GetItemFromID(objItem.EntryID);
             Assert.Equal("Acme" + Sep + "Omega" + Sep + "Build", objRead.Categories);
+            Assert.Equal("Agenda and notes", objRead.Body);
         }
 
         [Fact]

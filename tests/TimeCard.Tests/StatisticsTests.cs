@@ -77,6 +77,13 @@ namespace TimeCard.Tests
             Assert.Contains("Ann:Beta/Alpha/Test", Data().Select(Person));
             Assert.Equal(3, Data().Count);
             Assert.Contains("\tMy costs\t", File.ReadAllText(Workbook));
+
+            // after a tag list's caption changes, the next run builds a new workbook for the new caption
+            TCStatic.objGlobalSettings.TagCollections[1].Caption = "Phase";
+            TCStatic.objGlobalSettings.SaveSettings();
+            Assert.Equal(0, TestHost.Run(TestHost.BinPath("TCStatistics.exe")).ExitCode);
+            Assert.Contains(Rows("Home"), r => r.Contains("Cost per Phase"));
+            Assert.Contains("#field\tPhase\tPhase\t1\t", File.ReadAllText(Workbook));
         }
 
         [Fact]

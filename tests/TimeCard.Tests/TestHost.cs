@@ -66,6 +66,8 @@ namespace TimeCard.Tests
                     var objText = objForm.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
                     lstSeen.Add(objText?.GetValue(objForm) as string ?? objForm.Text);
                     Console.WriteLine("message: " + lstSeen[lstSeen.Count - 1]);
+                    // Mono never disposes its message box: left owned, its finalizer at exit lays out the owner, disposed by then
+                    if (objText != null) objForm.Owner = null;
                     objButton.PerformClick();
                 }));
             };

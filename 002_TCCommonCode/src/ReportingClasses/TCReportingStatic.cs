@@ -592,12 +592,12 @@ namespace TCCommonCode.ReportingClasses
                                 {
                                     // The first three tag slots follow the same rule. If a slot is
                                     // empty and empty fields are allowed, the matching
-                                    // DefaultValueMetaN setting fills it when one is set. Either
+                                    // DefaultVaueMetaN setting fills it when one is set. Either
                                     // way an empty slot forces the tags to be rewritten via
                                     // blnDolook.
                                     if (string.IsNullOrEmpty(objTCApp.Tags[0]) && blnShowMessage)
                                     {
-                                        string strDef = TCStatic.objGlobalSettings.objOtherSettings.GetValue("DefaultValueMeta1", TCStatic.PropertyDataType.dtString);
+                                        string strDef = TCStatic.objGlobalSettings.objOtherSettings.GetValue("DefaultVaueMeta1", TCStatic.PropertyDataType.dtString);
                                         if (!string.IsNullOrEmpty(strDef))
                                         {
                                             objTCApp.Tags[0] = strDef;
@@ -618,7 +618,7 @@ namespace TCCommonCode.ReportingClasses
                                 {
                                     if (string.IsNullOrEmpty(objTCApp.Tags[1]) && blnShowMessage)
                                     {
-                                        string strDef = TCStatic.objGlobalSettings.objOtherSettings.GetValue("DefaultValueMeta2", TCStatic.PropertyDataType.dtString);
+                                        string strDef = TCStatic.objGlobalSettings.objOtherSettings.GetValue("DefaultVaueMeta2", TCStatic.PropertyDataType.dtString);
                                         if (!string.IsNullOrEmpty(strDef))
                                         {
                                             objTCApp.Tags[1] = strDef;
@@ -637,7 +637,7 @@ namespace TCCommonCode.ReportingClasses
                                 {
                                     if (string.IsNullOrEmpty(objTCApp.Tags[2]) && blnShowMessage)
                                     {
-                                        string strDef = TCStatic.objGlobalSettings.objOtherSettings.GetValue("DefaultValueMeta3", TCStatic.PropertyDataType.dtString);
+                                        string strDef = TCStatic.objGlobalSettings.objOtherSettings.GetValue("DefaultVaueMeta3", TCStatic.PropertyDataType.dtString);
                                         if (!string.IsNullOrEmpty(strDef))
                                         {
                                             objTCApp.Tags[2] = strDef;
