@@ -151,10 +151,10 @@ namespace TCClientTool {
                 ExecuteExpenses(appItem, blnSave);
 
                 if (appItem != null) {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(appItem); appItem = null;
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(appItem)) System.Runtime.InteropServices.Marshal.ReleaseComObject(appItem); appItem = null;
                 }
                 if (objInspector != null) {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(objInspector); objInspector = null;
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(objInspector)) System.Runtime.InteropServices.Marshal.ReleaseComObject(objInspector); objInspector = null;
                 }
                 GC.Collect();
             }

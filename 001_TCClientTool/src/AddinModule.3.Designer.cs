@@ -75,7 +75,7 @@ namespace TCClientTool
 
                         cmbboxTag2RibbApp.Caption = TCStatic.objPersonalSettings.TagCollections[collectionIndex].Caption;
                         lblTCRibbonAppTag2.Caption = TCStatic.objPersonalSettings.TagCollections[collectionIndex].Caption;
-                        objAddinCommonCode.SetMoreItemsInComboBox(TCStatic.objPersonalSettings.TagCollections[collectionIndex].Tags.Count, strTags, objMarking.colMarkings[collectionIndex], 0, ref btnRibbAppTCTag2, ref cmbboxTag2RibbApp, objField, ref lblTCRibbonAppTag2, true);
+                        objAddinCommonCode.SetMoreItemsInComboBox(TCStatic.objPersonalSettings.TagCollections[collectionIndex].Tags.Count, strTags, objMarking.colMarkings[collectionIndex], 0, ref btnRibbAppTCTag2, ref cmbboxTag2RibbApp, objField, ref lblTCRibbonAppTag2, false);
 
                         cmbboxTag2RibbRecurr.Caption = TCStatic.objPersonalSettings.TagCollections[collectionIndex].Caption;
                         lblTCRibbonRecurrTag2.Caption = TCStatic.objPersonalSettings.TagCollections[collectionIndex].Caption;

@@ -442,13 +442,13 @@ namespace TCClientTool
 
             if (objInspector != null)
             {
-                Marshal.ReleaseComObject(objInspector);
+                if (Marshal.IsComObject(objInspector)) Marshal.ReleaseComObject(objInspector);
                 objInspector = null;
             }
 
             if (objAppItem != null)
             {
-                Marshal.ReleaseComObject(objAppItem);
+                if (Marshal.IsComObject(objAppItem)) Marshal.ReleaseComObject(objAppItem);
                 objAppItem = null;
             }
 
@@ -697,7 +697,7 @@ namespace TCClientTool
 
                             Fill_Set_Dropdowns(objAppItem);
                             itemEvents.ConnectTo(objAppItem, false);
-                            System.Runtime.InteropServices.Marshal.ReleaseComObject(objAppItem);
+                            if (System.Runtime.InteropServices.Marshal.IsComObject(objAppItem)) System.Runtime.InteropServices.Marshal.ReleaseComObject(objAppItem);
                         }
                     }
 

@@ -181,7 +181,7 @@ namespace TCClientTool
                                     // the user gets no save prompt for a deleted item.
                                     objInspector.Close(OlInspectorClose.olDiscard);
                                     objApp.Delete();
-                                    Marshal.ReleaseComObject(objInspector);
+                                    if (Marshal.IsComObject(objInspector)) Marshal.ReleaseComObject(objInspector);
                                     objInspector = null;
                                 }
                                 else
@@ -214,7 +214,7 @@ namespace TCClientTool
 
                         // The COM reference is released at once rather than waiting for the
                         // garbage collector; it is skipped when an exception jumps to the catch.
-                        Marshal.ReleaseComObject(objApp);
+                        if (Marshal.IsComObject(objApp)) Marshal.ReleaseComObject(objApp);
                         objApp = null;
                         GC.Collect();
                     }

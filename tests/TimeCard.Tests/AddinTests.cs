@@ -89,6 +89,11 @@ namespace TimeCard.Tests
             var objItem = objHost.Find("Review");
             Assert.Equal(Tags("Beta", "Alpha", "Test"), objItem.Categories);
             Assert.EndsWith("[TC1:Client=Beta||Project=Alpha||Activity=Test||TC1]", objItem.Body);
+            // back in the explorer, the second fill leaves the explorer's combos their entries
+            objHost.Run("select Review");
+            var dic = objHost.Controls();
+            for (int i = 0; i < 50 && ((ADXRibbonComboBox)dic["cmbboxTag1RibbApp"]).Text != "Beta"; i++) cOutlookHost.Pump(100);
+            Assert.Equal(new[] { "Alpha", "Omega" }, ((ADXRibbonComboBox)dic["cmbboxTag2RibbApp"]).Items.Select(x => x.Caption));
             objHost.Shutdown();
         }
 
