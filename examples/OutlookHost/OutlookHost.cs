@@ -128,9 +128,10 @@ namespace OutlookHost
             return Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
         }
 
+        // The controls a user can see and reach.
         static List<Control> AllControls(Control objParent)
         {
-            return objParent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(AllControls(c))).ToList();
+            return objParent.Controls.Cast<Control>().Where(c => c.Visible).SelectMany(c => new[] { c }.Concat(AllControls(c))).ToList();
         }
 
         Control DialogControl(string strWhich)
@@ -186,6 +187,10 @@ namespace OutlookHost
                     case "open": Find(strArg).Display(); break;
                     case "save": ((Outlook._AppointmentItem)objApp.ActiveInspector().CurrentItem).Save(); break;
                     case "select": ((Outlook.OutlookExplorer)objApp.ActiveExplorer()).Select(Find(strArg)); break;
+                    case "mail":
+                        Outlook.InboxFolder objInbox = (Outlook.InboxFolder)objApp.Session.GetDefaultFolder(Outlook.OlDefaultFolders.olFolderInbox);
+                        ((Outlook.OutlookExplorer)objApp.ActiveExplorer()).Select(objInbox.Receive(strArg.Substring(0, strArg.LastIndexOf(' ')), strArg.Substring(strArg.LastIndexOf(' ') + 1)));
+                        break;
                     case "delete": Find(strArg).Delete(); break;
                     case "send":
                         Outlook._AppointmentItem objMeeting = Find(a[1]);
@@ -220,8 +225,8 @@ namespace OutlookHost
                         Application.ExitThread();
                         break;
                     default:
-                        sb.AppendLine("commands: controls, click <control>, choose <control> <entry>, add <subject>, open <subject>, save, select <subject>, delete <subject>,"
-                            + " send <subject> <address,...>, list, dialog, type <n> <text>, pick <n> <entry>, press <n|text>, wait <ms>, quit");
+                        sb.AppendLine("commands: controls, click <control>, choose <control> <entry>, add <subject>, open <subject>, save, select <subject>, mail <subject> <sender>,"
+                            + " delete <subject>, send <subject> <address,...>, list, dialog, type <n> <text>, pick <n> <entry>, press <n|text>, wait <ms>, quit");
                         break;
                 }
             }

@@ -1,5 +1,5 @@
 // Stand-in for Microsoft Outlook's interop library (Microsoft.Office.Interop.Outlook): the application, its session, explorer, inspector and categories,
-// over the calendar kept by CalendarStore. No windows are shown: Display makes the item the active inspector's item.
+// over the calendar kept by CalendarStore, and the inbox, where mails arrive in this session. No windows are shown: Display makes the item the active inspector's item.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -68,7 +68,7 @@ namespace Microsoft.Office.Interop.Outlook
         internal OutlookSession(Application app) { objApp = app; }
 
         public _Application Application { get { return objApp; } }
-        public MAPIFolder GetDefaultFolder(OlDefaultFolders FolderType) { return CalendarFolder.Instance; }
+        public MAPIFolder GetDefaultFolder(OlDefaultFolders FolderType) { return FolderType == OlDefaultFolders.olFolderInbox ? (MAPIFolder)InboxFolder.Instance : CalendarFolder.Instance; }
 
         public object GetItemFromID(string EntryIDItem, object EntryIDStore = null)
         {
@@ -108,6 +108,32 @@ namespace Microsoft.Office.Interop.Outlook
         }
     }
 
+    // The inbox: a mail that arrives lives in this session only (not in the calendar file).
+    public class InboxFolder : MAPIFolder
+    {
+        internal static readonly InboxFolder Instance = new InboxFolder();
+
+        public Items Items { get { throw new NotSupportedException("The inbox's items are not stood in."); } }
+        public string EntryID { get { return "INBOX"; } }
+        public string StoreID { get { return "DEFAULTSTORE"; } }
+        public string Name { get { return "Inbox"; } }
+        public OlItemType DefaultItemType { get { return OlItemType.olMailItem; } }
+        public _Application Application { get { return Microsoft.Office.Interop.Outlook.Application.Current; } }
+
+        // A mail from the given sender arrives, as the mail server delivers one.
+        public MailItem Receive(string Subject, string SenderEmailAddress)
+        {
+            return new OutlookMail { Subject = Subject, Sender = new OutlookRecipient(new StoredRecipient { Name = SenderEmailAddress, Address = SenderEmailAddress }) };
+        }
+    }
+
+    public class OutlookMail : MailItem
+    {
+        public string Subject { get; set; }
+        public string Body { get; set; } = "";
+        public AddressEntry Sender { get; set; }
+    }
+
     public class OutlookExplorer : Explorer
     {
         readonly Application objApp;
@@ -119,9 +145,10 @@ namespace Microsoft.Office.Interop.Outlook
         public MAPIFolder CurrentFolder { get; set; } = CalendarFolder.Instance;
         public void Activate() { }
 
-        // Selects the given items, as a user does with the mouse.
+        // Selects the given items, as a user does with the mouse, in the folder that holds them.
         public void Select(params object[] objItems)
         {
+            CurrentFolder = objItems.Length > 0 && objItems[0] is _MailItem ? (MAPIFolder)InboxFolder.Instance : CalendarFolder.Instance;
             lstSelected.Clear();
             lstSelected.AddRange(objItems);
             if (SelectionChange != null) SelectionChange();

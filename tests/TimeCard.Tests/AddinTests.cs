@@ -20,7 +20,7 @@ namespace TimeCard.Tests
         static string AppFolder => TCStatic.GetTCAPPFolderPath();
 
         // A store made with the product's code: three tag lists (the third long with "long"), default tags, mandatory tags,
-        // expenses, tags in the body, allowed domain acme.com; the first user's personal settings copied from it as
+        // expenses, tags in the body, allowed domain acme.com, mail domain example.org mapped to Acme/Alpha/Test; the first user's personal settings copied from it as
         // cGlobalSettings does when it creates the database. Also a child entry: TimeCard.Tests.exe AddinTests.MakeStore
         static void MakeStore(string[] args)
         {
@@ -29,11 +29,12 @@ namespace TimeCard.Tests
                 : CommonCodeTests.TagList("Activity", "Design", "Test");
             AccessStoreTests.CreateAccessStore(CommonCodeTests.TagList("Client", "Acme", "Beta"), CommonCodeTests.TagList("Project", "Alpha", "Omega"), objLast);
             var objOther = TCStatic.objGlobalSettings.objOtherSettings;
-            foreach (string strKey in new[] { "EnableDefaultValue", "Marknewappointentwithdefaultmetadata", "ENABLEMETAMANDATORY", "ENABLEEXPENSES", "ADDMETAINAPPBODY" })
+            foreach (string strKey in new[] { "EnableDefaultValue", "Marknewappointentwithdefaultmetadata", "ENABLEMETAMANDATORY", "ENABLEEXPENSES", "ADDMETAINAPPBODY", "ENABLEEMAILDOMAIN" })
                 objOther.SetValue(strKey, 1);
             objOther.SetValue("DefaultVaueMeta1", "Beta");
             objOther.SetValue("DefaultVaueMeta2", "Omega");
             objOther.SetValue("AllowedDomains", "acme.com");
+            TCStatic.objGlobalSettings.EmailsList.DicList.Add("example.org", new cEmailsMapping { Email = "example.org", Tag1 = "Acme", Tag2 = "Alpha", Tag3 = "Test" });
             TCStatic.objGlobalSettings.SaveSettings();
             TCStatic.CopyGlobalSettingstoPersonalSettings(true);
             TCStatic.objPersonalSettings.SaveSettings();
@@ -94,6 +95,17 @@ namespace TimeCard.Tests
             var dic = objHost.Controls();
             for (int i = 0; i < 50 && ((ADXRibbonComboBox)dic["cmbboxTag1RibbApp"]).Text != "Beta"; i++) cOutlookHost.Pump(100);
             Assert.Equal(new[] { "Alpha", "Omega" }, ((ADXRibbonComboBox)dic["cmbboxTag2RibbApp"]).Items.Select(x => x.Caption));
+            objHost.Shutdown();
+        }
+
+        [Fact]
+        public void AppointmentMadeFromAMailGetsTheTagsMappedToItsSender()
+        {
+            var objHost = Start();
+            foreach (string strCommand in new[] { "mail Budget ann@example.org", "add Budget", "save", "mail Lunch bob@other.net", "add Lunch", "save" })
+                Assert.DoesNotContain("error:", objHost.Run(strCommand));
+            Assert.Equal(Tags("Acme", "Alpha", "Test"), objHost.Find("Budget").Categories);
+            Assert.Equal(Tags("Beta", "Omega", "Design"), objHost.Find("Lunch").Categories); // unmapped: the default tags
             objHost.Shutdown();
         }
 
