@@ -204,6 +204,7 @@ namespace OutlookHost
                         break;
                     case "dialog":
                         Form objForm = Dialog();
+                        if (objForm == null) { sb.AppendLine("no dialog is open"); break; }
                         sb.AppendLine(objForm.Text);
                         List<Control> lst = AllControls(objForm);
                         for (int i = 0; i < lst.Count; i++)
