@@ -128,6 +128,12 @@ namespace OutlookHost
             return Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
         }
 
+        // A message box's text: Mono's message box draws it itself and keeps it in a private field.
+        public static string MessageText(Form objForm)
+        {
+            return objForm.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(objForm) as string;
+        }
+
         // The controls a user can see and reach.
         static List<Control> AllControls(Control objParent)
         {
@@ -205,7 +211,7 @@ namespace OutlookHost
                     case "dialog":
                         Form objForm = Dialog();
                         if (objForm == null) { sb.AppendLine("no dialog is open"); break; }
-                        sb.AppendLine(objForm.Text);
+                        sb.AppendLine(objForm.Text + (MessageText(objForm) is string strText ? ": " + strText : ""));
                         List<Control> lst = AllControls(objForm);
                         for (int i = 0; i < lst.Count; i++)
                             sb.AppendLine("  " + i + " " + lst[i].GetType().Name + " \"" + lst[i].Text + "\"" + (lst[i] is ListBox ? " [" + string.Join("|", ((ListBox)lst[i]).Items.Cast<object>()) + "]" : ""));
@@ -217,6 +223,8 @@ namespace OutlookHost
                         break;
                     case "press":
                         Control objPress = DialogControl(strArg);
+                        // Mono never disposes its message box: left owned, its finalizer at exit lays out the owner, disposed by then
+                        if (MessageText(Dialog()) != null) Dialog().Owner = null;
                         if (objPress is Button) ((Button)objPress).PerformClick();
                         else if (objPress is RadioButton) ((RadioButton)objPress).Checked = true;
                         else ((CheckBox)objPress).Checked = !((CheckBox)objPress).Checked;

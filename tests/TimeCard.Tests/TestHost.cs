@@ -62,12 +62,11 @@ namespace TimeCard.Tests
                     if (objForm.IsDisposed || (objCustom != null && objCustom(objForm))) return;
                     var objButton = AllControls(objForm).OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == strButton);
                     if (objButton == null) return;
-                    // Mono's message box draws its text itself and keeps it in a private field.
-                    var objText = objForm.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
-                    lstSeen.Add(objText?.GetValue(objForm) as string ?? objForm.Text);
+                    string strText = OutlookHost.cOutlookHost.MessageText(objForm);
+                    lstSeen.Add(strText ?? objForm.Text);
                     Console.WriteLine("message: " + lstSeen[lstSeen.Count - 1]);
                     // Mono never disposes its message box: left owned, its finalizer at exit lays out the owner, disposed by then
-                    if (objText != null) objForm.Owner = null;
+                    if (strText != null) objForm.Owner = null;
                     objButton.PerformClick();
                 }));
             };
