@@ -224,7 +224,8 @@ namespace OutlookHost
                     case "press":
                         Control objPress = DialogControl(strArg);
                         // Mono never disposes its message box: left owned, its finalizer at exit lays out the owner, disposed by then
-                        if (MessageText(Dialog()) != null) Dialog().Owner = null;
+                        Form objOpen = Dialog();
+                        if (MessageText(objOpen) != null) objOpen.Owner = null;
                         if (objPress is Button) ((Button)objPress).PerformClick();
                         else if (objPress is RadioButton) ((RadioButton)objPress).Checked = true;
                         else ((CheckBox)objPress).Checked = !((CheckBox)objPress).Checked;
