@@ -318,6 +318,7 @@ namespace TCCommonSettings
                 if (!string.IsNullOrEmpty(strSaveMsg))
                 {
                     cCommonFunctions.ShowMessageBox(strSaveMsg, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    webTCCS.Visible = true;
                 }
                 else
                 {
@@ -327,6 +328,7 @@ namespace TCCommonSettings
             catch (Exception ex)
             {
                 new cErrorHandling(new System.Diagnostics.StackTrace(1, true), ex, false);
+                webTCCS.Visible = true;
             }
 
         }

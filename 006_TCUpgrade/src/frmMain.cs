@@ -21,6 +21,7 @@ namespace TCUpgrade
         bool Isv4ClienttoolInstalled = false;
         bool IsWorkGroupUpgrade = false;
         bool IsOldWorkGroupInstalled = false;
+        bool Isv4SettingsUpgradeFailed = false;
         string TCProductName;
 
 
@@ -468,10 +469,10 @@ namespace TCUpgrade
                 if (_Command == "TCUpgrade")
                 {
                     // ReportPath.txt is what marks old settings as present, so deleting it stops
-                    // the next TCUpgrade run from detecting them again. It is deleted even when
-                    // the migration threw, because this runs in finally.
+                    // the next TCUpgrade run from detecting them again. It is kept when the
+                    // migration threw, so that the next run tries again.
                     string ReportPathFile = Path.Combine(TCStatic.GetTCMyDocumentsFolder(), "ReportPath.txt");
-                    if (System.IO.File.Exists(ReportPathFile))
+                    if (System.IO.File.Exists(ReportPathFile) && !Isv4SettingsUpgradeFailed)
                     {
                         try
                         {
@@ -565,8 +566,10 @@ namespace TCUpgrade
 
 
             }
-            catch
+            catch (Exception ex)
             {
+                Isv4SettingsUpgradeFailed = true;
+                new cErrorHandling(new System.Diagnostics.StackTrace(1, true), ex, true);
             }
         }
 
