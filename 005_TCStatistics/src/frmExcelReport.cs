@@ -852,7 +852,9 @@ namespace TCStatistics
 
 		private void frmExcelReport_Paint(object sender, PaintEventArgs e)
 		{
-			e.Graphics.DrawRectangle(new Pen(Color.Black, 2), this.DisplayRectangle);
+			using (Pen objPen = new Pen(Color.Black, 2)) {
+				e.Graphics.DrawRectangle(objPen, this.DisplayRectangle);
+			}
 		}
 
 		private void frmExcelReport_FormClosing(object sender, FormClosingEventArgs e)
@@ -994,8 +996,8 @@ namespace TCStatistics
 									break;
 								}
 							}
+							intRow += 2;
 						}
-						intRow += 2;
 					}
 				}
 			} catch (Exception ex) {
