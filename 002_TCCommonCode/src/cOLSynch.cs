@@ -103,15 +103,15 @@ namespace TCCommonCode
                                                 // The occurrence is linked to its series by the
                                                 // master EntryID so the caller can place it under
                                                 // the parent record.
-                                                objExApp.RecurranceState = objEx.AppointmentItem.RecurrenceState;
+                                                objExApp.RecurranceState = objExItem.RecurrenceState;
                                                 objExApp.ParentEntryID = objApp.EntryID;
                                                 objExApp.IsDeleted = objEx.Deleted;
                                                 lstApp.Add(objExApp);
-                                                // Each COM object is released as soon as it is done
-                                                // with, since a long calendar otherwise keeps many
-                                                // Outlook objects alive until garbage collection.
-                                                if (Marshal.IsComObject(objExItem)) Marshal.ReleaseComObject(objExItem);
                                             }
+                                            // Each COM object is released as soon as it is done
+                                            // with, since a long calendar otherwise keeps many
+                                            // Outlook objects alive until garbage collection.
+                                            if (Marshal.IsComObject(objExItem)) Marshal.ReleaseComObject(objExItem);
                                         }
                                         if (Marshal.IsComObject(objEx)) Marshal.ReleaseComObject(objEx);
                                     }

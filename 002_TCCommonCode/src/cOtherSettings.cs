@@ -196,16 +196,13 @@ namespace TCCommonCode
                 }
                 objSetting = new cOtherSetting();
                 int intID = 0;
-                // Lookup uses the trimmed name but the read below uses the untrimmed one, so a
-                // name with spaces that matches only after trimming throws and is logged.
+                // The name is used trimmed throughout, as DicList keys its entries.
                 if (DicList.ContainsKey(PropName.Trim()))
                 {
 
                     try
                     {
-                        // Convert.ToInt16 throws for IDs above 32767; the empty catch then leaves
-                        // the ID at 0.
-                        intID = System.Convert.ToInt16(DicList[PropName].ID);
+                        intID = System.Convert.ToInt32(DicList[PropName.Trim()].ID);
                     }
                     catch
                     {
@@ -213,7 +210,7 @@ namespace TCCommonCode
 
                 }
                 objSetting.ID = intID;
-                objSetting.PropName = PropName;
+                objSetting.PropName = PropName.Trim();
                 if (Value.ToString() == "Checked")
                 {
                     objSetting.PropValue = "1";

@@ -254,7 +254,7 @@ namespace TCCommonCode.DBCode
         /// </summary>
         private void CreatetblPlanning(cCreateAccessDataBase objCreateDb)
         {
-            if (!bs365.cCommonFunctions.LogAndCheck("CreatetblReports", MethodInfo.GetCurrentMethod().ReflectedType.FullName)) return;
+            if (!bs365.cCommonFunctions.LogAndCheck("CreatetblPlanning", MethodInfo.GetCurrentMethod().ReflectedType.FullName)) return;
             try
             {
                 objCreateDb.CreateTable("tblPlanning");

@@ -582,6 +582,7 @@ namespace TCCommonCode.DBCode
                         objPerson.ID = objSPRep.Id;
                     }
                     TCStatic.objGlobalSettings.Reporters.DicList[objPerson.Name] = objPerson;
+                    AddEditReporter = true;
                 }
             }
             catch (Exception ex)
@@ -1020,6 +1021,12 @@ namespace TCCommonCode.DBCode
                             {
                                 if (objAPP.RecMasterSeriesItemID == 0)
                                 {
+                                    // The all-day shift is undone here too, as at the end.
+                                    if (objAPP.AllDayEvent)
+                                    {
+                                        objAPP.EndDate = objAPP.EndDate.AddDays(-1);
+                                        objAPP.SPRecurrenceID = objAPP.SPRecurrenceID.AddDays(-1);
+                                    }
                                     return null;
                                 }
                                 if (!string.IsNullOrEmpty(objAPP.RecUID))
@@ -1526,10 +1533,11 @@ namespace TCCommonCode.DBCode
                 return;
             }
 
+            // Declared outside the try so that the catch can close it too.
+            OleDbConnection DBConnection = null;
             try
             {
                 // open Access file
-                OleDbConnection DBConnection;
                 DBConnection = new OleDbConnection(AccConnectionString);
                 // create object for sharepoint helper.
                 string strquery = "";
@@ -1761,6 +1769,7 @@ namespace TCCommonCode.DBCode
             catch (Exception ex)
             {
                 cErrorHandling objHandling = new cErrorHandling(new System.Diagnostics.StackTrace(1, true), ex, false);
+                if (DBConnection != null) DBConnection.Close();
             }
         }
 

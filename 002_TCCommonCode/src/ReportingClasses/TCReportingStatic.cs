@@ -311,6 +311,9 @@ namespace TCCommonCode.ReportingClasses
                                     }
                                 }
                             }
+                            // A later occurrence of a series already expanded, or any series
+                            // while recurring items are filtered, is released here.
+                            if (outlookCurrItem != null && System.Runtime.InteropServices.Marshal.IsComObject(outlookCurrItem)) System.Runtime.InteropServices.Marshal.ReleaseComObject(outlookCurrItem);
                         }
                         // Hard cap of 500 collected rows, checked once per Find result. Because a
                         // whole recurring series is expanded before the check, the list can end up
@@ -743,8 +746,15 @@ namespace TCCommonCode.ReportingClasses
                                     // A recurring master is replaced by the occurrence being
                                     // reported, so the posted stamp and the SharePoint id are read
                                     // from and written to that occurrence. This can yield null,
-                                    // and then the row is not reported.
+                                    // and then the row is not reported. The master is closed and
+                                    // released once replaced.
+                                    Outlook._AppointmentItem outMaster = outItem;
                                     outItem = ChecknGetReportingOcurance(outItem, objTCApp);
+                                    if (outMaster != outItem)
+                                    {
+                                        outMaster.Close(Outlook.OlInspectorClose.olDiscard);
+                                        if (System.Runtime.InteropServices.Marshal.IsComObject(outMaster)) System.Runtime.InteropServices.Marshal.ReleaseComObject(outMaster);
+                                    }
                                 }
                                 #endregion
                                 if (TCStatic.objTCConInfo.ConnectionType == cConnectionInfo.DBConnectionType.SharePoint)
@@ -872,8 +882,9 @@ namespace TCCommonCode.ReportingClasses
 
                 objPerson = TCStatic.objGlobalSettings.Reporters.GetPersonObject(strUsername);
             }
-            catch
+            catch (Exception ex)
             {
+                cErrorHandling objErrorHandler = new cErrorHandling(new StackTrace(1, true), ex, false);
             }
             return objPerson;
         }
