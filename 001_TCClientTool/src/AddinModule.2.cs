@@ -80,6 +80,7 @@ namespace TCClientTool {
                                         if (objActApp != null) {
                                             if (SPRibbonValidate(objActApp) == false) {
                                                 System.Runtime.InteropServices.Marshal.ReleaseComObject(objActApp);
+                                                if (System.Runtime.InteropServices.Marshal.IsComObject(objActiveExp)) System.Runtime.InteropServices.Marshal.ReleaseComObject(objActiveExp);
                                                 return;
                                             }
 
@@ -200,15 +201,20 @@ namespace TCClientTool {
             if (!cCommonFunctions.LogAndCheck("cmdBarbtnExpenses_Click",
                 "TCAddinModule.AddinModule", "", "")) return; try {
                 Microsoft.Office.Interop.Outlook._AppointmentItem objAppItem = null;
+                _Explorer objActiveExp = OutlookApp.ActiveExplorer();
+                Selection objSelection = objActiveExp.Selection;
 
                 // The command-bar path always saves, because its item comes from the explorer
                 // selection rather than an open inspector.
-                if (OutlookApp.ActiveExplorer().Selection.Count > 0) {
-                    if (OutlookApp.ActiveExplorer().Selection[1] is Microsoft.Office.Interop.Outlook._AppointmentItem) {
-                        objAppItem = OutlookApp.ActiveExplorer().Selection[1] as Microsoft.Office.Interop.Outlook._AppointmentItem;
+                if (objSelection.Count > 0) {
+                    if (objSelection[1] is Microsoft.Office.Interop.Outlook._AppointmentItem) {
+                        objAppItem = objSelection[1] as Microsoft.Office.Interop.Outlook._AppointmentItem;
                         ExecuteExpenses(objAppItem, true);
+                        if (System.Runtime.InteropServices.Marshal.IsComObject(objAppItem)) System.Runtime.InteropServices.Marshal.ReleaseComObject(objAppItem);
                     }
                 }
+                if (System.Runtime.InteropServices.Marshal.IsComObject(objSelection)) System.Runtime.InteropServices.Marshal.ReleaseComObject(objSelection);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(objActiveExp)) System.Runtime.InteropServices.Marshal.ReleaseComObject(objActiveExp);
 
             }
             catch (System.Exception ex) {
@@ -282,7 +288,9 @@ namespace TCClientTool {
                 }
 
             }
-            catch { }
+            catch (System.Exception ex) {
+                cErrorHandling objErr = new cErrorHandling(new System.Diagnostics.StackTrace(1, true), ex, false);
+            }
         }
 
         private void RunTCSUOrPersonalSettings() {

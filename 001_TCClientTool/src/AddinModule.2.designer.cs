@@ -270,10 +270,11 @@ namespace TCClientTool
                 this.cmdBarBtnTCGlobalSettings.TooltipText = TCCommonCode.TCStatic.objLang.LNGGLOBALSETTINGS;
 
                 this.btnRibbInsTCExps.Caption = TCCommonCode.TCStatic.objLang.LNGEXPENSE;
-                this.btnRibbAppTCExps.ScreenTip = TCCommonCode.TCStatic.objLang.LNGEXPENSETT;
+                this.btnRibbInsTCExps.ScreenTip = TCCommonCode.TCStatic.objLang.LNGEXPENSETT;
                 this.cmdBarbtnTCExpenses.Caption = TCCommonCode.TCStatic.objLang.LNGEXPENSE;
                 this.cmdBarbtnTCExpenses.TooltipText = TCCommonCode.TCStatic.objLang.LNGEXPENSETT;
                 this.btnRibbAppTCExps.Caption = TCCommonCode.TCStatic.objLang.LNGEXPENSE;
+                this.btnRibbAppTCExps.ScreenTip = TCCommonCode.TCStatic.objLang.LNGEXPENSETT;
                 this.btnRibbRecurrTCExps.Caption = TCCommonCode.TCStatic.objLang.LNGEXPENSE;
 
                 if (IsTCSU == false)

@@ -28,7 +28,7 @@ namespace TCClientTool
 
                 for (int collectionIndex = 0; collectionIndex < tagCount; collectionIndex++)
                 {
-                strTags = "";
+                    strTags = "";
                     if (collectionIndex == 0)
                     {
                         if (TCStatic.objPersonalSettings.TagCollections[collectionIndex].Tags.Count < 100)
@@ -230,8 +230,9 @@ namespace TCClientTool
 
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                cErrorHandling objErrorHandler = new cErrorHandling(new System.Diagnostics.StackTrace(1, true), ex, false);
             }
         }
 
@@ -259,10 +260,9 @@ namespace TCClientTool
                     Microsoft.Office.Interop.Outlook._Explorer objExplorer = OutlookApp.ActiveExplorer();
                     if (objExplorer != null)
                     {
-                        if (objExplorer.CurrentFolder != null)
+                        MAPIFolder currentfolder = objExplorer.CurrentFolder;
+                        if (currentfolder != null)
                         {
-                            MAPIFolder currentfolder = objExplorer.CurrentFolder;
-
 
                             if (TCStatic.objPersonalSettings.objConInfo == null ||
                                 TCStatic.objPersonalSettings.objConInfo.ConnectionType != cConnectionInfo.DBConnectionType.SharePoint)
@@ -317,6 +317,7 @@ namespace TCClientTool
                             currentfolder = null;
 
                         }
+                        if (Marshal.IsComObject(objExplorer)) Marshal.ReleaseComObject(objExplorer);
                     }
                 }
                 TCcmdbarHome.Visible = calendarFolder;

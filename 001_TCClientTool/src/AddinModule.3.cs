@@ -249,9 +249,9 @@ namespace TCClientTool
 
                 if (objAppItem != null)
                 {
-                    // Moves to the series parent before tagging. TagDDChanged then checks the item
-                    // it gets for being a changed occurrence and does the same parent step.
-                    if (objAppItem.IsRecurring)
+                    // Moves to the series parent before tagging, except for a changed occurrence,
+                    // which TagDDChanged refuses to tag; it does the same parent step itself.
+                    if (objAppItem.IsRecurring && objAppItem.RecurrenceState != Outlook.OlRecurrenceState.olApptException)
                     {
                         if (objAppItem.Parent is Outlook._AppointmentItem)
                         {

@@ -102,8 +102,18 @@ namespace TCClientTool
                                 Microsoft.Office.Interop.Outlook.PropertyAccessor prop = attendee.PropertyAccessor;
                                 // Reads the recipient's SMTP address through the MAPI property
                                 // accessor, so the domain check gets an email address even when
-                                // the recipient's Address holds an Exchange-style entry.
-                                string as1 = prop.GetProperty("http://schemas.microsoft.com/mapi/proptag/0x39FE001E").ToString();
+                                // the recipient's Address holds an Exchange-style entry. A
+                                // recipient without one (a contact group, an unresolved name)
+                                // keeps an empty address, which no allowed domain matches.
+                                string as1 = "";
+                                try
+                                {
+                                    as1 = prop.GetProperty("http://schemas.microsoft.com/mapi/proptag/0x39FE001E").ToString();
+                                }
+                                catch (Exception ex)
+                                {
+                                    cErrorHandling EH = new cErrorHandling(new StackTrace(1, true), ex, false);
+                                }
                                 rEmail = as1;
 
                                 // One recipient that TCStatic.IsEmailExist does not accept is
@@ -312,7 +322,11 @@ namespace TCClientTool
                     }
                     // With OutlookItemUpdate false, only the server ID is stamped on the item and
                     // its fields are left as they are. If no series master was found for an
-                    // exception, NewApp stays null here.
+                    // exception, NewApp stays null here and nothing is written.
+                    if (NewApp == null)
+                    {
+                        return;
+                    }
                     if (OutlookItemUpdate)
                     {
                         UpdateOLApp(app, NewApp,true);
@@ -345,6 +359,7 @@ namespace TCClientTool
             try
             {
                 bool taketheItem = true;
+                Microsoft.Office.Interop.Outlook._AppointmentItem olAppNew = null;
                 if (ouApp != null)
                 {
                     if (app.EntryID != null && !BackOLUPdate)
@@ -364,26 +379,23 @@ namespace TCClientTool
                         {
                             // An exception can be matched to its series master by server ID. In
                             // that case the specific occurrence is fetched and swapped in. The
-                            // master reference is released first, so ouApp then points to the
-                            // occurrence.
+                            // master stays the caller's to release, and the occurrence is
+                            // released here once it is written.
                             if(ouApp.RecurrenceState == Microsoft.Office.Interop.Outlook.OlRecurrenceState.olApptMaster )
                             {
                                 DateTime recID = app.SPRecurrenceID;
                                 
                                 
-                                Microsoft.Office.Interop.Outlook._AppointmentItem olAppNew = null;
                                 if (recID.Year > 1)
                                 {
                                     olAppNew = app.GetOccurance(ouApp, recID, false, true);
-                                    if (Marshal.IsComObject(ouApp)) Marshal.ReleaseComObject(ouApp);
-                                    ouApp = null;
                                     ouApp = olAppNew;
                                 }
                                 else
                                 {
 
                                     // Its a get occurance for reporting default normaol
-                                    ouApp = TCReportingStatic.ChecknGetReportingOcurance(ouApp, app as cTCAppointment);
+                                    ouApp = olAppNew = TCReportingStatic.ChecknGetReportingOcurance(ouApp, app as cTCAppointment);
                                 }
                             }
                         }
@@ -396,6 +408,7 @@ namespace TCClientTool
                     {
                         app.UpdateSPID(ouApp);
                     }
+                    if (olAppNew != null && Marshal.IsComObject(olAppNew)) Marshal.ReleaseComObject(olAppNew);
                 }
             }
             catch (Exception ex)
@@ -608,14 +621,13 @@ namespace TCClientTool
                 {
                     // After a full sync, the server ID just assigned is passed on to queued calls
                     // for the same EntryID that still carry ID 0, so they update the item instead
-                    // of creating a duplicate. Both calls are expected to hold at least one
-                    // appointment.
-                    if (SPObject.synchType == cSPSynchPro.SynchType.Full)
+                    // of creating a duplicate. A call without appointments passes nothing on.
+                    if (SPObject.synchType == cSPSynchPro.SynchType.Full && SPObject.Apps != null && SPObject.Apps.Count > 0)
                     {
 
                         foreach (cSPSynchPro NextObject in TCClientToolStatic.SyncCallQueue)
                         {
-                            if (NextObject.Apps != null)
+                            if (NextObject.Apps != null && NextObject.Apps.Count > 0)
                             {
                                 if (SPObject.Apps[0].EntryID == NextObject.Apps[0].EntryID)
                                 {

@@ -336,7 +336,7 @@ public partial class AddinModule : ADXAddinModule
             this.TCRibbonInspector.Controls.Add(this.TCRbnInsGrp);
             this.TCRibbonInspector.Id = "adxRibbonTab_b6dbd02197a7489caf00d09b8731f06b";
             this.TCRibbonInspector.IdMso = "TabAppointment";
-            this.TCRibbonInspector.Ribbons = AddinExpress.MSO.ADXRibbons.msrOutlookMailRead;
+            this.TCRibbonInspector.Ribbons = AddinExpress.MSO.ADXRibbons.msrOutlookAppointment;
             // 
             // TCRbnInsGrp
             // 
@@ -351,14 +351,14 @@ public partial class AddinModule : ADXAddinModule
             this.TCRbnInsGrp.Id = "adxRibbonGroup_6613e540425340a49fb6f9cc0be9758f";
             this.TCRbnInsGrp.ImageTransparentColor = System.Drawing.Color.Transparent;
             this.TCRbnInsGrp.InsertBeforeIdMso = "GroupRespond";
-            this.TCRbnInsGrp.Ribbons = AddinExpress.MSO.ADXRibbons.msrOutlookMailRead;
+            this.TCRbnInsGrp.Ribbons = AddinExpress.MSO.ADXRibbons.msrOutlookAppointment;
             // 
             // cmbboxTag1RibbInspector
             // 
             this.cmbboxTag1RibbInspector.Caption = "Tag1";
             this.cmbboxTag1RibbInspector.Id = "cmbboxTag1RibbInspector";
             this.cmbboxTag1RibbInspector.ImageTransparentColor = System.Drawing.Color.Transparent;
-            this.cmbboxTag1RibbInspector.Ribbons = AddinExpress.MSO.ADXRibbons.msrOutlookMailRead;
+            this.cmbboxTag1RibbInspector.Ribbons = AddinExpress.MSO.ADXRibbons.msrOutlookAppointment;
             this.cmbboxTag1RibbInspector.OnChange += new AddinExpress.MSO.ADXRibbonOnActionChange_EventHandler(this.cmbboxTag_OnChange);
             // 
             // TCRibbonBoxInsTag1
@@ -366,20 +366,20 @@ public partial class AddinModule : ADXAddinModule
             this.TCRibbonBoxInsTag1.Controls.Add(this.lblTCRibbonTag1);
             this.TCRibbonBoxInsTag1.Controls.Add(this.btnRibbInsTCTag1);
             this.TCRibbonBoxInsTag1.Id = "adxRibbonBox_9dfac8bbb31643d6a78ec750dbb74a55";
-            this.TCRibbonBoxInsTag1.Ribbons = AddinExpress.MSO.ADXRibbons.msrOutlookMailRead;
+            this.TCRibbonBoxInsTag1.Ribbons = AddinExpress.MSO.ADXRibbons.msrOutlookAppointment;
             // 
             // lblTCRibbonTag1
             // 
             this.lblTCRibbonTag1.Caption = "lblTag1";
             this.lblTCRibbonTag1.Id = "adxRibbonLabel_f9b9d7e9cfc0440a9e0199b93ac36354";
-            this.lblTCRibbonTag1.Ribbons = AddinExpress.MSO.ADXRibbons.msrOutlookMailRead;
+            this.lblTCRibbonTag1.Ribbons = AddinExpress.MSO.ADXRibbons.msrOutlookAppointment;
             // 
             // btnRibbInsTCTag1
             // 
             this.btnRibbInsTCTag1.Caption = "btnTag1";
             this.btnRibbInsTCTag1.Id = "btnRibbInsTCTag1";
             this.btnRibbInsTCTag1.ImageTransparentColor = System.Drawing.Color.Transparent;
-            this.btnRibbInsTCTag1.Ribbons = AddinExpress.MSO.ADXRibbons.msrOutlookMailRead;
+            this.btnRibbInsTCTag1.Ribbons = AddinExpress.MSO.ADXRibbons.msrOutlookAppointment;
             this.btnRibbInsTCTag1.OnClick += new AddinExpress.MSO.ADXRibbonOnAction_EventHandler(this.btnRibbInsTCTag_OnClick);
             // 
             // cmbboxTag2RibbInspector
@@ -387,7 +387,7 @@ public partial class AddinModule : ADXAddinModule
             this.cmbboxTag2RibbInspector.Caption = "Tag2";
             this.cmbboxTag2RibbInspector.Id = "cmbboxTag2RibbInspector";
             this.cmbboxTag2RibbInspector.ImageTransparentColor = System.Drawing.Color.Transparent;
-            this.cmbboxTag2RibbInspector.Ribbons = AddinExpress.MSO.ADXRibbons.msrOutlookMailRead;
+            this.cmbboxTag2RibbInspector.Ribbons = AddinExpress.MSO.ADXRibbons.msrOutlookAppointment;
             this.cmbboxTag2RibbInspector.OnChange += new AddinExpress.MSO.ADXRibbonOnActionChange_EventHandler(this.cmbboxTag_OnChange);
             // 
             // TCRibbonBoxInsTag2
@@ -395,20 +395,20 @@ public partial class AddinModule : ADXAddinModule
             this.TCRibbonBoxInsTag2.Controls.Add(this.lblTCRibbonTag2);
             this.TCRibbonBoxInsTag2.Controls.Add(this.btnRibbInsTCTag2);
             this.TCRibbonBoxInsTag2.Id = "adxRibbonBox_1d22a01806714676a6bef6285b6b5423";
-            this.TCRibbonBoxInsTag2.Ribbons = AddinExpress.MSO.ADXRibbons.msrOutlookMailRead;
+            this.TCRibbonBoxInsTag2.Ribbons = AddinExpress.MSO.ADXRibbons.msrOutlookAppointment;
             // 
             // lblTCRibbonTag2
             // 
             this.lblTCRibbonTag2.Caption = "lblTag2";
             this.lblTCRibbonTag2.Id = "adxRibbonLabel_2d26cb44a0344de6896b86a47c0bf684";
-            this.lblTCRibbonTag2.Ribbons = AddinExpress.MSO.ADXRibbons.msrOutlookMailRead;
+            this.lblTCRibbonTag2.Ribbons = AddinExpress.MSO.ADXRibbons.msrOutlookAppointment;
             // 
             // btnRibbInsTCTag2
             // 
             this.btnRibbInsTCTag2.Caption = "btnTag2";
             this.btnRibbInsTCTag2.Id = "btnRibbInsTCTag2";
             this.btnRibbInsTCTag2.ImageTransparentColor = System.Drawing.Color.Transparent;
-            this.btnRibbInsTCTag2.Ribbons = AddinExpress.MSO.ADXRibbons.msrOutlookMailRead;
+            this.btnRibbInsTCTag2.Ribbons = AddinExpress.MSO.ADXRibbons.msrOutlookAppointment;
             this.btnRibbInsTCTag2.OnClick += new AddinExpress.MSO.ADXRibbonOnAction_EventHandler(this.btnRibbInsTCTag_OnClick);
             // 
             // cmbboxTag3RibbInspector
@@ -416,7 +416,7 @@ public partial class AddinModule : ADXAddinModule
             this.cmbboxTag3RibbInspector.Caption = "Tag3";
             this.cmbboxTag3RibbInspector.Id = "cmbboxTag3RibbInspector";
             this.cmbboxTag3RibbInspector.ImageTransparentColor = System.Drawing.Color.Transparent;
-            this.cmbboxTag3RibbInspector.Ribbons = AddinExpress.MSO.ADXRibbons.msrOutlookMailRead;
+            this.cmbboxTag3RibbInspector.Ribbons = AddinExpress.MSO.ADXRibbons.msrOutlookAppointment;
             this.cmbboxTag3RibbInspector.OnChange += new AddinExpress.MSO.ADXRibbonOnActionChange_EventHandler(this.cmbboxTag_OnChange);
             // 
             // TCRibbonBoxInsTag3
@@ -424,20 +424,20 @@ public partial class AddinModule : ADXAddinModule
             this.TCRibbonBoxInsTag3.Controls.Add(this.lblTCRibbonTag3);
             this.TCRibbonBoxInsTag3.Controls.Add(this.btnRibbInsTCTag3);
             this.TCRibbonBoxInsTag3.Id = "adxRibbonBox_9f19fc35c45f45f5957bf438cde6cb17";
-            this.TCRibbonBoxInsTag3.Ribbons = AddinExpress.MSO.ADXRibbons.msrOutlookMailRead;
+            this.TCRibbonBoxInsTag3.Ribbons = AddinExpress.MSO.ADXRibbons.msrOutlookAppointment;
             // 
             // lblTCRibbonTag3
             // 
             this.lblTCRibbonTag3.Caption = "lblTag3";
             this.lblTCRibbonTag3.Id = "adxRibbonLabel_b2bb953a59934704b940d80c26fb02e9";
-            this.lblTCRibbonTag3.Ribbons = AddinExpress.MSO.ADXRibbons.msrOutlookMailRead;
+            this.lblTCRibbonTag3.Ribbons = AddinExpress.MSO.ADXRibbons.msrOutlookAppointment;
             // 
             // btnRibbInsTCTag3
             // 
             this.btnRibbInsTCTag3.Caption = "btnTag3";
             this.btnRibbInsTCTag3.Id = "btnRibbInsTCTag3";
             this.btnRibbInsTCTag3.ImageTransparentColor = System.Drawing.Color.Transparent;
-            this.btnRibbInsTCTag3.Ribbons = AddinExpress.MSO.ADXRibbons.msrOutlookMailRead;
+            this.btnRibbInsTCTag3.Ribbons = AddinExpress.MSO.ADXRibbons.msrOutlookAppointment;
             this.btnRibbInsTCTag3.OnClick += new AddinExpress.MSO.ADXRibbonOnAction_EventHandler(this.btnRibbInsTCTag_OnClick);
             // 
             // btnRibbInsTCExps
@@ -447,7 +447,7 @@ public partial class AddinModule : ADXAddinModule
             this.btnRibbInsTCExps.Image = 5;
             this.btnRibbInsTCExps.ImageList = this.TCImageList2010;
             this.btnRibbInsTCExps.ImageTransparentColor = System.Drawing.Color.Transparent;
-            this.btnRibbInsTCExps.Ribbons = AddinExpress.MSO.ADXRibbons.msrOutlookMailRead;
+            this.btnRibbInsTCExps.Ribbons = AddinExpress.MSO.ADXRibbons.msrOutlookAppointment;
             this.btnRibbInsTCExps.Size = AddinExpress.MSO.ADXRibbonXControlSize.RibbonXControlSizeLarge;
             this.btnRibbInsTCExps.OnClick += new AddinExpress.MSO.ADXRibbonOnAction_EventHandler(this.btnRibbInsTCExps_OnClick);
             // 

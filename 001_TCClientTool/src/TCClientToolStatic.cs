@@ -189,6 +189,7 @@ namespace TCClientTool
                                 
                                 if ((objCurrItem is OutlookNS._MailItem || objCurrItem is OutlookNS._PostItem) && MailSubject == Subject)
                                 {
+                                    if (objDestFolder != null && System.Runtime.InteropServices.Marshal.IsComObject(objDestFolder)) System.Runtime.InteropServices.Marshal.ReleaseComObject(objDestFolder);
                                     objDestFolder = exp.CurrentFolder;
                                     break;
                                 }
@@ -207,6 +208,8 @@ namespace TCClientTool
                 // Without a matching source item there is no address to map, so no tags are added.
                 if (objCurrItem == null)
                 {
+                    if (objCalFolder != null && System.Runtime.InteropServices.Marshal.IsComObject(objCalFolder)) System.Runtime.InteropServices.Marshal.ReleaseComObject(objCalFolder);
+                    if (objDestFolder != null && System.Runtime.InteropServices.Marshal.IsComObject(objDestFolder)) System.Runtime.InteropServices.Marshal.ReleaseComObject(objDestFolder);
                     return false;
                 }
                 objRedem = new cRedemption();

@@ -147,10 +147,14 @@ namespace OutlookHost
             return int.TryParse(strWhich, out i) ? lst.ElementAtOrDefault(i) : lst.FirstOrDefault(c => c.Text.Replace("&", "") == strWhich);
         }
 
-        // Ribbon callbacks get the window they act in: an inspector for the appointment window's ribbon, else the explorer.
+        // Ribbon callbacks get the window they act in: the explorer for the explorer's ribbon, else the open appointment window,
+        // whose ribbon shows only the controls bound to the appointment ribbon.
         object Context(ADXRibbonCustomControl objControl)
         {
-            return (objControl.Ribbons & ADXRibbons.msrOutlookMailRead) != 0 ? (object)objApp.ActiveInspector() : objApp.ActiveExplorer();
+            if ((objControl.Ribbons & ADXRibbons.msrOutlookExplorer) != 0) return objApp.ActiveExplorer();
+            if ((objControl.Ribbons & ADXRibbons.msrOutlookAppointment) == 0 || !(objApp.ActiveInspector()?.CurrentItem is Outlook._AppointmentItem))
+                throw new Exception(objControl.Id + " is not on the open window's ribbon");
+            return objApp.ActiveInspector();
         }
 
         public string Run(string strLine)

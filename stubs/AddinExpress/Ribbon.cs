@@ -10,7 +10,7 @@ namespace AddinExpress.MSO
     public delegate void ADXRibbonOnActionChange_EventHandler(object sender, IRibbonControl Control, string text);
 
     [System.Flags]
-    public enum ADXRibbons { msrOutlookMailRead = 0x100, msrOutlookExplorer = 0x200000 }
+    public enum ADXRibbons { msrOutlookMailRead = 0x100, msrOutlookAppointment = 0x400, msrOutlookExplorer = 0x200000 }
     public enum ADXRibbonXControlSize { RibbonXControlSizeRegular, RibbonXControlSizeLarge }
 
     /// <summary>What a ribbon callback hands over: the control's id and tag and the window (or item) it acts in.</summary>

@@ -246,10 +246,10 @@ namespace Microsoft.Office.Interop.Outlook
         public ExchangeUser GetExchangeUser() { return this; }
         public string PrimarySmtpAddress { get { return d.Address; } }
 
-        // Only the SMTP address property (PR_SMTP_ADDRESS) is kept.
+        // Only the SMTP address property (PR_SMTP_ADDRESS) is kept; a recipient with no SMTP address (a contact group's name) has none.
         public object GetProperty(string SchemaName)
         {
-            if (SchemaName.EndsWith("0x39FE001E", StringComparison.OrdinalIgnoreCase) || SchemaName.EndsWith("0x39FE001F", StringComparison.OrdinalIgnoreCase)) return d.Address;
+            if ((SchemaName.EndsWith("0x39FE001E", StringComparison.OrdinalIgnoreCase) || SchemaName.EndsWith("0x39FE001F", StringComparison.OrdinalIgnoreCase)) && (d.Address ?? "").Contains("@")) return d.Address;
             throw new System.Exception("Property not found: " + SchemaName);
         }
     }

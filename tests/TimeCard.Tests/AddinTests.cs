@@ -84,7 +84,7 @@ namespace TimeCard.Tests
                 objHost.Run(strCommand);
             Assert.Equal(Tags("Acme", "Alpha", "Test"), objHost.Find("Review").Categories);
             objHost.Run("open Review");
-            objHost.Run("choose cmbboxTag1RibbInspector Beta");
+            Assert.DoesNotContain("error:", objHost.Run("choose cmbboxTag1RibbInspector Beta")); // the appointment window's ribbon shows the combos
             objHost.Run("choose cmbboxTag3RibbInspector Nonsense");
             objHost.Run("save");
             var objItem = objHost.Find("Review");
@@ -222,10 +222,13 @@ namespace TimeCard.Tests
             var objHost = Start();
             Saved(objHost, "Inside");
             Saved(objHost, "Outside");
+            Saved(objHost, "Group");
             objHost.Run("send Inside ann@acme.com");
             objHost.Run("send Outside ann@acme.com,bob@other.org");
+            objHost.Run("send Group ann@acme.com,Team"); // a contact group: no SMTP address to check
             Assert.Contains("[TC1:Client=Beta", objHost.Find("Inside").Body);
             Assert.DoesNotContain("[TC1:", objHost.Find("Outside").Body);
+            Assert.DoesNotContain("[TC1:", objHost.Find("Group").Body);
             objHost.Shutdown();
         }
 

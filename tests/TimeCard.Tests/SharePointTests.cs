@@ -212,18 +212,28 @@ namespace TimeCard.Tests
             var objHost = new cOutlookHost();
             // the add-in starts a second after ExplorerActivate; its first backup request follows
             for (int i = 0; i < 100 && !File.Exists(SynchStatic.GetSPSynchCallBackPath()); i++) cOutlookHost.Pump(100);
-            var objItem = (Ol._AppointmentItem)objHost.objApp.CreateItem(Ol.OlItemType.olAppointmentItem);
-            objItem.Subject = "Kickoff";
-            objItem.Body = "Agenda";
-            objItem.Save();
+            foreach (string strSubject in new[] { "Draft", "Kickoff" })
+            {
+                var objItem = (Ol._AppointmentItem)objHost.objApp.CreateItem(Ol.OlItemType.olAppointmentItem);
+                objItem.Subject = strSubject;
+                objItem.Body = "Agenda";
+                objItem.Save();
+            }
             cOutlookHost.Pump(500);
 
-            // the synch program's part, one request at a time: at start the add-in asks for a backup (timSPSynch); the appointment
-            // saved meanwhile waits in the queue until that is answered through SPAddinModuleCallback.txt
+            // the synch program's part, one request at a time: at start the add-in asks for a backup (timSPSynch); the appointments
+            // saved meanwhile wait in the queue until that is answered through SPAddinModuleCallback.txt
             var objStart = SynchStatic.ReadSPSynchCallBack();
             Assert.Equal((cSPSynchPro.SynchType.Backup, null), (objStart.synchType, objStart.Apps));
             objStart.Apps = TCStatic.objDataLayer.LoadTCSPAPPs("", true, out string strToken);
             SynchStatic.CreateSPAddinCallBack(objStart);
+            cOutlookHost.Pump(800);
+            // a full answer without appointments still starts the next call
+            var objDraft = SynchStatic.ReadSPSynchCallBack();
+            Assert.Equal("Draft", objDraft.Apps.Single().Subject);
+            objDraft.Apps = new List<cTCAppointment>();
+            objDraft.synchType = cSPSynchPro.SynchType.Full;
+            SynchStatic.CreateSPAddinCallBack(objDraft);
             cOutlookHost.Pump(800);
             var objCall = SynchStatic.ReadSPSynchCallBack();
             Assert.Equal((cSPSynchPro.SynchType.CallSP, "Kickoff"), (objCall.synchType, objCall.Apps.Single().Subject));
