@@ -308,8 +308,7 @@ namespace TCReportingLoader.Forms
 
         /// <summary>
         /// Rebuilds the shared dictionary with one empty entry per EntryID for the add-in to fill.
-        /// A repeated EntryID makes Add throw. The error is swallowed, and the entries added before
-        /// it are kept.
+        /// The occurrences of a series share one EntryID, and so share one entry.
         /// </summary>
         private static void GenerateReportsDataForCientTool(List<cTCAppointment> lstReportApps)
         {
@@ -318,7 +317,7 @@ namespace TCReportingLoader.Forms
                 TCReportingStatic.objAppDescriptions = new Dictionary<string, string>();
                 foreach (cTCAppointment objApp in lstReportApps)
                 {
-                    TCReportingStatic.objAppDescriptions.Add(objApp.EntryID, "");
+                    TCReportingStatic.objAppDescriptions[objApp.EntryID] = "";
                 }
             }
             catch { }
@@ -398,10 +397,12 @@ namespace TCReportingLoader.Forms
                                 objMasterApp.ReportedDate = DateTime.Now;
                                 objMasterApp.Cost = objApp.Cost;
                                 TCStatic.SetSPRecurrancID(objReportApp, ref objMasterApp);
-                                // The COM item is released as soon as it has been read back, so it
-                                // is not held for the rest of the loop.
-                                Marshal.ReleaseComObject(objReportApp);
+                                // The occurrence and its series item are released as soon as the
+                                // occurrence has been read back, so they are not held for the rest
+                                // of the loop.
+                                if (Marshal.IsComObject(objReportApp)) Marshal.ReleaseComObject(objReportApp);
                                 objReportApp = null;
+                                if (Marshal.IsComObject(objOutlookApp)) Marshal.ReleaseComObject(objOutlookApp);
                                 objSPReport.lstAppointments.Add(objMasterApp);
 
                             }
@@ -487,6 +488,7 @@ namespace TCReportingLoader.Forms
                     _AppointmentItem newappItem = (AppointmentItem)bs365.cCommonFunctions.OutlookApp.Session.GetItemFromID(objApp.EntryID);
                     if (newappItem.IsRecurring && (objApp.RecurranceState == OlRecurrenceState.olApptOccurrence || objApp.RecurranceState == OlRecurrenceState.olApptException))
                     {
+                            _AppointmentItem objMasterItem = newappItem;
 
                             // SPRecurrenceID is converted back to local time. Year 1
                             // (DateTime.MinValue) means it was never set, and the occurrence is
@@ -501,11 +503,12 @@ namespace TCReportingLoader.Forms
                                     objApp.SPRecurrenceID = objApp.SPRecurrenceID.AddDays(-1);
                                 }
                                 newappItem = objApp.GetOccurance(newappItem, objApp.SPRecurrenceID);
+                                if (Marshal.IsComObject(objMasterItem)) Marshal.ReleaseComObject(objMasterItem);
                                 if (newappItem == null)
                                 {
-                                    // This returns from the whole method, so entries after this
-                                    // one are not marked.
-                                    return;
+                                    // An occurrence no longer in the calendar is passed over; the
+                                    // entries after it are still marked.
+                                    continue;
                                 }
                                 if (Convert.ToInt32(objOutlookCode.getOutlookItemUserPropety(newappItem, TCStatic.TCSPID, 0, OlUserPropertyType.olInteger)) != objApp.ID)
                                 {
@@ -515,6 +518,7 @@ namespace TCReportingLoader.Forms
                             else
                             {
                                 newappItem = TCReportingStatic.ChecknGetReportingOcurance(newappItem, objApp);
+                                if (Marshal.IsComObject(objMasterItem)) Marshal.ReleaseComObject(objMasterItem);
                             }
 
                     }
@@ -553,7 +557,7 @@ namespace TCReportingLoader.Forms
                     // Every item is stamped and saved, whether or not its categories changed.
                     newappItem.BillingInformation = DateTime.Now.ToString("o");
                     newappItem.Save();
-                    Marshal.ReleaseComObject(newappItem);
+                    if (Marshal.IsComObject(newappItem)) Marshal.ReleaseComObject(newappItem);
                     newappItem = null;
                 }
             }
@@ -675,6 +679,9 @@ namespace TCReportingLoader.Forms
                             // starting from the same top-left cell, instead of stacking a new
                             // block beside it.
                             objWorkSheet.Range[(tstring[1] + tstring[2]) + (tstring[3] + tstring[4]), Type.Missing].RemoveSubtotal();
+                            // Removing the subtotal rows moves the name's end up, so it is read
+                            // again and only the block itself is deleted.
+                            tstring = objWorkSheet.Names.Item("TCWG", Type.Missing, Type.Missing).Value.Split("$".ToCharArray());
                             // Convert.ToChar("A") gives 65, and "1:" with the colon stripped gives
                             // 1, so the new block starts where the old one did.
                             startColumn = Convert.ToChar(tstring[1]);
@@ -695,13 +702,17 @@ namespace TCReportingLoader.Forms
                     if (TCStatic.objPersonalSettings.ExpenseEnable == false)
                     {
                         // The block has one column each for subject, date and hours, plus one per
-                        // tag, plus five more when expenses are on. With two tags and no expenses:
-                        // 65 + 2 + 3 - 1 = 69, which is column E.
+                        // tag, plus five more when expenses are on and one when notes are. With two
+                        // tags, no expenses and no notes: 65 + 2 + 3 - 1 = 69, which is column E.
                         LastColumn = startColumn + TCStatic.objPersonalSettings.TagCollections.Count + 3 - 1;
                     }
                     else
                     {
                         LastColumn = startColumn + TCStatic.objPersonalSettings.TagCollections.Count + 3 + 5 - 1;
+                    }
+                    if (TCStatic.objPersonalSettings.IncludeBodyEE)
+                    {
+                        LastColumn = LastColumn + 1;
                     }
                     // Cells are inserted with a downward shift, so whatever sits below the block
                     // is pushed down rather than overwritten. With startRow 1, ten appointments
@@ -712,7 +723,7 @@ namespace TCReportingLoader.Forms
                     }
                     else
                     {
-                        objWorkSheet.Application.get_Range(Convert.ToChar(startColumn).ToString() + startRow + ":" + Convert.ToChar(LastColumn).ToString() + (startRow + 6), Type.Missing).Select();
+                        objWorkSheet.Application.get_Range(Convert.ToChar(startColumn).ToString() + startRow + ":" + Convert.ToChar(LastColumn).ToString() + (startRow + 7), Type.Missing).Select();
                     }
                     objWorkSheet.Application.Selection.Insert(Microsoft.Office.Interop.Excel.XlInsertShiftDirection.xlShiftDown);
                     // Header rows from startRow down: user name, report title, start/end labels,
@@ -884,14 +895,14 @@ namespace TCReportingLoader.Forms
                 // newRow now points at the last data row.
                 newRow = newRow + reportedApps;
                 // This is the absolute address of the whole block, reaching one row past the data,
-                // for example "=Sheet1!$A$1:$E$17". It is stored as TCWG so the next export can
-                // find it, remove its subtotals and delete it.
+                // for example "=Sheet1!$A$1:$E$17". When a block was written, it is stored as TCWG
+                // so the next export can find it, remove its subtotals and delete it.
                 strRange = "=" + objWorkSheet.Name + "!$" + Convert.ToChar(startColumn).ToString() + "$" + startRow + ":$" + Convert.ToChar(newColumn) + "$" + (newRow + 1);
                 objWorkSheet.Range[strRange, Type.Missing].VerticalAlignment = Microsoft.Office.Interop.Excel.XlVAlign.xlVAlignTop;
                 objWorkSheet.Range[strRange, Type.Missing].EntireColumn.AutoFit();
-                objWorkSheet.Names.Add("TCWG", strRange, true, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
                 if (reportedApps > 0)
                 {
+                    objWorkSheet.Names.Add("TCWG", strRange, true, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
                     try
                     {
                         // Sorts only the data rows, keyed on the column that is ExcelTagIndex

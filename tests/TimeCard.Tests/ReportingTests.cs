@@ -157,6 +157,89 @@ namespace TimeCard.Tests
             Assert.All(objReloaded.lstAppointments, a => Assert.Equal(DateTime.Today.ToShortDateString(), a.Posted));
         }
 
+        // A daily meeting twice in the week (one EntryID for both occurrences; recurring items shown), then an appointment with notes.
+        static (_AppointmentItem, _AppointmentItem) AddMeetingAndNotes()
+        {
+            TCStatic.objPersonalSettings.FilterRecurring = false;
+            TCStatic.objPersonalSettings.SaveSettings();
+            DateTime dtDay = DateTime.Today.AddHours(9);
+            var objSeries = AddApp("Standup", dtDay.AddDays(-3), 0.5, "Acme,Alpha,Build");
+            RecurrencePattern objPattern = objSeries.GetRecurrencePattern();
+            objPattern.RecurrenceType = OlRecurrenceType.olRecursDaily;
+            objPattern.PatternEndDate = dtDay.AddDays(-2);
+            objSeries.Save();
+            var objItem = AddApp("Design", dtDay.AddDays(-1), 1.5, "Acme,Alpha,Build");
+            objItem.Body = "Agenda";
+            objItem.Save();
+            return (objSeries, objItem);
+        }
+
+        [Fact]
+        public void NotesAreReportedForAppointmentsAfterARecurringMeetingsOccurrences()
+        {
+            Setup(false);
+            AddMeetingAndNotes();
+            dynamic objForm = Start();
+            objForm.SaveAppReports("GetSettings", (string)objForm.LoadAppointments(), User);
+            Assert.True(PumpUntil(() => Rows("select * from tblReports").Rows.Count == 3));
+            Assert.Equal("Agenda", Rows("select strBody from tblReports where strSubject = 'Design'").Rows[0][0].ToString());
+        }
+
+        // Marking the calendar after a SharePoint report: an occurrence deleted from the calendar meanwhile is passed over.
+        [Fact]
+        public void CalendarMarkingGoesOnPastAnOccurrenceNoLongerInTheCalendar()
+        {
+            Setup(false);
+            var (objSeries, objItem) = AddMeetingAndNotes();
+            DateTime dtGone = DateTime.Today.AddDays(-3).AddHours(9);
+            objSeries.GetRecurrencePattern().GetOccurrence(dtGone).Delete();
+            var objDesign = new cTCAppointment { EntryID = objItem.EntryID };
+            var objGone = new cTCAppointment { EntryID = objSeries.EntryID, IsRecurring = true, RecurranceState = OlRecurrenceState.olApptOccurrence, SPRecurrenceID = dtGone, Start = dtGone };
+            var objForm = Activator.CreateInstance(Assembly.LoadFrom(TestHost.BinPath("TCReporting.exe")).GetType("TCReportingLoader.Forms.frmMain"), User);
+            objForm.GetType().GetMethod("UpdatePostedinOLforSP", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(objForm, new object[] { new List<cTCAppointment> { objGone, objDesign } });
+            var objRead = (_AppointmentItem)cCommonFunctions.OutlookApp.Session.GetItemFromID(objDesign.EntryID);
+            Assert.StartsWith(DateTime.Today.ToString("yyyy-MM-dd"), objRead.BillingInformation);
+        }
+
+        // The user's row below the report (columns A and L) stays where it is when a one-appointment week with notes is exported again.
+        [Fact]
+        public void ExcelExportAgainReplacesItsOwnBlockOnly()
+        {
+            Setup(false);
+            TCStatic.objPersonalSettings.IncludeBodyEE = true;
+            TCStatic.objPersonalSettings.SaveSettings();
+            var objItem = AddApp("Design", DateTime.Today.AddDays(-1).AddHours(9), 1.5, "Acme,Alpha,Build");
+            objItem.Body = "Agenda";
+            objItem.Save();
+            dynamic objForm = Start();
+            string strFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "My TimeCards", "TimeCardReport.xlsx");
+            if (File.Exists(strFile)) File.Delete(strFile);
+            string strWeek = (string)objForm.LoadAppointments(), strBefore = "";
+            Func<string, string[]> Export = strJson =>
+            {
+                objForm.SaveAppReports("ExcelExport", strJson, User);
+                Assert.True(PumpUntil(() => File.Exists(strFile) && File.ReadAllText(strFile) != strBefore));
+                strBefore = File.ReadAllText(strFile);
+                return File.ReadAllLines(strFile);
+            };
+            string[] arrLines = Export(strWeek);
+            Assert.Contains(arrLines, l => l.StartsWith("Design\t") && l.EndsWith("\t1.5\tAgenda"));
+            // the user types a row just below the report's block
+            int intRow = int.Parse(arrLines.Single(l => l.StartsWith("#name\tTCWG")).Split('$').Last()) + 1;
+            dynamic objXl = Activator.CreateInstance(Assembly.LoadFrom(TestHost.BinPath("Microsoft.Office.Interop.Excel.dll")).GetType("Microsoft.Office.Interop.Excel.Application"));
+            dynamic objBook = objXl.Workbooks.Open(strFile);
+            objBook.Worksheets[1].Range["A" + intRow].Formula = "Keep";
+            objBook.Worksheets[1].Range["L" + intRow].Formula = "Mine";
+            objBook.Save();
+            arrLines = Export(strWeek);
+            Assert.Equal("Keep" + new string('\t', 11) + "Mine", arrLines[intRow]);
+            // an empty week exported in between leaves it there too
+            cReportData objEmpty = Week((object)objForm);
+            objEmpty.lstAppointments.Clear();
+            Export(Json(objEmpty));
+            Assert.Equal("Keep" + new string('\t', 11) + "Mine", Export(strWeek)[intRow]);
+        }
+
         [Fact]
         public void PostedRowsAndRowsWithoutPostedTextAreNotReportedAgain()
         {
