@@ -511,18 +511,20 @@ namespace TCCommonCode
 						}
 					} else {
 						// Merge path: personal lists are matched to global lists by position, not
-						// by ID, so both collections must keep the same order.
+						// by ID, so both collections must keep the same order. A personal list
+						// removed below shifts the later ones down by one, which intRemoved counts.
+						int intRemoved = 0;
 						for (int i = 0; i <= objGlobalSettings.TagCollections.Count - 1; i++) {
 							cTagList itemdef = objGlobalSettings.TagCollections[i];
 							if (!string.IsNullOrEmpty(itemdef.Caption)) {
 								// Index i may equal the personal count, so one new list can be
 								// appended at the end; a larger gap leaves this global list
 								// uncopied.
-								if (i <= objPersonalSettings.TagCollections.Count) {
+								if (i - intRemoved <= objPersonalSettings.TagCollections.Count) {
 									//create temporaty object to hole personal tag 
 									cTagList objPersonalTaglist;
-									if (i < objPersonalSettings.TagCollections.Count) {
-										objPersonalTaglist = objPersonalSettings.TagCollections[i];
+									if (i - intRemoved < objPersonalSettings.TagCollections.Count) {
+										objPersonalTaglist = objPersonalSettings.TagCollections[i - intRemoved];
 									} else {
 										objPersonalTaglist = new cTagList();
 										objPersonalSettings.TagCollections.Add(objPersonalTaglist);
@@ -556,11 +558,9 @@ namespace TCCommonCode
 								}
 							} else {
 								//This is to delete tag list 
-								if (i < objPersonalSettings.TagCollections.Count) {
-									// RemoveAt shifts later personal lists down while i keeps
-									// counting, so personal and global positions can drift apart
-									// after a removal.
-									objPersonalSettings.TagCollections.RemoveAt(i);
+								if (i - intRemoved < objPersonalSettings.TagCollections.Count) {
+									objPersonalSettings.TagCollections.RemoveAt(i - intRemoved);
+									intRemoved++;
 								}
 							}
 						}
@@ -904,7 +904,7 @@ namespace TCCommonCode
 				// case-sensitively, and both are substring matches rather than exact domain
 				// matches.
 				if (domainlist.Contains(strSplitter)) {
-					string[] strlist = domainlist.Split(strSplitter.ToCharArray());
+					string[] strlist = domainlist.Split(strSplitter.ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
 					foreach (string strEmail in strlist) {
 						if (CurrentEmail.ToLower().Contains(strEmail.ToLower())) {
 							return true;

@@ -18,8 +18,8 @@ namespace TCCommonCode
         //================================static variables=====================
         const string EmailNameDelimeter = "#$@$";                   // used internally only
         /// <summary>
-        /// Regex.Split treats these delimiters as regular expressions, so the '$' characters act as
-        /// anchors rather than literal text.
+        /// Regex.Split treats these delimiters as regular expressions, so FromString escapes the
+        /// name delimiter, whose '$' characters would act as anchors rather than literal text.
         /// </summary>
         const string EmailMetadataDelimeter = "#@#";        // used internally only
         //=====================================================================
@@ -87,7 +87,7 @@ namespace TCCommonCode
                 DicList.Clear();
                 cEmailsMapping objTagList;
 
-                string[] pstr_ColumnArray = Regex.Split(StringValue, EmailNameDelimeter);
+                string[] pstr_ColumnArray = Regex.Split(StringValue, Regex.Escape(EmailNameDelimeter));
                 string[] Columns;
 
                 foreach (string s in pstr_ColumnArray)

@@ -30,12 +30,12 @@ namespace TCCommonCode
 
         /// <summary>
         /// Replaces DicList with the rows from the database ordered by e-mail. The first row wins
-        /// for duplicate e-mails.
+        /// for duplicate e-mails. Returns false when the rows could not be read.
         /// </summary>
-        public void FromDatabase()
+        public bool FromDatabase()
         {
             if (!cCommonFunctions.LogAndCheck("FromDatabase", "TCCommonCode.cEmailsMappingList", ""))
-                return;
+                return false;
 
             try
             {
@@ -69,8 +69,8 @@ namespace TCCommonCode
 
                 DataTable objDataTable = TCStatic.objDataLayer.GetDataTable(strSQL);
 
-                // The list is only replaced after the query returns. If the query throws, the old
-                // list stays.
+                // The list is only replaced after the query returns. A failed query gives no table
+                // and leaves the list empty.
                 DicList = new Dictionary<string, cEmailsMapping>();
                 if (objDataTable != null)
                 {
@@ -86,13 +86,14 @@ namespace TCCommonCode
                         }
                     }
                 }
+                return objDataTable != null;
             }
             catch (Exception ex)
             {
                 cErrorHandling objEHGeneric = new cErrorHandling(new System.Diagnostics.StackTrace(1, true), ex);
             }
 
-            return;
+            return false;
 
         }
 
@@ -116,7 +117,8 @@ namespace TCCommonCode
                 JavaScriptSerializer jsonDataDownload = new JavaScriptSerializer();
                 jsonDataDownload.MaxJsonLength = Int32.MaxValue;
 
-                ORGEmailsMappingList.FromDatabase();
+                // Without the stored rows every mapping would look new and be inserted again.
+                if (!ORGEmailsMappingList.FromDatabase()) return;
 
                 if (DicList != null)
                 {

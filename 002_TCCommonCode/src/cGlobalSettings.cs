@@ -135,14 +135,14 @@ namespace TCCommonCode
                 if (!blnDBFileExists && !blnSQLPathExists && !IgnoreReporttoPath)
                 {
                     string objpath = TCStatic.ReadReportPath();
-                    if (File.Exists(objpath))
+                    if (Directory.Exists(objpath))
                     {
                         // Retries once from the folder returned by ReadReportPath, with
-                        // IgnoreReporttoPath set to true so the recursion cannot repeat. The outer
-                        // call keeps its own flags, so the creation block below still runs when
-                        // blnCreateDBIfMissing is true, even after the inner call has found a
-                        // database.
+                        // IgnoreReporttoPath set to true so the recursion cannot repeat. The inner
+                        // call finds the database there, or runs the creation block below itself,
+                        // so this call has nothing left to do.
                         SetupConnection(objpath, blnCreateDBIfMissing, true);
+                        return;
                     }
                 }
                 if (!blnDBFileExists && !blnSQLPathExists && blnCreateDBIfMissing)//for access neww file,sql, SP 
@@ -514,9 +514,10 @@ namespace TCCommonCode
                 }
                 if (TCStatic.objTCConInfo == null)
                 {
-                    // Calls itself until a connection exists. Nothing ends this recursion if setup
-                    // keeps failing without exiting the process.
-                    GetSettings(FolderPath, CreateDBIfMissing);
+                    // Calls itself until a connection exists, and gives the result of the call that
+                    // loaded the settings. Nothing ends this recursion if setup keeps failing
+                    // without exiting the process.
+                    return GetSettings(FolderPath, CreateDBIfMissing);
                 }
                 objConInfo = TCStatic.objTCConInfo;
                 bool blnStatus = false;

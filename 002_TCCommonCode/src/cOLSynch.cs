@@ -70,7 +70,7 @@ namespace TCCommonCode
                     // the filtering.
                     if (cCommonFunctions.ObjOutlookVersion != cCommonFunctions.OutlookVersion.Outlook2007)
                     {
-                        strFilter += "And [IsRecurring] = 'TRUE'";
+                        strFilter += " And [IsRecurring] = 'TRUE'";
                     }
                     objApps = objApps.Restrict(strFilter);
                     int i = objApps.Count;

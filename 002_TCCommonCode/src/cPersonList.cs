@@ -32,10 +32,8 @@ namespace TCCommonCode
             if (!cCommonFunctions.LogAndCheck("FromString", "TCCommonCode.cPersonList", "", "")) return;
             try
             {
-                // Splitting on the separate CR and LF characters turns each CRLF into an extra
-                // empty row. That row has one field, so Fields[1] throws and the catch ends the
-                // whole parse, keeping only rows read before it.
-                string[] Rows = StringToParse.Split(Environment.NewLine.ToCharArray());
+                // Rows are separated by CRLF line breaks, or by LF alone.
+                string[] Rows = StringToParse.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.None);
                 string[] Fields;
 
                 foreach (string tempRow in Rows)

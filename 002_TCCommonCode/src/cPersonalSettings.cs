@@ -213,9 +213,8 @@ namespace TCCommonCode
                     {
 
                         // The password is encrypted only for the time of serialization and
-                        // decrypted again below, so the in-memory object keeps the plain value. If
-                        // writing fails in between, the object is left holding the encrypted
-                        // value.
+                        // decrypted again below before the file is written, so the in-memory
+                        // object keeps the plain value even when writing fails.
                         objConInfo.DBPassword = objCryptographer.Encrypt(objConInfo.DBPassword);
 
                     }
@@ -223,7 +222,6 @@ namespace TCCommonCode
 
                 string strJson = GetJsonSettings();
 
-                System.IO.File.WriteAllText(strSettingsPath, strJson, System.Text.Encoding.Unicode);
                 if (objConInfo is not null)
                 {
                     if (objConInfo.ConnectionType == cConnectionInfo.DBConnectionType.SharePoint)
@@ -233,6 +231,7 @@ namespace TCCommonCode
 
                     }
                 }
+                System.IO.File.WriteAllText(strSettingsPath, strJson, System.Text.Encoding.Unicode);
 
                 var strCallBakPath = System.IO.Path.Combine(TCStatic.GetTCAPPFolderPath(), "TCClientCallBack.txt");
                 // Writes an empty callback file in the app folder after every save.

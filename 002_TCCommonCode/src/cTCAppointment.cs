@@ -164,8 +164,9 @@ namespace TCCommonCode
                 {
                     string strMarkings = "";
                     // Tags are joined with the local list separator, which is the form
-                    // BillingToMarkings splits on. Empty tags still add a separator, so the
-                    // positions of the tags are kept.
+                    // BillingToMarkings splits on. It skips empty entries and places each tag by
+                    // name in the first list holding it after the previous tag's list, so the
+                    // positions come from the tag lists rather than from the separators.
                     foreach (string tag in Tags)
                     {
                         if (string.IsNullOrEmpty(strMarkings))
@@ -301,10 +302,11 @@ namespace TCCommonCode
                         }
                     }
 
-                    if (!string.IsNullOrEmpty(Posted))
+                    if (!string.IsNullOrEmpty(Posted) && Posted != TCStatic.objLang.LNGNOTPOSTED)
                     {
                         // A posted date already on the item is never overwritten. Posted is
-                        // written only into an empty BillingInformation.
+                        // written only into an empty BillingInformation, and the "not posted"
+                        // text that ReadfromOutlook gives for an empty one is not written.
                         if (string.IsNullOrEmpty(objAppItem.BillingInformation))
                         {
                             objAppItem.BillingInformation = Posted;
@@ -501,8 +503,9 @@ namespace TCCommonCode
 
         /// <summary>
         /// The cost is normalised on every read. A blank value becomes "0". A value that does not
-        /// parse under the current culture gets its decimal separator swapped and is rounded to 2
-        /// places. For example, "12,5" under a "." format becomes "12.5".
+        /// parse under the current culture (thousands separators are not taken) gets its decimal
+        /// separator swapped and is rounded to 2 places. For example, "12,5" under a "." format
+        /// becomes "12.5".
         /// </summary>
         public string Cost
         {
@@ -517,7 +520,7 @@ namespace TCCommonCode
 
                     decimal decCost;
                     decCost = 0;
-                    if (decimal.TryParse(_Cost, out decCost))
+                    if (decimal.TryParse(_Cost, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.CurrentCulture, out decCost))
                     {
                         _Cost = decCost.ToString();
                     }

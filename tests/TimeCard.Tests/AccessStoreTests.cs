@@ -118,6 +118,30 @@ namespace TimeCard.Tests
             Console.WriteLine("domains=" + objSettings.objOtherSettings.GetValue("AllowedDomains", TCStatic.PropertyDataType.dtString));
         }
 
+        // Child: loads the global settings as a program does at its first start, answering any dialog with Cancel.
+        static void FirstStartChild(string[] args)
+        {
+            TCStatic.SetupLanguage();
+            TestHost.AnswerDialogs("Cancel", () => TCStatic.LoadGlobalSettings("", true));
+            Console.WriteLine("connection=" + TCStatic.objTCConInfo.StrConnectionDBPath);
+        }
+
+        [Fact]
+        public void FirstStartTakesTheDatabaseInTheReportPathFolder()
+        {
+            string strPath = CreateAccessStore(CommonCodeTests.TagList("Client", "Acme"));
+            File.Delete(TCStatic.GetGlobalSettingsPath());
+            string strReportPath = Path.Combine(TCStatic.GetTCMyDocumentsFolder(), "ReportPath.txt");
+            File.WriteAllText(strReportPath, Path.GetDirectoryName(strPath));
+            try
+            {
+                string strOut = TestHost.RunChild("AccessStoreTests.FirstStartChild").Output;
+                Assert.Contains("connection=" + cCommonFunctions.GetAccessConnectionString(strPath), strOut);
+                Assert.DoesNotContain("message:", strOut);
+            }
+            finally { File.Delete(strReportPath); }
+        }
+
         [Fact]
         public void SecondSaveUpdatesRowsInsteadOfAddingThem()
         {

@@ -1,6 +1,9 @@
 using System.Collections.ObjectModel;
+using System.Linq;
+using Microsoft.Office.Interop.Outlook;
 using bs365;
 using TCCommonCode;
+using TCCommonCode.ReportingClasses;
 using Xunit;
 
 namespace TimeCard.Tests
@@ -93,6 +96,69 @@ namespace TimeCard.Tests
             Assert.Equal(new[] { "A", "B" }, objCopy.Tags.ConvertAll(t => t.Name));
             Assert.Same(objCopy.Tags[1], objCopy.GetTagbyName("b"));
             Assert.Null(objCopy.GetTagbyName("C"));
+        }
+
+        [Fact]
+        public void FreeSlotIsARunLongEnoughAndBusyHoursAreTheDuration()
+        {
+            var objHours = new cHours();
+            objHours.SetBusy(8, 2);
+            Assert.Equal(new[] { true, true, false }, new[] { objHours.DicHours["h8"], objHours.DicHours["h9"], objHours.DicHours["h10"] });
+            // busy 8-21: the evening's two free hours are too short for three, the morning has room
+            for (int i = 8; i <= 21; i++) objHours.DicHours["h" + i] = true;
+            Assert.Equal(5, objHours.FindFreeSlot(3));
+            // no run of three anywhere (two free hours in the evening, two at 1-2): hour 8
+            for (int i = 3; i <= 7; i++) objHours.DicHours["h" + i] = true;
+            Assert.Equal(8, objHours.FindFreeSlot(3));
+        }
+
+        [Fact]
+        public void TextFormsReadEveryEntry()
+        {
+            TCStatic.SetupLanguage();
+            var objMails = new cEmailsMapListPersonal();
+            objMails.DicList.Add("ann@acme.com", new cEmailsMapping { Email = "ann@acme.com", Tag1 = "Acme", Tag2 = "", Tag3 = "Build" });
+            objMails.DicList.Add("bob@beta.com", new cEmailsMapping { Email = "bob@beta.com", Tag1 = "Beta", Tag2 = "Alpha", Tag3 = "" });
+            var objRead = new cEmailsMapListPersonal();
+            objRead.FromString(objMails.ToString());
+            Assert.Equal(new[] { "ann@acme.com:Build", "bob@beta.com:Alpha" }, objRead.DicList.Values.Select(m => m.Email + ":" + m.Tag3 + m.Tag2));
+
+            // a trailing separator in the allowed domains adds no domain
+            TCStatic.objPersonalSettings = new cPersonalSettings { AllowedDomains = "acme.com;beta.com;" };
+            Assert.True(TCStatic.IsEmailExist("bob@beta.com", false));
+            Assert.False(TCStatic.IsEmailExist("eve@other.org", false));
+        }
+
+        [Fact]
+        public void UnpostedAppointmentSavedStaysUnpostedAndCostTakesACommaDecimal()
+        {
+            SetPersonalTags(TagList("Client", "Acme"));
+            var objItem = (_AppointmentItem)new Application().CreateItem(OlItemType.olAppointmentItem);
+            objItem.Start = new System.DateTime(2026, 3, 2, 9, 0, 0);
+            objItem.End = objItem.Start.AddHours(1);
+            objItem.Save();
+            var objApp = new cTCAppointment();
+            objApp.ReadfromOutlook(objItem, false);
+            Assert.Equal(TCStatic.objLang.LNGNOTPOSTED, objApp.Posted);
+            objApp.Tags[0] = "Acme";
+            objApp.SavetoOutlook(objItem, true);
+            Assert.Equal("Acme", objItem.Categories);
+            Assert.True(string.IsNullOrEmpty(objItem.BillingInformation));
+
+            // under a dot decimal, a comma is taken as the decimal separator
+            objApp.Cost = "12" + (cCommonFunctions.GetDecimalFormat() == "." ? "," : ".") + "5";
+            Assert.Equal(12.5m, objApp.getDecimalCost());
+        }
+
+        [Fact]
+        public void MergedPersonalListsStayMatchedAfterARemovedList()
+        {
+            SetPersonalTags(TagList("A", "a1"), TagList("B", "b1"), TagList("C", "c1"), TagList("D", "d1"));
+            TCStatic.objGlobalSettings = new cGlobalSettings();
+            TCStatic.objGlobalSettings.objOtherSettings.SetValue("AllowAutoAddProperties", 0);
+            TCStatic.objGlobalSettings.TagCollections.AddRange(new[] { TagList("A", "a1"), TagList("", "b1"), TagList("C", "c1"), TagList("D", "d1") });
+            TCStatic.CopyGlobalSettingstoPersonalSettings(false);
+            Assert.Equal(new[] { "A:a1", "C:c1", "D:d1" }, TCStatic.objPersonalSettings.TagCollections.Select(l => l.Caption + ":" + string.Join(",", l.Tags.Select(t => t.Name))));
         }
     }
 }

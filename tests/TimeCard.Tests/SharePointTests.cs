@@ -124,6 +124,15 @@ namespace TimeCard.Tests
             var colItems = new cSharePointHelper(Admin(strUrl)).GetListItems("TimeCard_ann", "");
             Assert.Equal(1, colItems.Count);
             Assert.Equal(ListId(strUrl, "TimeCard_ann"), TCStatic.objPersonalSettings.strListGUID);
+
+            // a settings file that can't be written (a folder in its place) leaves the connection's password plain
+            string strFile = TCStatic.GetPersonalSettingsPath();
+            File.Delete(strFile);
+            Directory.CreateDirectory(strFile);
+            TCStatic.objPersonalSettings.objConInfo = TCStatic.objTCConInfo;
+            TCStatic.objPersonalSettings.SaveSettings();
+            Directory.Delete(strFile);
+            Assert.Equal("pw", TCStatic.objTCConInfo.DBPassword);
         }
 
         static cTCAppointment App(string strSubject, DateTime dtStart, int intMinutes, params string[] arrTags) => new cTCAppointment
@@ -156,8 +165,12 @@ namespace TimeCard.Tests
             objSeries.RecurrenceType = Ol.OlRecurrenceType.olRecursDaily;
             objSeries.PatternStartDate = objSeries.Start;
             objSeries.PatternEndDate = new DateTime(2026, 3, 6);
-            TCStatic.objDataLayer.AddEditSPApps(new List<cTCAppointment> { objSingle, objSeries }, true);
-            Assert.True(objSingle.ID > 0 && objSeries.ID > 0 && objSeries.ID != objSingle.ID);
+            // a new changed occurrence whose series has no item ID yet is left out, the rest is saved
+            var objOrphan = App("Orphan", new DateTime(2026, 3, 3, 9, 0, 0), 30, "Acme", "");
+            objOrphan.IsRecurring = true;
+            objOrphan.RecurranceState = Ol.OlRecurrenceState.olApptException;
+            TCStatic.objDataLayer.AddEditSPApps(new List<cTCAppointment> { objOrphan, objSingle, objSeries }, true);
+            Assert.True(objSingle.ID > 0 && objSeries.ID > 0 && objSeries.ID != objSingle.ID && objOrphan.ID == 0);
             long lngSingle = objSingle.ID;
             objSingle.Subject = "Design review";
             var objMoved = App("Standup late", new DateTime(2026, 3, 5, 9, 0, 0), 15, "Beta", "");

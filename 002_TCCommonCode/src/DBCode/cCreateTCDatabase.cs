@@ -135,6 +135,7 @@ namespace TCCommonCode.DBCode
                     {
                         objCreateDb.CreateColumn("ExpLabel" + i, "ExpLabel" + i, cCommonFunctions.MSAccessDatabaseType.dbText, 255, true);
                     }
+                    objCreateDb.DestroyDBObject();
                 }
             }
             catch (Exception err)

@@ -1546,10 +1546,9 @@ namespace TCCommonCode.DBCode
                             objTicket.UserName = personName;
                             bool blnNonFirst = false;
                             // Tags holds one slot per configured tag list, and a slot is filled
-                            // only when its column has a value. Slots are filled in order, so when
-                            // an earlier column is empty, later tags shift down into lower slots.
+                            // only when its column has a value; an empty column leaves its slot
+                            // empty, so each tag stays in the slot of its own list.
                             string[] Tags=new string [TCStatic.objGlobalSettings.TagCollections.Count];
-                            int counter=0;
                             if (objDt.Rows[i].ItemArray[9] != System.DBNull.Value && !string.IsNullOrEmpty( objDt.Rows[i].ItemArray[9].ToString ()) )
                             {
                                  string tagName="";
@@ -1565,9 +1564,8 @@ namespace TCCommonCode.DBCode
                                     }
                                 }
                                 objTicket.Categories += tagName;
-                                Tags[counter] = tagName;
+                                Tags[0] = tagName;
                                 blnNonFirst = true;
-                                counter++;
                             }
                           
                             if (objDt.Rows[i].ItemArray[10] != System.DBNull.Value && !string.IsNullOrEmpty(objDt.Rows[i].ItemArray[10].ToString()))
@@ -1591,9 +1589,8 @@ namespace TCCommonCode.DBCode
                                         break;
                                     }
                                 }
-                                Tags[counter] = tagName;
+                                Tags[1] = tagName;
                                 objTicket.Categories += tagName;
-                                counter++;
                             }
                             if (objDt.Rows[i].ItemArray[11] != System.DBNull.Value && !string.IsNullOrEmpty(objDt.Rows[i].ItemArray[11].ToString()))
                             {
@@ -1610,7 +1607,7 @@ namespace TCCommonCode.DBCode
                                         break;
                                     }
                                 }
-                                Tags[counter] =tagName;
+                                Tags[2] =tagName;
                                 objTicket.Categories += tagName;
                             }
                             objTicket.Tags = Tags;

@@ -274,7 +274,7 @@ namespace TCCommonCode.DBCode
                     // and 2.
                     if (collTagList == null || collTagList.Count == 0)
                     {
-                        collTagList.Clear();
+                        collTagList = new List<cTagList>();
                         for (int i = 1; i <= 2; i++)
                         {
                             string sLabel = "";

@@ -1337,6 +1337,11 @@ namespace TCCommonCode.DBCode
                     if (objSPitem != null)
                     {
                         objSPitem = SetAppSPPro(objSPitem, objAPP, IsNewItem);
+                    }
+                    // SetAppSPPro gives null for a new exception without its series' item ID; that
+                    // one is not saved, and keeps ID 0, while the rest of the batch is.
+                    if (objSPitem != null)
+                    {
                         objSPitem.Update();
                         SPItems[Counter] = objSPitem;
                         // Loading each queued item makes its Id and RecurrenceID readable after
@@ -1354,7 +1359,7 @@ namespace TCCommonCode.DBCode
                 foreach (cTCAppointment objAPP in Appointments)
                 {
                     //set the returned id to the appoinmetn.
-                    if (objAPP.ID == 0)
+                    if (objAPP.ID == 0 && SPItems[Counter] != null)
                     {
                         // New appointments take the ID SharePoint assigned during the batch.
                         objAPP.ID = SPItems[Counter].Id;

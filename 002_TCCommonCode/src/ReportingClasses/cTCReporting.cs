@@ -55,8 +55,8 @@ namespace TCCommonCode.ReportingClasses
 
         #region Functions
         /// <summary>
-        /// Returns the first hour of a free run, searching 8-23 first and then 7 down to 1, falling
-        /// back to 8; returns 0 when LogAndCheck fails or on error.
+        /// Returns the first hour of a free run of HoursDuration hours, searching 8-23 first and then
+        /// 7 down to 1, falling back to 8; returns 0 when LogAndCheck fails or on error.
         /// </summary>
         public int FindFreeSlot(decimal HoursDuration)
         {
@@ -93,14 +93,14 @@ namespace TCCommonCode.ReportingClasses
                         // A fractional duration rounds up, e.g. 1.5 needs two free hours.
                         if (SlotCounter >= HoursDuration)
                         {
-                            // If the loop ends without this break, FinalSlot keeps the start of a
-                            // shorter free run at the end of the day.
                             break;
                         }
 
                     }
 
                 }
+                // A free run at the end of the day that is too short is no slot
+                if (SlotCounter < HoursDuration) FinalSlot = 0;
 
                 SlotCounter = 0;
                 // We haven't found room looking again backwards
@@ -136,6 +136,8 @@ namespace TCCommonCode.ReportingClasses
                         }
 
                     }
+                    // Nor is a free run too short at hour 1
+                    if (SlotCounter < HoursDuration) FinalSlot = 0;
                 }
 
                 // if we didnt find any free slot just use hour 08
@@ -156,8 +158,7 @@ namespace TCCommonCode.ReportingClasses
         }
 
         /// <summary>
-        /// Marks StartHour through StartHour + Duration inclusive, one hour more than Duration,
-        /// e.g. start 8 and duration 2 mark h8, h9 and h10.
+        /// Marks Duration hours from StartHour on, e.g. start 8 and duration 2 mark h8 and h9.
         /// </summary>
         public void SetBusy(int StartHour, int Duration)
         {
@@ -166,7 +167,7 @@ namespace TCCommonCode.ReportingClasses
             {
                 // Hours past 23 throw, which is caught and logged; flags set before the throw stay
                 // set.
-                for (int i = StartHour; i <= StartHour + Duration; i++)
+                for (int i = StartHour; i < StartHour + Duration; i++)
                 {
                     this.DicHours["h" + i] = true;
                 }
