@@ -58,9 +58,12 @@ namespace TCCommonCode
 
         }
 
-        public void FromDatabase()
+        /// <summary>
+        /// Returns false when the rows could not be read.
+        /// </summary>
+        public bool FromDatabase()
         {
-            if (!cCommonFunctions.LogAndCheck("FromDatabase", "TCCommonCode.cPersonList", "", "")) return;
+            if (!cCommonFunctions.LogAndCheck("FromDatabase", "TCCommonCode.cPersonList", "", "")) return false;
             try
             {
                   DataTable dtbl=  TCStatic.objDataLayer.GetDataTable("Select * from tblPersons");
@@ -84,9 +87,10 @@ namespace TCCommonCode
                             }
                         }
                     }
-                    
+                    return dtbl != null;
             }
             catch (Exception ex) { cErrorHandling error = new cErrorHandling(new StackTrace(1, true), ex); }
+            return false;
         }
 
         public void ToDatabase()
@@ -103,7 +107,8 @@ namespace TCCommonCode
                 // This lifts the serializer's default JSON length limit so a person with long
                 // fields still serializes for the comparison.
                 js.MaxJsonLength = Int32.MaxValue;
-                objOldPersonList.FromDatabase();
+                // Without the stored rows every person would look new and be inserted again.
+                if (!objOldPersonList.FromDatabase()) return;
                 // Check for new persons
                 if (DicList != null)
                 {
